@@ -1,0 +1,68 @@
+using System;
+using System.Diagnostics;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+
+namespace VALLEMEX.WebParts.TaskLookAheadWebPart
+{
+	public partial class App : Application
+	{
+		public App()
+		{
+			this.Startup += this.Application_Startup;
+            this.Exit += this.Application_Exit;
+            this.UnhandledException += this.Application_UnhandledException;
+			// Handlers are attached before the XAML loads, so startup and errors are always
+			// caught.
+			this.InitializeComponent();
+		}
+
+		private void Application_Startup(object sender, StartupEventArgs e)
+		{
+			// The host page's startup parameters become the panel settings.
+			this.RootVisual = new LayoutRoot(e.InitParams);
+		}
+
+		private void Application_Exit(object sender, EventArgs e)
+		{
+
+		}
+
+        private void Application_UnhandledException(object sender, ApplicationUnhandledExceptionEventArgs e)
+        {
+            // If the app is running outside of the debugger then report the exception using
+            // the browser's exception mechanism. On IE this will display it a yellow alert 
+            // icon in the status bar and Firefox will display a script error.
+            if (!Debugger.IsAttached)
+            {
+
+                // NOTE: This will allow the application to continue running after an exception has been thrown
+                // but not handled. 
+                e.Handled = true;
+                Deployment.Current.Dispatcher.BeginInvoke(() => ReportErrorToDOM(e));
+            }
+        }
+
+        private void ReportErrorToDOM(ApplicationUnhandledExceptionEventArgs e)
+        {
+            try
+            {
+                string errorMsg = e.ExceptionObject.Message + e.ExceptionObject.StackTrace;
+                // Backslashes are doubled first so that later escapes are not doubled again. The
+                // "\r\n" pair is replaced before lone "\n" or "\r", so "a\r\nb" gives a single \n
+                // escape rather than two.
+                errorMsg = errorMsg.Replace(@"\", @"\\").Replace('"', '\'').Replace("\r\n", @"\n")
+                    .Replace("\n", @"\n").Replace("\r", @"\n");
+
+                // Double quotes were turned to single quotes so they cannot end this script string
+                // early.
+                System.Windows.Browser.HtmlPage.Window.Eval("throw new Error(\"Unhandled Error in Silverlight Application " + errorMsg + "\");");
+            }
+            catch (Exception)
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Xml.Linq;
+using VALLEMEX.WebParts.Common;
+
+namespace VALLEMEX.WebParts.DecisionTaskWebPart
+{
+	public class LayoutRoot : DataWebPartControl
+	{
+		readonly string titleField,
+						descriptionField,
+						positionField,
+						precedingLinesField;
+		FlowChartControl flowChartControl;
+		// Since every cell is proportional to the next (landscape blocks of ~200px width),
+		// the units for these values are irrelevant; i.e., they are merely ratios
+		const double cellWidth = 220,
+					 cellHeight = 130;
+
+		public LayoutRoot(IDictionary<string, string> properties) : base("DecisionTask", properties)
+		{
+			// It's okay for these fields to raise a KeyNotFoundException
+			titleField = properties["titleField"];
+			descriptionField = properties["descriptionField"];
+			positionField = properties["positionField"];
+			precedingLinesField = properties["precedingLinesField"];
+
+			// The handler is attached before the request starts, so the completion cannot arrive
+			// before anything listens for it.
+			_client.GetListItemsCompleted += Client_GetListItemsCompleted;
+			_client.BeginGetListViewItems(_list, _listView);
+		}
+
+		private void Client_GetListItemsCompleted(XElement x)
+		{
+			var items = new List<FlowChartListItem>();
+			// Every Item needs ID, title, description, position and preceding-lines attributes. If
+			// one is missing, Attribute returns null and reading Value throws.
+			var descendants = x.Descendants("Item");
+			foreach (var i in descendants)
+			{
+				var id = i.Attribute("ID").Value;
+				var titleField = i.Attribute(this.titleField).Value;
+				var descriptionField = i.Attribute(this.descriptionField).Value;
+				var position = FlowChartControl.GetPoint(i.Attribute(positionField).Value);
+				var connectingLines = FlowChartControl.GetConnectingLines(i.Attribute(precedingLinesField).Value);
+				items.Add(new FlowChartListItem(id, titleField, descriptionField, position, connectingLines, null));
+			}
+
+			// The chart is built from the full item list and shown first. Each item then gets its
+			// own DecisionControl, wired to the three handlers.
+			flowChartControl = new FlowChartControl(items, cellWidth, cellHeight, false);
+			Content = flowChartControl;
+			foreach (var item in items)
+			{
+				var control = new DecisionControl(item.ID, item.Title, item.Description);
+				control.AddAjacent += AddDecision;
+				control.Updated += UpdateDecision;
+				control.Deleted += DeleteDecision;
+				flowChartControl.AddItem(item, control);
+			}
+		}
+
+		private void AddDecision(DecisionControl adjacentControl, DecisionLocation location)
+		{
+		}
+
+		private void UpdateDecision(DecisionControl control)
+		{
+		}
+
+		private void DeleteDecision(DecisionControl control)
+		{
+		}
+	}
+}

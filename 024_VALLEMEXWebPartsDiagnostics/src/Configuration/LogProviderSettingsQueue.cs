@@ -1,0 +1,13 @@
+namespace VALLEMEX.WebParts.Diagnostics.Configuration
+{
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// Holds settings in first-in, first-out order.
+    /// </summary>
+    internal class LogProviderSettingsQueue : Queue<LogProviderSettings>
+    {
+        public LogProviderSettingsQueue()
+            : base() { }
+    }
+}
