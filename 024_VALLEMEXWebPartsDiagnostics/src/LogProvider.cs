@@ -374,6 +374,8 @@ namespace VALLEMEX.WebParts.Diagnostics
             if (!_disposed)
             {
                 StopDequeueThread();
+                // The thread may stop before it dequeues, so what is left is written here.
+                BatchMessages();
                 List<LogLevel> logLevels = AdvancedEnum<LogLevel>.GetValues();
                 for (int l = logLevels.Count - 1; l >= 0; l--)
                 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace VALLEMEX.WebParts.Diagnostics.Configuration
 {
-    public class LogProviderSettingsQueue : Queue<LogProviderSettings>
+    public partial class LogProviderSettingsQueue : Queue<LogProviderSettings>
     {
         #region extentions
         /// <summary>
@@ -14,7 +14,7 @@ namespace VALLEMEX.WebParts.Diagnostics.Configuration
             if (base.Count == 0)
             { 
                 //This is in case no config section has been read in, thus creates a default.
-                return new LogProviderSettings(null);
+                return new LogProviderSettings(new SettingsHandler());
             }
             else
             {

@@ -5,7 +5,7 @@ namespace VALLEMEX.WebParts.Diagnostics.Configuration
     /// <summary>
     /// Holds settings in first-in, first-out order.
     /// </summary>
-    internal class LogProviderSettingsQueue : Queue<LogProviderSettings>
+    public partial class LogProviderSettingsQueue : Queue<LogProviderSettings>
     {
         public LogProviderSettingsQueue()
             : base() { }

@@ -90,7 +90,7 @@ namespace VALLEMEX.WebParts.Diagnostics.Configuration
             // With no alternate path, these properties get built-in defaults (1000 ms wait, false,
             // Debug threshold, 5000 ms sleep). Otherwise they have no default, so their values
             // come only from the file.
-            if (string.IsNullOrEmpty(this.AlternateConfigurationPath))
+            if (string.IsNullOrEmpty((string)_alternateConfigurationPath.DefaultValue))
             {
                 _dequeueThreadShutdownWaitTime = new ConfigurationProperty("DequeueThreadShutdownWaitTime", typeof(int), 1000, ConfigurationPropertyOptions.None);
                 _overrideRegistry = new ConfigurationProperty("OverrideRegistry", typeof(bool), false, ConfigurationPropertyOptions.None);

@@ -43,7 +43,7 @@ namespace VALLEMEX.WebParts.Diagnostics.LogWriters
 
 		internal override void MakeMessage(Message msg)
 		{
-			string fullMessage = string.Format("{0} {1} : {2} > {3}", msg.DateTime.ToString("ddd yyyy/MM/dd HH:mm:FFF"), msg.LogLevel.ToString(), msg.Source, msg.LogMessage);
+			string fullMessage = string.Format("{0} {1} : {2} > {3}", msg.DateTime.ToString("ddd yyyy/MM/dd HH:mm:ss.fffff"), msg.LogLevel.ToString(), msg.Source, msg.LogMessage);
 			this.Write(msg.LogLevel, fullMessage);
 		}
 
