@@ -11,23 +11,6 @@ using VALLEMEX.WebParts.ExtensionMethods;
 
 namespace VALLEMEX.WebParts.MediaPlayer
 {
-    #region Delivery Methods
-
-    public enum DeliveryMethod
-    {
-        [Description("Adaptive Smooth Streaming")]
-        AdaptiveStreaming,
-        [Description("Progressive Streaming")]
-        ProgressiveStreaming,  
-      
-        [Description("Streaming")]
-        Streaming,
-                 
-        [Description("Unkown")]
-        NotSpecified
-    }
-    #endregion
-    
     /// <summary>
     /// Copies the page's init parameters into static properties that MediaPlayer reads. Because
     /// they are static, one instance's settings apply to the whole application.

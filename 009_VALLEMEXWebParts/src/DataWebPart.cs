@@ -4,7 +4,6 @@ using System.Text;
 using System.Web.UI;
 using System.Web.UI.WebControls.WebParts;
 using Microsoft.SharePoint;
-using Microsoft.SharePoint.Utilities;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -252,10 +251,19 @@ namespace VALLEMEX.WebParts
                     }
                     catch (Exception)
                     {
-                        exceptionBuilder.Append(string.Format("<br><strong>Unable to find the field {0} on the list {1}", IdField, List));
+                        exceptionBuilder.Append(string.Format("<br><strong>Unable to find the field {0} on the list {1}</strong>", IdField, List));
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// The page's web parts, or null when the page has no WebPartManager. WebPartManager is read
+        /// here only: Mono's System.Web has none, so a method that does not call this runs there.
+        /// </summary>
+        protected System.Collections.ICollection PageWebParts
+        {
+            get { return this.WebPartManager == null ? null : this.WebPartManager.WebParts; }
         }
 
         private void TryMessagingMastersValid(StringBuilder PropertiesInitializedExceptionBuilder)
@@ -263,7 +271,7 @@ namespace VALLEMEX.WebParts
             if (!string.IsNullOrEmpty(MessagingMasters))
             {
                 // Only parts in normal chrome count, so a minimized master is reported as missing.
-                WebPartCollection webparts = this.WebPartManager.WebParts;
+                System.Collections.ICollection webparts = this.PageWebParts;
                 List<string> titles = new List<string>(webparts.Count);
                 foreach (WebPart part in webparts)
                 {

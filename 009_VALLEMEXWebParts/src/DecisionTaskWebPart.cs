@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Web.UI;
 using System.Web.UI.WebControls.WebParts;
 using Microsoft.SharePoint;
-using Microsoft.SharePoint.WebControls;
 using System.ComponentModel;
 
 namespace VALLEMEX.WebParts

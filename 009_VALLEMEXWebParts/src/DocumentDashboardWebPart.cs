@@ -6,9 +6,7 @@ using System.Text;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls.WebParts;
-using Microsoft.SharePoint.WebControls;
 using System.Collections;
-using ZenlaTro.SharePoint.AnnotationsDatePicker.Common;
 using Microsoft.SharePoint;
 
 
@@ -219,7 +217,7 @@ namespace VALLEMEX.WebParts
                             // The first entry that cannot be resolved adds this message and stops
                             // the loop. Later entries are not checked.
                             PropertiesInitializedExceptionBuilder.Append(
-                                string.Format("<br><strong>>Could not retrieve view fields from {0} View</strong>"
+                                string.Format("<br><strong>Could not retrieve view fields from {0} View</strong>"
                                                 , this.ListView, fieldsArr[i]));
                             return;
                         }
@@ -326,7 +324,7 @@ namespace VALLEMEX.WebParts
             // set.
             if (this._dirty)
             {
-                if (null != this.WebPartManager)
+                if (null != this.PageWebParts)
                 {
                     SetPersonalizationDirty();
                     this._dirty = false;

@@ -11,8 +11,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using Microsoft.SharePoint;
 using Microsoft.SharePoint.Administration;
-using Microsoft.SharePoint.WebControls;
-using Microsoft.SharePoint.WebPartPages;
 using System.Text;
 using System.Security.Cryptography;
 using System.Collections;
@@ -2462,7 +2460,7 @@ namespace VALLEMEX.WebParts
         {
             // Persists the values migrated by Load. Without a WebPartManager nothing is saved and
             // the flag stays set.
-            if (_dirty && null != WebPartManager)
+            if (_dirty && null != PageWebParts)
             {
                 this.SetPersonalizationDirty();
                 _dirty = false;

@@ -6,8 +6,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Xml.Serialization;
 using Microsoft.SharePoint;
-using Microsoft.SharePoint.WebControls;
-using Microsoft.SharePoint.WebPartPages;
 using System.Collections.Generic;
 using System.Collections;
 using VALLEMEX.WebParts.ExtensionMethods;
@@ -461,7 +459,7 @@ namespace VALLEMEX.WebParts
             aKBtnNext.Title = "Next Set";
 
             HtmlGenericControl kBtnNextSpan = new HtmlGenericControl("span");
-            aKBtnPrev.Controls.Add(kBtnNextSpan);
+            aKBtnNext.Controls.Add(kBtnNextSpan);
 
             sliderKitBtnNext.Controls.Add(aKBtnNext);
 
@@ -482,7 +480,7 @@ namespace VALLEMEX.WebParts
             aGoPrev.Title = "Previous Image";
 
             HtmlGenericControl divGioBtnPrevSpan = new HtmlGenericControl("span");
-            aKBtnPrev.Controls.Add(divGioBtnPrevSpan);
+            aGoPrev.Controls.Add(divGioBtnPrevSpan);
 
             divGoBtnPrev.Controls.Add(aGoPrev);
 
@@ -496,7 +494,7 @@ namespace VALLEMEX.WebParts
             aGoNext.Title = "Next Image";
 
             HtmlGenericControl divGioBtnNextSpan = new HtmlGenericControl("span");
-            aKBtnPrev.Controls.Add(divGioBtnNextSpan);
+            aGoNext.Controls.Add(divGioBtnNextSpan);
 
             divGoBtnNext.Controls.Add(aGoNext);
 
@@ -516,7 +514,7 @@ namespace VALLEMEX.WebParts
                 aPanel.Target = "_blank";
                 HtmlImage imgItem = new HtmlImage();
                 imgItem.Src = imageItem.ImageUrl;
-                imgItem.Alt = aPanel.Title;
+                imgItem.Alt = imageItem.Title;
                 aPanel.Controls.Add(imgItem);
                 divPanel.Controls.Add(aPanel);
 
@@ -597,7 +595,7 @@ namespace VALLEMEX.WebParts
         {
             // SetPersonalizationDirty needs a WebPartManager. Without one the flag stays set and
             // is tried again on the next init.
-            if (_dirty && null != WebPartManager)
+            if (_dirty && null != PageWebParts)
             {
                 SetPersonalizationDirty();
                 _dirty = false;

@@ -40,7 +40,7 @@ namespace VALLEMEX.WebParts
       {
          // SetPersonalizationDirty needs a WebPartManager. Without one the flag stays set and
          // nothing is marked.
-         if (this.m_dirty && null != this.WebPartManager)
+         if (this.m_dirty && null != this.PageWebParts)
          {
             this.SetPersonalizationDirty();
             this.m_dirty = false;

@@ -1,14 +1,10 @@
 using System;
 using System.ComponentModel;
-using Microsoft.SharePoint.WebControls;
 using System.Web.UI;
 using System.Web.UI.WebControls.WebParts;
 using System.Xml.Linq;
 using VALLEMEX.WebParts.Browser;
-using VALLEMEX.WebParts.Extensions;
-using VALLEMEX.WebParts.Caching;
 using VALLEMEX.WebParts.Common;
-using VALLEMEX.WebParts.Providers;
 using VALLEMEX.WebParts.MediaPlayer;
 
 namespace VALLEMEX.WebParts
@@ -170,7 +166,7 @@ namespace VALLEMEX.WebParts
                                 new XAttribute("src",
                                                string.Format("{0}(format=m3u8-aapl).m3u8",
                                                              MediaSource)),
-                                new XAttribute("autoplay", IsAutoPlay),
+                                IsAutoPlay ? new XAttribute("autoplay", "autoplay") : null,
                                 new XAttribute("controls", "true"));
 
             // DisableFormatting writes the element on one line, with no indentation or line breaks
@@ -185,7 +181,7 @@ namespace VALLEMEX.WebParts
                                 new XAttribute("src",
                                                string.Format("{0}",
                                                              MediaSource)),
-                                new XAttribute("autoplay", IsAutoPlay),
+                                IsAutoPlay ? new XAttribute("autoplay", "autoplay") : null,
                                 new XAttribute("controls", "true"),
                                 new XElement("source",
                                     new XAttribute("width", Width),

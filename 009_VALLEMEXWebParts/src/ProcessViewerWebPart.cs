@@ -7,21 +7,15 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Collections.Generic;
 using Microsoft.SharePoint;
-using Microsoft.SharePoint.Utilities;
-using Microsoft.SharePoint.WebControls;
-using Microsoft.SharePoint.WebPartPages;
 using System.Security.Permissions;
 using System.IO;
 using System.Text;
 using System.Drawing.Imaging;
 using System.Drawing;
-using Microsoft.SharePoint.WebPartPages.Communication;
 using SWCC = System.Web.Caching.Cache;
 using System.Globalization;
 using System.Configuration.Provider;
 using System.Resources;
-using ResourcesESRIViewerWP;
-using Microsoft.SharePoint.ApplicationRuntime;
 using System.Security.Principal;
 
 namespace VALLEMEX.WebParts

@@ -9,7 +9,6 @@ namespace VALLEMEX.WebParts
     using System.Web.UI;
     using System.Web.UI.WebControls.WebParts;
     using Microsoft.SharePoint;
-    using VALLEMEX.WebParts.Helpers;
 
     /// <summary>
     /// Drop-down of the distinct values of SelectorColumnName in the configured list view, loaded

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Configuration;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -17,8 +18,6 @@ using System.Xml.Linq;
 using Microsoft.Win32;
 using Microsoft.SharePoint;
 using Microsoft.SharePoint.Administration;
-using Microsoft.SharePoint.StsAdmin;
-using Microsoft.SharePoint.WebControls;
 
 using VALLEMEX.WebParts.Browser;
 using VALLEMEX.WebParts.Common;

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Text.RegularExpressions;
 using System.Web.UI.WebControls.WebParts;
-using Microsoft.SharePoint.WebPartPages;
 
 namespace VALLEMEX.WebParts
 {
@@ -725,7 +724,7 @@ namespace VALLEMEX.WebParts
             // An empty or null period means no date filling and is not checked.
             if (!string.IsNullOrEmpty(XAxisDatePeriod))
             {
-                string[] tokens = XAxisDatePeriod.Split(';');
+                string[] tokens = XAxisDatePeriod.Split(';', ',');
                 // One or two tokens cannot hold kind, count and start, so only the format message
                 // is added.
                 if (tokens.Length > 0 && tokens.Length < 3)

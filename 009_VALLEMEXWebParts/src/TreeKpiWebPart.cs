@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls.WebParts;
 using System.Runtime.InteropServices;
 using Microsoft.SharePoint;
-using Microsoft.SharePoint.WebControls;
 using System.ComponentModel;
 
 namespace VALLEMEX.WebParts

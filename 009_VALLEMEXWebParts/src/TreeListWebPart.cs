@@ -6,10 +6,7 @@ using System.Text;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls.WebParts;
-using Microsoft.SharePoint.WebControls;
 using System.Collections;
-using VALLEMEX.WebParts.Extensions;
-using ZenlaTro.SharePoint.AnnotationsDatePicker.Common;
 
 namespace VALLEMEX.WebParts
 {
@@ -230,7 +227,7 @@ namespace VALLEMEX.WebParts
             // set.
             if (this._dirty)
             {
-                if (null != this.WebPartManager)
+                if (null != this.PageWebParts)
                 {
                     SetPersonalizationDirty();
                     this._dirty = false;

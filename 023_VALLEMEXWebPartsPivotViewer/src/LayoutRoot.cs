@@ -12,12 +12,6 @@ using VALLEMEX.WebParts.ExtensionMethods;
 
 namespace VALLEMEX.WebParts.PivotViewer
 {
-    public enum PivotCollectionDataSourceType
-    {
-        [Description("Excel Based Collection")]
-        CXMLDataSource,
-    }
-
     public class LayoutRoot : WebPartControl
     {
         private PivotViewer _pivotViewer;

@@ -313,7 +313,7 @@ namespace VALLEMEX.WebParts.Deployment
         {
             Console.WriteLine( "Deploying feature files..." );
 
-            Logger.LogMessage( LogLevel.Success, "Deploying XAP files..." );
+            Logger.LogMessage( LogLevel.Success, "Deploying feature files..." );
 
             var directory = new DirectoryInfo( Directory.GetCurrentDirectory() );
             var source    = directory.Parent.Parent.Parent.FullName + "\\VALLEMEX.WebParts\\12";

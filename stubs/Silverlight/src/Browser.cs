@@ -1,0 +1,109 @@
+// Stand-in for Silverlight's System.Windows.Browser (the HTML bridge): answers from values the plug-in host sets.
+using System;
+using System.Collections.Generic;
+
+namespace System.Windows.Browser
+{
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Event)]
+    public sealed class ScriptableMemberAttribute : Attribute { }
+
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Interface)]
+    public sealed class ScriptableTypeAttribute : Attribute { }
+
+    /// <summary>A script object: its properties hold what is set; a function object runs the host's delegate.</summary>
+    public class ScriptObject
+    {
+        internal readonly Dictionary<string, object> Properties = new Dictionary<string, object>();
+        internal Func<object[], object> Function;
+
+        /// <summary>An undefined property answers null, as the bridge does.</summary>
+        public virtual object GetProperty(string name)
+        {
+            object value;
+            return Properties.TryGetValue(name, out value) ? value : null;
+        }
+
+        public virtual void SetProperty(string name, object value) { Properties[name] = value; }
+
+        public virtual object Invoke(string name, params object[] args)
+        {
+            var function = GetProperty(name) as ScriptObject;
+            if (function == null || function.Function == null)
+                throw new InvalidOperationException(string.Format("Failed to invoke: {0}.", name));
+            return function.Function(args);
+        }
+
+        public virtual object InvokeSelf(params object[] args)
+        {
+            if (Function == null)
+                throw new InvalidOperationException("Failed to invoke: not a function.");
+            return Function(args);
+        }
+    }
+
+    public abstract class HtmlObject : ScriptObject { }
+
+    public sealed class HtmlElement : HtmlObject
+    {
+        internal readonly Dictionary<string, string> Style = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+        internal HtmlElement(string id) { Id = id; }
+
+        public string Id { get; private set; }
+
+        public void SetStyleAttribute(string name, string value) { Style[name] = value; }
+
+        public string GetStyleAttribute(string name)
+        {
+            string value;
+            return Style.TryGetValue(name, out value) ? value : null;
+        }
+    }
+
+    public sealed class HtmlDocument : HtmlObject
+    {
+        internal readonly Dictionary<string, HtmlElement> Elements = new Dictionary<string, HtmlElement>();
+
+        public Uri DocumentUri { get; internal set; }
+
+        /// <summary>The pairs of the document URI's query string.</summary>
+        public IDictionary<string, string> QueryString
+        {
+            get
+            {
+                var pairs = new Dictionary<string, string>();
+                var query = DocumentUri == null ? string.Empty : DocumentUri.Query.TrimStart('?');
+                foreach (var pair in query.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    var at = pair.IndexOf('=');
+                    pairs[Uri.UnescapeDataString(at < 0 ? pair : pair.Substring(0, at))] = at < 0 ? string.Empty : Uri.UnescapeDataString(pair.Substring(at + 1));
+                }
+                return pairs;
+            }
+        }
+
+        /// <summary>An element the host did not put on the page answers null.</summary>
+        public HtmlElement GetElementById(string id)
+        {
+            HtmlElement element;
+            return Elements.TryGetValue(id, out element) ? element : null;
+        }
+    }
+
+    public sealed class HtmlWindow : HtmlObject { }
+
+    public static class HtmlPage
+    {
+        internal static HtmlDocument CurrentDocument = new HtmlDocument();
+        internal static HtmlWindow CurrentWindow = new HtmlWindow();
+
+        public static HtmlDocument Document { get { return CurrentDocument; } }
+        public static HtmlWindow Window { get { return CurrentWindow; } }
+
+        /// <summary>Makes the object reachable from the page's scripts as window property "name".</summary>
+        public static void RegisterScriptableObject(string scriptKey, object instance)
+        {
+            Silverlight.Stub.PluginHost.ScriptableObjects[scriptKey] = instance;
+        }
+    }
+}

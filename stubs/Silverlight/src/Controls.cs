@@ -1,0 +1,218 @@
+// Stand-in for Silverlight's System.Windows.Controls (core and SDK controls the code uses).
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Windows.Documents;
+using System.Windows.Markup;
+using System.Windows.Controls.Primitives;
+using System.Windows.Media;
+
+namespace System.Windows.Controls
+{
+    public class Button : ButtonBase { }
+
+    /// <summary>A collection that makes its owner the parent of what is added.</summary>
+    public class PresentationFrameworkCollection<T> : Collection<T>
+    {
+        internal DependencyObject Owner;
+
+        protected override void InsertItem(int index, T item)
+        {
+            base.InsertItem(index, item);
+            FrameworkElement.Adopt(Owner, item);
+        }
+
+        protected override void SetItem(int index, T item)
+        {
+            base.SetItem(index, item);
+            FrameworkElement.Adopt(Owner, item);
+        }
+    }
+
+    public sealed class UIElementCollection : PresentationFrameworkCollection<UIElement> { }
+    public sealed class RowDefinitionCollection : PresentationFrameworkCollection<RowDefinition> { }
+    public sealed class ColumnDefinitionCollection : PresentationFrameworkCollection<ColumnDefinition> { }
+
+    public class Control : FrameworkElement { }
+
+    [ContentProperty("Content")]
+    public class ContentControl : Control
+    {
+        object _content;
+        public object Content
+        {
+            get { return _content; }
+            set { _content = value; FrameworkElement.Adopt(this, value); }
+        }
+    }
+
+    [ContentProperty("Content")]
+    public class UserControl : Control
+    {
+        UIElement _content;
+        public UIElement Content
+        {
+            get { return _content; }
+            set { _content = value; FrameworkElement.Adopt(this, value); }
+        }
+    }
+
+    [ContentProperty("Children")]
+    public abstract class Panel : FrameworkElement
+    {
+        protected Panel() { Children = new UIElementCollection { Owner = this }; }
+        public Brush Background { get; set; }
+        public UIElementCollection Children { get; private set; }
+    }
+
+    public class Grid : Panel
+    {
+        public Grid()
+        {
+            RowDefinitions = new RowDefinitionCollection { Owner = this };
+            ColumnDefinitions = new ColumnDefinitionCollection { Owner = this };
+        }
+
+        public RowDefinitionCollection RowDefinitions { get; private set; }
+        public ColumnDefinitionCollection ColumnDefinitions { get; private set; }
+
+        public static void SetRow(FrameworkElement element, int value) { element.AttachedValues["Grid.Row"] = value; }
+        public static int GetRow(FrameworkElement element) { return element.GetAttached<int>("Grid.Row"); }
+        public static void SetColumn(FrameworkElement element, int value) { element.AttachedValues["Grid.Column"] = value; }
+        public static int GetColumn(FrameworkElement element) { return element.GetAttached<int>("Grid.Column"); }
+        public static void SetColumnSpan(FrameworkElement element, int value) { element.AttachedValues["Grid.ColumnSpan"] = value; }
+    }
+
+    public sealed class RowDefinition : DependencyObject
+    {
+        public GridLength Height { get; set; } = new GridLength(1.0, GridUnitType.Star);
+    }
+
+    public sealed class ColumnDefinition : DependencyObject
+    {
+        public GridLength Width { get; set; } = new GridLength(1.0, GridUnitType.Star);
+    }
+
+    public class StackPanel : Panel { }
+
+    [ContentProperty("Inlines")]
+    public sealed class TextBlock : FrameworkElement
+    {
+        public TextBlock() { Inlines = new InlineCollection { Owner = this }; }
+
+        public double FontSize { get; set; } = 11;
+        public FontWeight FontWeight { get; set; } = FontWeights.Normal;
+        public TextWrapping TextWrapping { get; set; } = TextWrapping.NoWrap;
+        public InlineCollection Inlines { get; private set; }
+
+        /// <summary>The text of the inlines; setting it replaces them with one Run.</summary>
+        public string Text
+        {
+            get
+            {
+                var text = new Text.StringBuilder();
+                foreach (var inline in Inlines)
+                    text.Append(inline is Run ? ((Run)inline).Text : inline is LineBreak ? "\n" : string.Empty);
+                return text.ToString();
+            }
+            set
+            {
+                Inlines.Clear();
+                if (!string.IsNullOrEmpty(value))
+                    Inlines.Add(value);
+            }
+        }
+    }
+
+    [ContentProperty("Child")]
+    public sealed class Border : FrameworkElement
+    {
+        UIElement _child;
+        public UIElement Child
+        {
+            get { return _child; }
+            set { _child = value; FrameworkElement.Adopt(this, value); }
+        }
+        public Brush Background { get; set; }
+        public Brush BorderBrush { get; set; }
+        public Thickness BorderThickness { get; set; }
+        public CornerRadius CornerRadius { get; set; }
+    }
+
+    public class ProgressBar : RangeBase
+    {
+        public bool IsIndeterminate { get; set; }
+    }
+
+    public sealed class Image : FrameworkElement
+    {
+        public ImageSource Source { get; set; }
+        public Stretch Stretch { get; set; } = Stretch.Uniform;
+    }
+
+    public static class ToolTipService
+    {
+        public static void SetToolTip(DependencyObject element, object value) { element.AttachedValues["ToolTipService.ToolTip"] = value; }
+        public static object GetToolTip(DependencyObject element) { return element.GetAttached<object>("ToolTipService.ToolTip"); }
+    }
+
+    /// <summary>SDK ChildWindow: Show puts it among the plug-in host's open pop-ups, Close or a DialogResult removes it.</summary>
+    public class ChildWindow : ContentControl
+    {
+        bool? _dialogResult;
+
+        public bool HasCloseButton { get; set; } = true;
+        public Brush OverlayBrush { get; set; }
+
+        public bool? DialogResult
+        {
+            get { return _dialogResult; }
+            set { _dialogResult = value; Close(); }
+        }
+
+        public void Show()
+        {
+            if (!Silverlight.Stub.PluginHost.OpenWindows.Contains(this))
+                Silverlight.Stub.PluginHost.OpenWindows.Add(this);
+        }
+
+        public void Close()
+        {
+            Silverlight.Stub.PluginHost.OpenWindows.Remove(this);
+        }
+    }
+
+    /// <summary>Rich text: the blocks hold what the code adds; nothing is laid out or edited.</summary>
+    [ContentProperty("Blocks")]
+    public class RichTextBox : Control
+    {
+        public RichTextBox()
+        {
+            Blocks = new BlockCollection { Owner = this };
+            Selection = new TextSelection();
+        }
+
+        public BlockCollection Blocks { get; private set; }
+        public TextSelection Selection { get; private set; }
+        public TextPointer ContentStart { get { return new TextPointer(this, 0); } }
+    }
+}
+
+namespace System.Windows.Controls.Primitives
+{
+    public abstract class ButtonBase : ContentControl
+    {
+        public event RoutedEventHandler Click;
+
+        /// <summary>Raises Click, as a user's click would.</summary>
+        internal void PerformClick()
+        {
+            var handler = Click;
+            if (handler != null)
+                handler(this, new RoutedEventArgs { OriginalSource = this });
+        }
+    }
+
+    public abstract class RangeBase : Control { }
+
+}

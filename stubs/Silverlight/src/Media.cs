@@ -1,0 +1,106 @@
+// Stand-in for Silverlight's System.Windows.Media, .Imaging, .Animation and System.Windows.Shapes.
+using System;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.Windows.Markup;
+
+namespace System.Windows.Media
+{
+    public struct Color
+    {
+        public byte A { get; set; }
+        public byte R { get; set; }
+        public byte G { get; set; }
+        public byte B { get; set; }
+
+        public static Color FromArgb(byte a, byte r, byte g, byte b) { return new Color { A = a, R = r, G = g, B = b }; }
+
+        public override bool Equals(object obj) { return obj is Color && ((Color)obj).ToString() == ToString(); }
+        public override int GetHashCode() { return (A << 24) | (R << 16) | (G << 8) | B; }
+        public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "#{0:X2}{1:X2}{2:X2}{3:X2}", A, R, G, B); }
+    }
+
+    /// <summary>Silverlight's fifteen named colours.</summary>
+    public static class Colors
+    {
+        public static Color Black { get { return Color.FromArgb(255, 0, 0, 0); } }
+        public static Color Blue { get { return Color.FromArgb(255, 0, 0, 255); } }
+        public static Color Brown { get { return Color.FromArgb(255, 165, 42, 42); } }
+        public static Color Cyan { get { return Color.FromArgb(255, 0, 255, 255); } }
+        public static Color DarkGray { get { return Color.FromArgb(255, 169, 169, 169); } }
+        public static Color Gray { get { return Color.FromArgb(255, 128, 128, 128); } }
+        public static Color Green { get { return Color.FromArgb(255, 0, 128, 0); } }
+        public static Color LightGray { get { return Color.FromArgb(255, 211, 211, 211); } }
+        public static Color Magenta { get { return Color.FromArgb(255, 255, 0, 255); } }
+        public static Color Orange { get { return Color.FromArgb(255, 255, 165, 0); } }
+        public static Color Purple { get { return Color.FromArgb(255, 128, 0, 128); } }
+        public static Color Red { get { return Color.FromArgb(255, 255, 0, 0); } }
+        public static Color Transparent { get { return Color.FromArgb(0, 255, 255, 255); } }
+        public static Color White { get { return Color.FromArgb(255, 255, 255, 255); } }
+        public static Color Yellow { get { return Color.FromArgb(255, 255, 255, 0); } }
+    }
+
+    public abstract class Brush : DependencyObject { }
+
+    public sealed class SolidColorBrush : Brush
+    {
+        public SolidColorBrush() { }
+        public SolidColorBrush(Color color) { Color = color; }
+        public Color Color { get; set; }
+        public override string ToString() { return Color.ToString(); }
+    }
+
+    public class FontFamily
+    {
+        public FontFamily(string familyName) { Source = familyName; }
+        public string Source { get; private set; }
+        public override string ToString() { return Source; }
+    }
+
+    public enum Stretch { None, Fill, Uniform, UniformToFill }
+
+    public abstract class ImageSource : DependencyObject { }
+}
+
+namespace System.Windows.Media.Imaging
+{
+    /// <summary>Holds its address; nothing is downloaded or decoded.</summary>
+    public sealed class BitmapImage : ImageSource
+    {
+        public BitmapImage() { }
+        public BitmapImage(Uri uriSource) { UriSource = uriSource; }
+        public Uri UriSource { get; set; }
+    }
+}
+
+namespace System.Windows.Media.Animation
+{
+    public abstract class Timeline : DependencyObject { }
+
+    public sealed class TimelineCollection : Collection<Timeline> { }
+
+    /// <summary>Holds its timelines; nothing is animated.</summary>
+    [ContentProperty("Children")]
+    public sealed class Storyboard : Timeline
+    {
+        public Storyboard() { Children = new TimelineCollection(); }
+        public TimelineCollection Children { get; private set; }
+    }
+
+    public sealed class DoubleAnimationUsingKeyFrames : Timeline { }
+}
+
+namespace System.Windows.Shapes
+{
+    using System.Windows.Media;
+
+    public abstract class Shape : FrameworkElement
+    {
+        public Brush Fill { get; set; }
+        public Brush Stroke { get; set; }
+        public double StrokeThickness { get; set; } = 1.0;
+    }
+
+    public sealed class Ellipse : Shape { }
+    public sealed class Rectangle : Shape { }
+}

@@ -1,0 +1,134 @@
+// Stand-in for the Silverlight plug-in's side of the runtime: what a host program sets and runs.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
+using System.Windows;
+using System.Windows.Browser;
+using System.Windows.Controls;
+using System.Windows.Threading;
+
+namespace Silverlight.Stub
+{
+    /// <summary>
+    /// The plug-in's part, for a host program (and tests): the page values the HTML bridge answers
+    /// with, the UI dispatcher's queue, Startup, and the open ChildWindows.
+    /// </summary>
+    public static class PluginHost
+    {
+        /// <summary>ChildWindows shown and not yet closed, in the order shown.</summary>
+        public static readonly List<ChildWindow> OpenWindows = new List<ChildWindow>();
+
+        /// <summary>Objects the app registered with HtmlPage.RegisterScriptableObject, by script key.</summary>
+        public static readonly Dictionary<string, object> ScriptableObjects = new Dictionary<string, object>();
+
+        /// <summary>The UI dispatcher.</summary>
+        public static Dispatcher Dispatcher { get { return Deployment.Current.Dispatcher; } }
+
+        /// <summary>
+        /// Starts afresh on the calling thread, which becomes the UI thread: a new dispatcher, its
+        /// SynchronizationContext installed (so WCF and other completions come back through the
+        /// queue), an empty page, no application, no open windows.
+        /// </summary>
+        public static void Reset()
+        {
+            Deployment.CurrentDeployment = new Deployment(new Dispatcher(Thread.CurrentThread));
+            SynchronizationContext.SetSynchronizationContext(new DispatcherSynchronizationContext(Deployment.CurrentDeployment.Dispatcher));
+            HtmlPage.CurrentDocument = new HtmlDocument();
+            HtmlPage.CurrentWindow = new HtmlWindow();
+            Application.Current = null;
+            OpenWindows.Clear();
+            ScriptableObjects.Clear();
+        }
+
+        /// <summary>Sets the page's address (HtmlPage.Document.DocumentUri and its QueryString).</summary>
+        public static void SetDocumentUri(Uri documentUri) { HtmlPage.Document.DocumentUri = documentUri; }
+
+        /// <summary>Puts an element with that id on the page (HtmlPage.Document.GetElementById finds it).</summary>
+        public static HtmlElement AddElement(string id)
+        {
+            var element = new HtmlElement(id);
+            HtmlPage.Document.Elements[id] = element;
+            return element;
+        }
+
+        /// <summary>Sets a window property, as a page script's global variable.</summary>
+        public static void SetWindowProperty(string name, object value) { HtmlPage.Window.SetProperty(name, value); }
+
+        /// <summary>Defines a page function: HtmlPage.Window.GetProperty(name) gives it, Invoke and InvokeSelf run the body.</summary>
+        public static ScriptObject DefineFunction(string name, Func<object[], object> body)
+        {
+            var function = new ScriptObject { Function = body };
+            HtmlPage.Window.SetProperty(name, function);
+            return function;
+        }
+
+        /// <summary>Raises the application's Startup with the parsed initParams (the app must be created on the UI thread).</summary>
+        public static void Start(Application application, IDictionary<string, string> initParams)
+        {
+            application.RaiseStartup(initParams);
+        }
+
+        /// <summary>Raises Loaded on the element and on everything below it, as the plug-in does once the tree is shown.</summary>
+        public static void RaiseLoaded(FrameworkElement element)
+        {
+            element.RaiseLoaded();
+            foreach (var child in Children(element))
+                if (child is FrameworkElement)
+                    RaiseLoaded((FrameworkElement)child);
+        }
+
+        /// <summary>Clicks a button: raises its Click.</summary>
+        public static void Click(System.Windows.Controls.Primitives.ButtonBase button) { button.PerformClick(); }
+
+        /// <summary>The visual children of an element: panel children, content, border child.</summary>
+        public static IEnumerable<object> Children(object element)
+        {
+            if (element is Panel)
+                foreach (var child in ((Panel)element).Children)
+                    yield return child;
+            else if (element is UserControl && ((UserControl)element).Content != null)
+                yield return ((UserControl)element).Content;
+            else if (element is ContentControl && ((ContentControl)element).Content != null)
+                yield return ((ContentControl)element).Content;
+            else if (element is Border && ((Border)element).Child != null)
+                yield return ((Border)element).Child;
+        }
+
+        /// <summary>
+        /// Runs the queued actions on the calling thread (the UI thread) until the queue is empty,
+        /// including those queued meanwhile. An exception goes to Application.UnhandledException,
+        /// as in Silverlight; with no application or handler it is rethrown. Returns how many ran.
+        /// </summary>
+        public static int RunPending() { return Run(TimeSpan.Zero, TimeSpan.Zero); }
+
+        /// <summary>
+        /// Runs the queue, waiting for more work (network completions, timers) until nothing has
+        /// come for <paramref name="quiet"/> or <paramref name="limit"/> has passed. Returns how many ran.
+        /// </summary>
+        public static int RunUntilIdle(TimeSpan quiet, TimeSpan limit) { return Run(quiet, limit); }
+
+        static int Run(TimeSpan quiet, TimeSpan limit)
+        {
+            var watch = Stopwatch.StartNew();
+            var count = 0;
+            Action action;
+            while (Dispatcher.TryDequeue(quiet, out action))
+            {
+                count++;
+                try
+                {
+                    action();
+                }
+                catch (Exception e)
+                {
+                    if (Application.Current == null || !Application.Current.RaiseUnhandledException(e))
+                        throw;
+                }
+                if (quiet > TimeSpan.Zero && watch.Elapsed > limit)
+                    break;
+            }
+            return count;
+        }
+    }
+}

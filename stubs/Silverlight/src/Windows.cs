@@ -1,0 +1,243 @@
+// Stand-in for Silverlight's System.Windows core types (DependencyObject, UIElement, FrameworkElement, Application, value types).
+using System;
+using System.Collections.Generic;
+using System.Windows.Markup;
+using System.Windows.Media;
+using System.Windows.Threading;
+
+namespace System.Windows
+{
+    public abstract class DependencyObject
+    {
+        // Attached property values (Grid.Row, ToolTipService.ToolTip, ...), keyed by owner and name.
+        internal readonly Dictionary<string, object> AttachedValues = new Dictionary<string, object>();
+
+        public Dispatcher Dispatcher { get { return Deployment.Current.Dispatcher; } }
+
+        internal T GetAttached<T>(string key)
+        {
+            object value;
+            return AttachedValues.TryGetValue(key, out value) ? (T)value : default(T);
+        }
+    }
+
+    /// <summary>The application's deployment; holds the UI dispatcher the plug-in host runs.</summary>
+    public sealed class Deployment : DependencyObject
+    {
+        internal static Deployment CurrentDeployment = new Deployment(new Dispatcher(System.Threading.Thread.CurrentThread));
+
+        internal Deployment(Dispatcher dispatcher) { UIDispatcher = dispatcher; }
+
+        internal readonly Dispatcher UIDispatcher;
+
+        public static Deployment Current { get { return CurrentDeployment; } }
+
+        public new Dispatcher Dispatcher { get { return UIDispatcher; } }
+    }
+
+    public delegate void RoutedEventHandler(object sender, RoutedEventArgs e);
+
+    public class RoutedEventArgs : EventArgs
+    {
+        public object OriginalSource { get; set; }
+    }
+
+    public enum HorizontalAlignment { Left, Center, Right, Stretch }
+    public enum VerticalAlignment { Top, Center, Bottom, Stretch }
+    public enum TextWrapping { Wrap = 1, NoWrap = 2 }
+    public enum TextAlignment { Center, Left, Right, Justify }
+
+    public abstract class UIElement : DependencyObject { }
+
+    public abstract class FrameworkElement : UIElement
+    {
+        // The names of the XAML the element came from (shared by all elements of one LoadComponent).
+        internal Dictionary<string, object> NameScope;
+
+        public string Name { get; set; }
+        public double Width { get; set; } = double.NaN;
+        public double Height { get; set; } = double.NaN;
+        public Thickness Margin { get; set; }
+        public HorizontalAlignment HorizontalAlignment { get; set; } = HorizontalAlignment.Stretch;
+        public VerticalAlignment VerticalAlignment { get; set; } = VerticalAlignment.Stretch;
+        public DependencyObject Parent { get; internal set; }
+
+        ResourceDictionary _resources;
+        public ResourceDictionary Resources
+        {
+            get { return _resources ?? (_resources = new ResourceDictionary()); }
+            set { _resources = value; }
+        }
+
+        public event RoutedEventHandler Loaded;
+
+        /// <summary>Raises Loaded; the plug-in host calls it once the element is in the tree.</summary>
+        internal void RaiseLoaded()
+        {
+            var handler = Loaded;
+            if (handler != null)
+                handler(this, new RoutedEventArgs { OriginalSource = this });
+        }
+
+        public object FindName(string name)
+        {
+            object found;
+            for (DependencyObject element = this; element != null; element = (element as FrameworkElement) == null ? null : ((FrameworkElement)element).Parent)
+            {
+                var scope = ((FrameworkElement)element).NameScope;
+                if (scope != null && scope.TryGetValue(name, out found))
+                    return found;
+            }
+            return null;
+        }
+
+        internal static void Adopt(DependencyObject parent, object child)
+        {
+            var element = child as FrameworkElement;
+            if (element != null)
+                element.Parent = parent;
+        }
+    }
+
+    public class ResourceDictionary : Dictionary<object, object>
+    {
+        public new object this[object key]
+        {
+            get { object value; return TryGetValue(key, out value) ? value : null; }
+            set { base[key] = value; }
+        }
+    }
+
+    public struct Thickness
+    {
+        public Thickness(double uniformLength) : this(uniformLength, uniformLength, uniformLength, uniformLength) { }
+        public Thickness(double left, double top, double right, double bottom) : this() { Left = left; Top = top; Right = right; Bottom = bottom; }
+        public double Left { get; set; }
+        public double Top { get; set; }
+        public double Right { get; set; }
+        public double Bottom { get; set; }
+        public override string ToString() { return string.Format(Globalization.CultureInfo.InvariantCulture, "{0},{1},{2},{3}", Left, Top, Right, Bottom); }
+    }
+
+    public struct CornerRadius
+    {
+        public CornerRadius(double uniformRadius) : this(uniformRadius, uniformRadius, uniformRadius, uniformRadius) { }
+        public CornerRadius(double topLeft, double topRight, double bottomRight, double bottomLeft) : this() { TopLeft = topLeft; TopRight = topRight; BottomRight = bottomRight; BottomLeft = bottomLeft; }
+        public double TopLeft { get; set; }
+        public double TopRight { get; set; }
+        public double BottomRight { get; set; }
+        public double BottomLeft { get; set; }
+    }
+
+    public enum GridUnitType { Auto, Pixel, Star }
+
+    public struct GridLength
+    {
+        public GridLength(double pixels) : this(pixels, GridUnitType.Pixel) { }
+        public GridLength(double value, GridUnitType type) : this() { Value = value; GridUnitType = type; }
+        public static GridLength Auto { get { return new GridLength(1.0, GridUnitType.Auto); } }
+        public double Value { get; private set; }
+        public GridUnitType GridUnitType { get; private set; }
+        public override string ToString() { return GridUnitType == GridUnitType.Auto ? "Auto" : GridUnitType == GridUnitType.Star ? Value + "*" : Value.ToString(Globalization.CultureInfo.InvariantCulture); }
+    }
+
+    public struct FontWeight
+    {
+        internal int Weight;
+        public override bool Equals(object obj) { return obj is FontWeight && ((FontWeight)obj).Weight == Weight; }
+        public override int GetHashCode() { return Weight; }
+        public override string ToString() { return Weight == 700 ? "Bold" : Weight == 400 ? "Normal" : Weight.ToString(); }
+    }
+
+    public static class FontWeights
+    {
+        public static FontWeight Normal { get { return new FontWeight { Weight = 400 }; } }
+        public static FontWeight Bold { get { return new FontWeight { Weight = 700 }; } }
+    }
+
+    public struct FontStyle
+    {
+        internal int Style;
+        public override bool Equals(object obj) { return obj is FontStyle && ((FontStyle)obj).Style == Style; }
+        public override int GetHashCode() { return Style; }
+        public override string ToString() { return Style == 1 ? "Italic" : "Normal"; }
+    }
+
+    public static class FontStyles
+    {
+        public static FontStyle Normal { get { return new FontStyle { Style = 0 }; } }
+        public static FontStyle Italic { get { return new FontStyle { Style = 1 }; } }
+    }
+
+    public sealed class TextDecorationCollection
+    {
+        internal string Kind;
+        public override string ToString() { return Kind; }
+    }
+
+    public static class TextDecorations
+    {
+        static readonly TextDecorationCollection _underline = new TextDecorationCollection { Kind = "Underline" };
+        public static TextDecorationCollection Underline { get { return _underline; } }
+    }
+
+    public sealed class StartupEventArgs : EventArgs
+    {
+        internal StartupEventArgs(IDictionary<string, string> initParams) { InitParams = initParams; }
+        public IDictionary<string, string> InitParams { get; private set; }
+    }
+
+    public class ApplicationUnhandledExceptionEventArgs : EventArgs
+    {
+        public ApplicationUnhandledExceptionEventArgs(Exception ex, bool handled) { ExceptionObject = ex; Handled = handled; }
+        public Exception ExceptionObject { get; set; }
+        public bool Handled { get; set; }
+    }
+
+    public delegate void StartupEventHandler(object sender, StartupEventArgs e);
+
+    public class Application
+    {
+        static Application _current;
+
+        public Application() { _current = this; }
+
+        public static Application Current { get { return _current; } internal set { _current = value; } }
+
+        public UIElement RootVisual { get; set; }
+
+        ResourceDictionary _resources;
+        public ResourceDictionary Resources
+        {
+            get { return _resources ?? (_resources = new ResourceDictionary()); }
+            set { _resources = value; }
+        }
+
+        public event StartupEventHandler Startup;
+        public event EventHandler<ApplicationUnhandledExceptionEventArgs> UnhandledException;
+
+        internal void RaiseStartup(IDictionary<string, string> initParams)
+        {
+            var handler = Startup;
+            if (handler != null)
+                handler(this, new StartupEventArgs(initParams));
+        }
+
+        /// <summary>Raises UnhandledException; false when the application has no handler.</summary>
+        internal bool RaiseUnhandledException(Exception e)
+        {
+            var handler = UnhandledException;
+            if (handler == null)
+                return false;
+            var args = new ApplicationUnhandledExceptionEventArgs(e, false);
+            handler(this, args);
+            return true;
+        }
+
+        /// <summary>Builds the component's elements from the XAML embedded at "/Assembly;component/path.xaml".</summary>
+        public static void LoadComponent(object component, Uri resourceLocator)
+        {
+            XamlLoader.Load(component, resourceLocator);
+        }
+    }
+}
