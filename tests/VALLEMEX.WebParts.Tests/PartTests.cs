@@ -26,9 +26,11 @@ namespace VALLEMEX.WebParts.Tests
         [Fact]
         public void ConfiguredPartSendsEveryKeyWithInternalNamesViewGuidAndAbsoluteWebUrl()
         {
+            string html = Part(Kpi + Tasks + "SelectorColumnName=Category");
+            Contains("function requestMasterState(name)|function selectedItemChanged(s)", html);
             Assert.Equal(
                 "webPartId=WebPartg_part1,webPartDisplayTitle=Untitled,width=,height=,serverCulture=en-US,kpiField=KPI,kpiValue1=Green,kpiValue2=Amber,kpiValue3=Red,chartTitle=,showOtherValues=False,selectorColumnName=TaskCategory,WebPartBorderColor=,WebPartBorderThickness=,maxLabelLength=,showLegends=False,webUrl=http://127.0.0.1:8080,list=Tasks,listView=3f1b6a2e-5c41-4d8e-9a57-1c2d3e4f5a01,idField=ID,ignoreFilter=False,messagingMasters=,webPartWebUrl=http://127.0.0.1:8080",
-                Run.InitParams(Part(Kpi + Tasks + "SelectorColumnName=Category")));
+                Run.InitParams(html));
         }
 
         [Theory]
@@ -44,7 +46,6 @@ namespace VALLEMEX.WebParts.Tests
         [InlineData("PivotViewerWebPart|PivotCollectionUrl=/collections/products.cxml", "pivotCollectionDataSourceType=CXMLDataSource,pivotCollectionUrl=/collections/products.cxml")]
         [InlineData("ProgressIndicator|" + Tasks + "ValueColumnName=% Complete|TargetValue=1|ValueCustomNumericFormat=#,##0.0", "valueColumnName=PercentComplete,aggregationMode=Sum,targetValue=1,|valueCustomNumericFormat=#~##0.0,")]
         [InlineData("TagCloudWebPart|" + Tasks + "TagCloudName=Category", "tagCloudName=Category,tagCloudFontScale=1,")]
-        [InlineData(Kpi + Tasks + "SelectorColumnName=Category", "kpiField=KPI,|function selectedItemChanged(s)|function requestMasterState(name)")]
         [InlineData("TreeListWebPart|" + Tasks + "HiddenColumns=Parent ID", "hiddenFields=ParentID,|width=600px,height=400px|function localStore(")]
         [InlineData("TreePhaseWebPart|" + Tasks + "PhaseField=Phase|Phases=Plan;Execute;Close|KpiFields=KPI Status|KpiValues=Green;Amber;Red", "phaseField=Phase,phases=Plan;Execute;Close,gateways=,kpiFields=KPI,")]
         [InlineData("HotSpotsWebPart|WebUrl=/|List=Locations|IdField=ID|MapPictureUrl=/SiteAssets/map.png|MapHotSpotXColumn=X Coordinate|MapHotSpotYColumn=Y Coordinate|HotSpotColorOrImage=Red", "mapHotSpotXColumn=X,mapHotSpotYColumn=Y,|hotspotColorOrImage=Red,|userHasEditListItemsPermissions=True")]
@@ -122,7 +123,7 @@ namespace VALLEMEX.WebParts.Tests
         }
 
         [Theory]
-        [InlineData("Mozilla/4.0 (compatible; MSIE 8.0; Windows NT 6.1)", "<object data=\"data:application/x-silverlight-2,\"")]
+        [InlineData("Mozilla/5.0 (Windows; U; Windows NT 6.1; en-US; rv:1.9.2.13) Gecko/20101203 Firefox/3.6.13", "<object data=\"data:application/x-silverlight-2,\"")]
         [InlineData("Mozilla/5.0 (X11; Linux x86_64; rv:10.0) Gecko/20100101 Firefox/10.0", "<div id=\"WebPartg_part1\">Your browser does not support Silverlight.")]
         public void AutomaticRenderModePicksByUserAgent(string userAgent, string expected)
         {

@@ -8,7 +8,7 @@ using Microsoft.SharePoint.Administration;
 
 namespace Microsoft.SharePoint
 {
-    public class SPSite
+    public class SPSite : IDisposable
     {
         private readonly XElement _site;
         private readonly string _path;
@@ -68,6 +68,10 @@ namespace Microsoft.SharePoint
             XElement web = _site.Elements("Web").FirstOrDefault(
                 w => string.Equals((string)w.Attribute("Url"), path, StringComparison.OrdinalIgnoreCase));
             return new SPWeb(web, path);
+        }
+
+        public void Dispose()
+        {
         }
     }
 

@@ -90,7 +90,15 @@ namespace System.Windows.Browser
         }
     }
 
-    public sealed class HtmlWindow : HtmlObject { }
+    public sealed class HtmlWindow : HtmlObject
+    {
+        /// <summary>There is no script engine: the script is written to standard error, as a browser's console would show it.</summary>
+        public object Eval(string code)
+        {
+            Console.Error.WriteLine("page script: " + code);
+            return null;
+        }
+    }
 
     public static class HtmlPage
     {

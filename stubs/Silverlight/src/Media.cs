@@ -42,6 +42,23 @@ namespace System.Windows.Media
 
     public abstract class Brush : DependencyObject { }
 
+    public sealed class GradientStop : DependencyObject
+    {
+        public Color Color { get; set; }
+        public double Offset { get; set; }
+    }
+
+    public sealed class GradientStopCollection : Collections.ObjectModel.Collection<GradientStop> { }
+
+    public sealed class LinearGradientBrush : Brush
+    {
+        public LinearGradientBrush() { GradientStops = new GradientStopCollection(); }
+        public Point StartPoint { get; set; }
+        public Point EndPoint { get; set; }
+        public GradientStopCollection GradientStops { get; private set; }
+        public override string ToString() { return string.Join(" > ", System.Linq.Enumerable.Select(GradientStops, s => s.Color.ToString())); }
+    }
+
     public sealed class SolidColorBrush : Brush
     {
         public SolidColorBrush() { }
@@ -75,19 +92,63 @@ namespace System.Windows.Media.Imaging
 
 namespace System.Windows.Media.Animation
 {
-    public abstract class Timeline : DependencyObject { }
+    public abstract class Timeline : DependencyObject
+    {
+        public TimeSpan? BeginTime { get; set; }
+    }
 
     public sealed class TimelineCollection : Collection<Timeline> { }
 
-    /// <summary>Holds its timelines; nothing is animated.</summary>
+    /// <summary>
+    /// Holds its timelines; nothing is animated: Begin ends the storyboard at once, raising
+    /// Completed through the dispatcher, as the plug-in does when the time line is over.
+    /// </summary>
     [ContentProperty("Children")]
     public sealed class Storyboard : Timeline
     {
         public Storyboard() { Children = new TimelineCollection(); }
         public TimelineCollection Children { get; private set; }
+
+        public event EventHandler Completed;
+
+        public void Begin()
+        {
+            Dispatcher.BeginInvoke(() =>
+            {
+                var handler = Completed;
+                if (handler != null)
+                    handler(this, EventArgs.Empty);
+            });
+        }
+
+        public void Stop() { }
+
+        public static void SetTargetName(Timeline element, string name) { element.AttachedValues["Storyboard.TargetName"] = name; }
+        public static void SetTargetProperty(Timeline element, PropertyPath path) { element.AttachedValues["Storyboard.TargetProperty"] = path; }
     }
 
-    public sealed class DoubleAnimationUsingKeyFrames : Timeline { }
+    public struct KeyTime
+    {
+        public TimeSpan TimeSpan { get; private set; }
+        public static implicit operator KeyTime(TimeSpan timeSpan) { return new KeyTime { TimeSpan = timeSpan }; }
+    }
+
+    public abstract class DoubleKeyFrame : DependencyObject
+    {
+        public KeyTime KeyTime { get; set; }
+        public double Value { get; set; }
+    }
+
+    public sealed class LinearDoubleKeyFrame : DoubleKeyFrame { }
+
+    public sealed class DoubleKeyFrameCollection : Collection<DoubleKeyFrame> { }
+
+    [ContentProperty("KeyFrames")]
+    public sealed class DoubleAnimationUsingKeyFrames : Timeline
+    {
+        public DoubleAnimationUsingKeyFrames() { KeyFrames = new DoubleKeyFrameCollection(); }
+        public DoubleKeyFrameCollection KeyFrames { get; private set; }
+    }
 }
 
 namespace System.Windows.Shapes

@@ -19,6 +19,9 @@ namespace Silverlight.Stub
         /// <summary>ChildWindows shown and not yet closed, in the order shown.</summary>
         public static readonly List<ChildWindow> OpenWindows = new List<ChildWindow>();
 
+        /// <summary>Elements built from XAML (Application.LoadComponent), shown or not, in the order built.</summary>
+        public static readonly List<FrameworkElement> Components = new List<FrameworkElement>();
+
         /// <summary>Objects the app registered with HtmlPage.RegisterScriptableObject, by script key.</summary>
         public static readonly Dictionary<string, object> ScriptableObjects = new Dictionary<string, object>();
 
@@ -38,6 +41,7 @@ namespace Silverlight.Stub
             HtmlPage.CurrentWindow = new HtmlWindow();
             Application.Current = null;
             OpenWindows.Clear();
+            Components.Clear();
             ScriptableObjects.Clear();
         }
 

@@ -47,7 +47,40 @@ namespace System.Windows
     public enum TextWrapping { Wrap = 1, NoWrap = 2 }
     public enum TextAlignment { Center, Left, Right, Justify }
 
-    public abstract class UIElement : DependencyObject { }
+    public enum Visibility { Visible, Collapsed }
+
+    public abstract class UIElement : DependencyObject
+    {
+        public Visibility Visibility { get; set; }
+    }
+
+    public sealed class PropertyPath
+    {
+        public PropertyPath(string path) { Path = path; }
+        public string Path { get; private set; }
+    }
+
+    public struct Point
+    {
+        public Point(double x, double y) : this() { X = x; Y = y; }
+        public double X { get; set; }
+        public double Y { get; set; }
+    }
+
+    public struct Size
+    {
+        public Size(double width, double height) : this() { Width = width; Height = height; }
+        public double Width { get; set; }
+        public double Height { get; set; }
+    }
+
+    /// <summary>Layout's size change; nothing lays elements out, so no element raises it.</summary>
+    public class SizeChangedEventArgs : RoutedEventArgs
+    {
+        public Size NewSize { get; internal set; }
+    }
+
+    public delegate void SizeChangedEventHandler(object sender, SizeChangedEventArgs e);
 
     public abstract class FrameworkElement : UIElement
     {
@@ -70,6 +103,11 @@ namespace System.Windows
         }
 
         public event RoutedEventHandler Loaded;
+        public event SizeChangedEventHandler SizeChanged;
+
+        /// <summary>Nothing is laid out: the size set, else 0.</summary>
+        public double ActualWidth { get { return double.IsNaN(Width) ? 0 : Width; } }
+        public double ActualHeight { get { return double.IsNaN(Height) ? 0 : Height; } }
 
         /// <summary>Raises Loaded; the plug-in host calls it once the element is in the tree.</summary>
         internal void RaiseLoaded()
@@ -215,6 +253,7 @@ namespace System.Windows
 
         public event StartupEventHandler Startup;
         public event EventHandler<ApplicationUnhandledExceptionEventArgs> UnhandledException;
+        public event EventHandler Exit;
 
         internal void RaiseStartup(IDictionary<string, string> initParams)
         {

@@ -29,6 +29,8 @@ namespace System.Windows
         public static void Load(object component, Uri resourceLocator)
         {
             var location = resourceLocator.OriginalString;
+            if (component is FrameworkElement)
+                Silverlight.Stub.PluginHost.Components.Add((FrameworkElement)component);
             var at = location.IndexOf(";component/", StringComparison.OrdinalIgnoreCase);
             if (at < 0)
                 throw new ArgumentException("Expected /Assembly;component/path: " + location, "resourceLocator");
@@ -331,6 +333,8 @@ namespace System.Windows
                     n = new[] { n[0], n[0], n[0], n[0] };
                 return type == typeof(Thickness) ? (object)new Thickness(n[0], n[1], n[2], n[3]) : new CornerRadius(n[0], n[1], n[2], n[3]);
             }
+            if (type == typeof(PropertyPath))
+                return new PropertyPath(text);
             if (type == typeof(GridLength))
             {
                 if (text == "Auto")

@@ -38,6 +38,18 @@ namespace VALLEMEX.WebParts.Common.SharepointLists {
                 base(binding, remoteAddress) {
         }
         
+        /// <summary>
+        /// Raises the completion on the caller's SynchronizationContext (the UI thread), as
+        /// ClientBase does in Silverlight; Mono's ClientBase raises it on the network thread.
+        /// </summary>
+        private static System.Threading.SendOrPostCallback OnCallerContext(System.Threading.SendOrPostCallback callback) {
+            System.Threading.SynchronizationContext context = System.Threading.SynchronizationContext.Current;
+            if ((context == null)) {
+                return callback;
+            }
+            return state => context.Post(callback, state);
+        }
+        
         /// <remarks/>
         public event System.EventHandler<GetListAndViewCompletedEventArgs> GetListAndViewCompleted;
         
@@ -102,7 +114,7 @@ namespace VALLEMEX.WebParts.Common.SharepointLists {
             }
             base.InvokeAsync(this.onBeginGetListAndViewDelegate, new object[] {
                         listName,
-                        viewName}, this.onEndGetListAndViewDelegate, this.onGetListAndViewCompletedDelegate, userState);
+                        viewName}, this.onEndGetListAndViewDelegate, OnCallerContext(this.onGetListAndViewCompletedDelegate), userState);
         }
         
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
@@ -172,7 +184,7 @@ namespace VALLEMEX.WebParts.Common.SharepointLists {
                         viewFields,
                         rowLimit,
                         queryOptions,
-                        webID}, this.onEndGetListItemsDelegate, this.onGetListItemsCompletedDelegate, userState);
+                        webID}, this.onEndGetListItemsDelegate, OnCallerContext(this.onGetListItemsCompletedDelegate), userState);
         }
         
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
@@ -227,7 +239,7 @@ namespace VALLEMEX.WebParts.Common.SharepointLists {
             }
             base.InvokeAsync(this.onBeginUpdateListItemsDelegate, new object[] {
                         listName,
-                        updates}, this.onEndUpdateListItemsDelegate, this.onUpdateListItemsCompletedDelegate, userState);
+                        updates}, this.onEndUpdateListItemsDelegate, OnCallerContext(this.onUpdateListItemsCompletedDelegate), userState);
         }
         
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
@@ -282,7 +294,7 @@ namespace VALLEMEX.WebParts.Common.SharepointLists {
             }
             base.InvokeAsync(this.onBeginGetAttachmentCollectionDelegate, new object[] {
                         listName,
-                        listItemID}, this.onEndGetAttachmentCollectionDelegate, this.onGetAttachmentCollectionCompletedDelegate, userState);
+                        listItemID}, this.onEndGetAttachmentCollectionDelegate, OnCallerContext(this.onGetAttachmentCollectionCompletedDelegate), userState);
         }
     }
     
