@@ -712,7 +712,7 @@ namespace VALLEMEX.WebParts
         }
 
         /// <summary>
-        /// Checks the date-period setting by splitting on semicolons. The start and end dates stay
+        /// Checks the date-period setting by splitting on semicolons or commas. The start and end dates stay
         /// DateTime.MinValue when they do not parse.
         /// </summary>
         private void IsXAxisDatePeriodValid(System.Text.StringBuilder exceptionBuilder)

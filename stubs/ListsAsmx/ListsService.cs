@@ -102,7 +102,7 @@ namespace ListsAsmx
         private static XElement Invoke(SPWeb web, XElement request)
         {
             string operation = request.Name.LocalName;
-            SPList list = FindList(web, Arg(request, "listName"));
+            SPList list = web.Lists[Arg(request, "listName")];
             XElement result;
             switch (operation)
             {
@@ -127,24 +127,12 @@ namespace ListsAsmx
         }
 
         /// <summary>
-        /// A list by title or by its {GUID} Id.
+        /// A view by its GUID; the first view when none is named.
         /// </summary>
-        private static SPList FindList(SPWeb web, string name)
+        private static XElement FindView(SPList list, string id)
         {
-            XElement byId = web.Element.Elements("List").FirstOrDefault(l => l.Attribute("Id") != null && name.Trim('{', '}').Equals((string)l.Attribute("Id"), StringComparison.OrdinalIgnoreCase));
-            return byId != null ? web.Lists[(string)byId.Attribute("Title")] : web.Lists[name];
-        }
-
-        /// <summary>
-        /// A view by {GUID} or name; the first view when none is named.
-        /// </summary>
-        private static XElement FindView(SPList list, string name)
-        {
-            if (string.IsNullOrEmpty(name))
-                return list.Element.Elements("View").First();
-            Guid id;
-            return Guid.TryParse(name, out id) ? list.Element.Elements("View").Single(v => new Guid((string)v.Attribute("Id")) == id)
-                                               : list.Element.Elements("View").Single(v => (string)v.Attribute("Name") == name);
+            return string.IsNullOrEmpty(id) ? list.Element.Elements("View").First()
+                                            : list.Element.Elements("View").Single(v => new Guid((string)v.Attribute("Id")) == new Guid(id));
         }
 
         private static string SiteUrl(SPList list)
@@ -156,7 +144,6 @@ namespace ListsAsmx
         {
             return new XElement(Sp + "List",
                 new XAttribute("Title", (string)list.Element.Attribute("Title")),
-                new XAttribute("BaseType", (int)list.BaseType),
                 new XElement(Sp + "Fields", list.Element.Elements("Field").Select(f => new XElement(Sp + "Field",
                     f.Attributes(),
                     f.Elements("Choice").Any() ? new XElement(Sp + "CHOICES", f.Elements("Choice").Select(c => new XElement(Sp + "CHOICE", c.Value))) : null))));
@@ -166,7 +153,6 @@ namespace ListsAsmx
         {
             return new XElement(Sp + "View",
                 new XAttribute("Name", new Guid((string)view.Attribute("Id")).ToString("B").ToUpperInvariant()),
-                new XAttribute("DisplayName", (string)view.Attribute("Name")),
                 new XElement(Sp + "ViewFields", view.Elements("FieldRef").Select(f => new XElement(Sp + "FieldRef", new XAttribute("Name", (string)f.Attribute("Name"))))));
         }
 
@@ -179,10 +165,7 @@ namespace ListsAsmx
             XElement viewFields = request.Element(Sp + "viewFields") == null ? null : request.Element(Sp + "viewFields").Elements().FirstOrDefault();
             var fields = (viewFields != null && viewFields.Elements().Any() ? viewFields : view).Elements()
                 .Where(f => f.Name.LocalName == "FieldRef").Select(f => (string)f.Attribute("Name")).ToList();
-            int rowLimit;
-            if (!int.TryParse(Arg(request, "rowLimit"), out rowLimit) || rowLimit <= 0)
-                rowLimit = 100;
-
+            int rowLimit = int.Parse(Arg(request, "rowLimit"));
             var rows = Caml.Apply(list, string.Concat(query.Elements().Select(e => e.ToString())))
                 .Take(rowLimit).Select(i => Row(list, i, fields)).ToList();
             return new XElement("listitems",
@@ -210,35 +193,22 @@ namespace ListsAsmx
         }
 
         /// <summary>
-        /// Runs a Batch of Update, New and Delete methods on the running data; each Result carries
-        /// the row as it now stands.
+        /// Runs a Batch of Update methods on the running data; each Result carries the row as it
+        /// now stands.
         /// </summary>
         private static XElement UpdateListItems(SPList list, XElement batch)
         {
             var results = new XElement(Sp + "Results");
             foreach (XElement method in batch.Elements("Method"))
             {
-                string cmd = (string)method.Attribute("Cmd");
                 var values = method.Elements("Field").ToDictionary(f => (string)f.Attribute("Name"), f => f.Value);
-                XElement item;
-                if (cmd == "New")
-                {
-                    int next = list.Element.Elements("Item").Select(i => int.Parse((string)i.Attribute("ID"))).DefaultIfEmpty(0).Max() + 1;
-                    item = new XElement("Item", new XAttribute("ID", next));
-                    list.Element.Add(item);
-                }
-                else
-                    item = list.Element.Elements("Item").First(i => (string)i.Attribute("ID") == values["ID"]);
+                XElement item = list.Element.Elements("Item").First(i => (string)i.Attribute("ID") == values["ID"]);
+                foreach (var value in values.Where(v => v.Key != "ID"))
+                    item.SetAttributeValue(value.Key, string.IsNullOrEmpty(value.Value) ? null : value.Value);
 
-                if (cmd == "Delete")
-                    item.Remove();
-                else
-                    foreach (var value in values.Where(v => v.Key != "ID"))
-                        item.SetAttributeValue(value.Key, string.IsNullOrEmpty(value.Value) ? null : value.Value);
-
-                results.Add(new XElement(Sp + "Result", new XAttribute("ID", method.Attribute("ID").Value + "," + cmd),
+                results.Add(new XElement(Sp + "Result", new XAttribute("ID", method.Attribute("ID").Value + "," + (string)method.Attribute("Cmd")),
                     new XElement(Sp + "ErrorCode", "0x00000000"),
-                    cmd == "Delete" ? null : Row(list, item, list.Element.Elements("Field").Select(f => (string)f.Attribute("Name")))));
+                    Row(list, item, list.Element.Elements("Field").Select(f => (string)f.Attribute("Name")))));
             }
             return results;
         }

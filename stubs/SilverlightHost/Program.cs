@@ -4,7 +4,6 @@
 // each time it has changed. Usage:
 //   SilverlightHost.exe <app assembly> "<initParams>" [page URL] [--event "<selectedItemChanged xml>"]...
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -134,15 +133,13 @@ namespace SilverlightHost
                 text.AppendLine("(pop-up)");
                 Print(window, 1, text, shown);
             }
-            foreach (FrameworkElement component in PluginHost.Components.Where(c => !shown.Contains(c) && !(c is Application)).ToList())
+            foreach (FrameworkElement component in PluginHost.Components.Where(c => !shown.Contains(c)).ToList())
             {
                 text.AppendLine("(built, not shown)");
                 Print(component, 1, text, shown);
             }
             return text.ToString();
         }
-
-        private static readonly string[] Shown = { "Text", "Value", "Minimum", "Maximum", "IsChecked", "SelectedIndex", "Header", "Source" };
 
         private static void Print(object element, int depth, StringBuilder text, HashSet<object> shown)
         {
@@ -152,15 +149,8 @@ namespace SilverlightHost
             var framework = element as FrameworkElement;
             if (framework != null && !string.IsNullOrEmpty(framework.Name))
                 text.Append(" #").Append(framework.Name);
-            foreach (string name in Shown)
-            {
-                PropertyInfo property = element.GetType().GetProperty(name);
-                object value = property == null ? null : property.GetValue(element, null);
-                if (value != null && !(value is ICollection))
-                    text.AppendFormat(" {0}=\"{1}\"", name, value);
-            }
-            if (element is ContentControl && ((ContentControl)element).Content is string)
-                text.AppendFormat(" Content=\"{0}\"", ((ContentControl)element).Content);
+            if (element is TextBlock)
+                text.AppendFormat(" Text=\"{0}\"", ((TextBlock)element).Text);
             if (element is UIElement && ((UIElement)element).Visibility != Visibility.Visible)
                 text.Append(" Visibility=").Append(((UIElement)element).Visibility);
             text.AppendLine();

@@ -52,12 +52,6 @@ namespace System.Windows.Browser
         public string Id { get; private set; }
 
         public void SetStyleAttribute(string name, string value) { Style[name] = value; }
-
-        public string GetStyleAttribute(string name)
-        {
-            string value;
-            return Style.TryGetValue(name, out value) ? value : null;
-        }
     }
 
     public sealed class HtmlDocument : HtmlObject
@@ -65,22 +59,6 @@ namespace System.Windows.Browser
         internal readonly Dictionary<string, HtmlElement> Elements = new Dictionary<string, HtmlElement>();
 
         public Uri DocumentUri { get; internal set; }
-
-        /// <summary>The pairs of the document URI's query string.</summary>
-        public IDictionary<string, string> QueryString
-        {
-            get
-            {
-                var pairs = new Dictionary<string, string>();
-                var query = DocumentUri == null ? string.Empty : DocumentUri.Query.TrimStart('?');
-                foreach (var pair in query.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
-                {
-                    var at = pair.IndexOf('=');
-                    pairs[Uri.UnescapeDataString(at < 0 ? pair : pair.Substring(0, at))] = at < 0 ? string.Empty : Uri.UnescapeDataString(pair.Substring(at + 1));
-                }
-                return pairs;
-            }
-        }
 
         /// <summary>An element the host did not put on the page answers null.</summary>
         public HtmlElement GetElementById(string id)

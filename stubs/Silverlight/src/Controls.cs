@@ -203,14 +203,6 @@ namespace System.Windows.Controls.Primitives
     public abstract class ButtonBase : ContentControl
     {
         public event RoutedEventHandler Click;
-
-        /// <summary>Raises Click, as a user's click would.</summary>
-        internal void PerformClick()
-        {
-            var handler = Click;
-            if (handler != null)
-                handler(this, new RoutedEventArgs { OriginalSource = this });
-        }
     }
 
     public abstract class RangeBase : Control { }

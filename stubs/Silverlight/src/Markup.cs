@@ -45,9 +45,3 @@ namespace System.Windows.Ink
     /// <summary>Only here because the code imports the namespace.</summary>
     public sealed class StrokeCollection { }
 }
-
-namespace System.Windows.AutomationPeers
-{
-    /// <summary>Only here because the code imports the namespace.</summary>
-    public abstract class AutomationPeer { }
-}

@@ -56,7 +56,6 @@ namespace System.Windows.Media
         public Point StartPoint { get; set; }
         public Point EndPoint { get; set; }
         public GradientStopCollection GradientStops { get; private set; }
-        public override string ToString() { return string.Join(" > ", System.Linq.Enumerable.Select(GradientStops, s => s.Color.ToString())); }
     }
 
     public sealed class SolidColorBrush : Brush
@@ -122,9 +121,6 @@ namespace System.Windows.Media.Animation
         }
 
         public void Stop() { }
-
-        public static void SetTargetName(Timeline element, string name) { element.AttachedValues["Storyboard.TargetName"] = name; }
-        public static void SetTargetProperty(Timeline element, PropertyPath path) { element.AttachedValues["Storyboard.TargetProperty"] = path; }
     }
 
     public struct KeyTime

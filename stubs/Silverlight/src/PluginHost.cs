@@ -45,19 +45,11 @@ namespace Silverlight.Stub
             ScriptableObjects.Clear();
         }
 
-        /// <summary>Sets the page's address (HtmlPage.Document.DocumentUri and its QueryString).</summary>
+        /// <summary>Sets the page's address (HtmlPage.Document.DocumentUri).</summary>
         public static void SetDocumentUri(Uri documentUri) { HtmlPage.Document.DocumentUri = documentUri; }
 
         /// <summary>Puts an element with that id on the page (HtmlPage.Document.GetElementById finds it).</summary>
-        public static HtmlElement AddElement(string id)
-        {
-            var element = new HtmlElement(id);
-            HtmlPage.Document.Elements[id] = element;
-            return element;
-        }
-
-        /// <summary>Sets a window property, as a page script's global variable.</summary>
-        public static void SetWindowProperty(string name, object value) { HtmlPage.Window.SetProperty(name, value); }
+        public static void AddElement(string id) { HtmlPage.Document.Elements[id] = new HtmlElement(id); }
 
         /// <summary>Defines a page function: HtmlPage.Window.GetProperty(name) gives it, Invoke and InvokeSelf run the body.</summary>
         public static ScriptObject DefineFunction(string name, Func<object[], object> body)
@@ -82,9 +74,6 @@ namespace Silverlight.Stub
                     RaiseLoaded((FrameworkElement)child);
         }
 
-        /// <summary>Clicks a button: raises its Click.</summary>
-        public static void Click(System.Windows.Controls.Primitives.ButtonBase button) { button.PerformClick(); }
-
         /// <summary>The visual children of an element: panel children, content, border child.</summary>
         public static IEnumerable<object> Children(object element)
         {
@@ -100,26 +89,17 @@ namespace Silverlight.Stub
         }
 
         /// <summary>
-        /// Runs the queued actions on the calling thread (the UI thread) until the queue is empty,
-        /// including those queued meanwhile. An exception goes to Application.UnhandledException,
-        /// as in Silverlight; with no application or handler it is rethrown. Returns how many ran.
+        /// Runs the queue on the calling thread (the UI thread), waiting for more work (network
+        /// completions, timers) until nothing has come for <paramref name="quiet"/> or
+        /// <paramref name="limit"/> has passed. An exception goes to Application.UnhandledException,
+        /// as in Silverlight; with no application or handler it is rethrown.
         /// </summary>
-        public static int RunPending() { return Run(TimeSpan.Zero, TimeSpan.Zero); }
-
-        /// <summary>
-        /// Runs the queue, waiting for more work (network completions, timers) until nothing has
-        /// come for <paramref name="quiet"/> or <paramref name="limit"/> has passed. Returns how many ran.
-        /// </summary>
-        public static int RunUntilIdle(TimeSpan quiet, TimeSpan limit) { return Run(quiet, limit); }
-
-        static int Run(TimeSpan quiet, TimeSpan limit)
+        public static void RunUntilIdle(TimeSpan quiet, TimeSpan limit)
         {
             var watch = Stopwatch.StartNew();
-            var count = 0;
             Action action;
-            while (Dispatcher.TryDequeue(quiet, out action))
+            while (watch.Elapsed <= limit && Dispatcher.TryDequeue(quiet, out action))
             {
-                count++;
                 try
                 {
                     action();
@@ -129,10 +109,7 @@ namespace Silverlight.Stub
                     if (Application.Current == null || !Application.Current.RaiseUnhandledException(e))
                         throw;
                 }
-                if (quiet > TimeSpan.Zero && watch.Elapsed > limit)
-                    break;
             }
-            return count;
         }
     }
 }

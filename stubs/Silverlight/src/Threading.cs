@@ -8,7 +8,7 @@ namespace System.Windows.Threading
 {
     /// <summary>
     /// The UI thread's queue. BeginInvoke only queues; the plug-in host runs the queue on the thread
-    /// it owns (Silverlight.Stub.PluginHost.RunPending / RunUntilIdle). CheckAccess is true on that thread.
+    /// it owns (Silverlight.Stub.PluginHost.RunUntilIdle). CheckAccess is true on that thread.
     /// </summary>
     public sealed class Dispatcher
     {

@@ -54,12 +54,6 @@ namespace System.Windows
         public Visibility Visibility { get; set; }
     }
 
-    public sealed class PropertyPath
-    {
-        public PropertyPath(string path) { Path = path; }
-        public string Path { get; private set; }
-    }
-
     public struct Point
     {
         public Point(double x, double y) : this() { X = x; Y = y; }
@@ -107,7 +101,6 @@ namespace System.Windows
 
         /// <summary>Nothing is laid out: the size set, else 0.</summary>
         public double ActualWidth { get { return double.IsNaN(Width) ? 0 : Width; } }
-        public double ActualHeight { get { return double.IsNaN(Height) ? 0 : Height; } }
 
         /// <summary>Raises Loaded; the plug-in host calls it once the element is in the tree.</summary>
         internal void RaiseLoaded()

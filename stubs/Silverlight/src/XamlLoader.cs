@@ -333,8 +333,6 @@ namespace System.Windows
                     n = new[] { n[0], n[0], n[0], n[0] };
                 return type == typeof(Thickness) ? (object)new Thickness(n[0], n[1], n[2], n[3]) : new CornerRadius(n[0], n[1], n[2], n[3]);
             }
-            if (type == typeof(PropertyPath))
-                return new PropertyPath(text);
             if (type == typeof(GridLength))
             {
                 if (text == "Auto")
