@@ -1,75 +1,23 @@
 using System;
-using System.Diagnostics;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
-using System.Web;
 using System.Xml.Linq;
-using ListsAsmx;
 using VALLEMEX.WebParts.Common;
+using VALLEMEX.WebParts.Tests.Shared;
 using Xunit;
 
 namespace VALLEMEX.WebParts.ProgressIndicator.Tests
 {
-    /// <summary>
-    /// The Lists.asmx stand-in on a free loopback port, with the site data's webs pointing at it.
-    /// </summary>
-    public sealed class ListsServer : IDisposable
-    {
-        public readonly string Url;
-        private readonly ListsService _service;
-
-        public ListsServer()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            Url = "http://127.0.0.1:" + port;
-            Environment.SetEnvironmentVariable("VALLEMEX_SITE_URL", Url);
-            // The test runner shadow-copies the stand-in, so its data file is named from here.
-            Environment.SetEnvironmentVariable("VALLEMEX_SITE_DATA", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SiteData", "demo-site.xml"));
-            _service = new ListsService(port);
-        }
-
-        public void Dispose()
-        {
-            _service.Dispose();
-        }
-    }
-
     public class ProgressIndicatorTests : IClassFixture<ListsServer>
     {
         private const string CostsView = "{6C2A9E71-3D4B-4F58-8A6E-0B1C2D3E4F01}";
-        private static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
         private readonly ListsServer _server;
 
         public ProgressIndicatorTests(ListsServer server)
         {
             _server = server;
-        }
-
-        private static string Mono(string exe, params string[] args)
-        {
-            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(Bin, exe) + "\" " + string.Join(" ", args.Select(a => "\"" + a.Replace("\"", "\\\"") + "\"")))
-            {
-                WorkingDirectory = Bin,
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true
-            };
-            using (Process process = Process.Start(info))
-            {
-                var err = process.StandardError.ReadToEndAsync();
-                string output = process.StandardOutput.ReadToEnd();
-                Assert.True(process.WaitForExit(120000), exe + " did not end");
-                Assert.True(process.ExitCode == 0, err.Result);
-                return output;
-            }
         }
 
         /// <summary>
@@ -78,12 +26,9 @@ namespace VALLEMEX.WebParts.ProgressIndicator.Tests
         /// </summary>
         private string Run(string[] properties, params string[] events)
         {
-            string html = Mono("PageHost.exe", new[] { "ProgressIndicator", "Width=300px", "Height=400px", "WebUrl=/", "List=Project Costs", "ListView=Costs", "IdField=ID", "ValueColumnName=Cost", "ProgressIndicatorTitle=Spend" }.Concat(properties).ToArray());
-            Match initParams = Regex.Match(html, "<param name=\"initParams\" value=\"([^\"]*)\"");
-            Assert.True(initParams.Success, html);
-            Assert.Contains("webUrl=" + _server.Url + ",", initParams.Value);
-            return Mono("SilverlightHost.exe", new[] { "VALLEMEX.WebParts.ProgressIndicator.dll", HttpUtility.HtmlDecode(initParams.Groups[1].Value) }
-                .Concat(events.SelectMany(e => new[] { "--event", e })).ToArray());
+            string initParams = AppRun.Render(new[] { "ProgressIndicator", "Width=300px", "Height=400px", "WebUrl=/", "List=Project Costs", "ListView=Costs", "IdField=ID", "ValueColumnName=Cost", "ProgressIndicatorTitle=Spend" }.Concat(properties).ToArray());
+            Assert.Contains("webUrl=" + _server.Url + ",", initParams);
+            return AppRun.Start("VALLEMEX.WebParts.ProgressIndicator.dll", initParams, events);
         }
 
         /// <summary>
