@@ -60,6 +60,23 @@ namespace System.Windows.Browser
 
         public Uri DocumentUri { get; internal set; }
 
+        /// <summary>The page address's query parameters, decoded, in their order.</summary>
+        public IDictionary<string, string> QueryString
+        {
+            get
+            {
+                var result = new Dictionary<string, string>();
+                string query = DocumentUri == null ? string.Empty : DocumentUri.Query.TrimStart('?');
+                foreach (string pair in query.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    int equals = pair.IndexOf('=');
+                    string key = Uri.UnescapeDataString(equals < 0 ? pair : pair.Substring(0, equals));
+                    result[key] = equals < 0 ? string.Empty : Uri.UnescapeDataString(pair.Substring(equals + 1).Replace('+', ' '));
+                }
+                return result;
+            }
+        }
+
         /// <summary>An element the host did not put on the page answers null.</summary>
         public HtmlElement GetElementById(string id)
         {

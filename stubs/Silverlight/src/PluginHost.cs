@@ -74,6 +74,9 @@ namespace Silverlight.Stub
                     RaiseLoaded((FrameworkElement)child);
         }
 
+        /// <summary>Raises MouseLeftButtonDown on the element, as a click on it does.</summary>
+        public static void RaiseMouseLeftButtonDown(UIElement element) { element.RaiseMouseLeftButtonDown(); }
+
         /// <summary>The visual children of an element: panel children, content, border child.</summary>
         public static IEnumerable<object> Children(object element)
         {

@@ -52,6 +52,16 @@ namespace System.Windows
     public abstract class UIElement : DependencyObject
     {
         public Visibility Visibility { get; set; }
+
+        public event Input.MouseButtonEventHandler MouseLeftButtonDown;
+
+        /// <summary>Raises MouseLeftButtonDown, as a click on the element does (the plug-in host calls it).</summary>
+        internal void RaiseMouseLeftButtonDown()
+        {
+            var handler = MouseLeftButtonDown;
+            if (handler != null)
+                handler(this, new Input.MouseButtonEventArgs { OriginalSource = this });
+        }
     }
 
     public struct Point
@@ -87,6 +97,7 @@ namespace System.Windows
         public Thickness Margin { get; set; }
         public HorizontalAlignment HorizontalAlignment { get; set; } = HorizontalAlignment.Stretch;
         public VerticalAlignment VerticalAlignment { get; set; } = VerticalAlignment.Stretch;
+        public Input.Cursor Cursor { get; set; }
         public DependencyObject Parent { get; internal set; }
 
         ResourceDictionary _resources;
