@@ -7,7 +7,8 @@ namespace System.Windows.Browser
     [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Event)]
     public sealed class ScriptableMemberAttribute : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Interface)]
+    /// <summary>Multiple, because the code marks more than one part of a partial class with it.</summary>
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Interface, AllowMultiple = true)]
     public sealed class ScriptableTypeAttribute : Attribute { }
 
     /// <summary>A script object: its properties hold what is set; a function object runs the host's delegate.</summary>

@@ -33,7 +33,10 @@ namespace System.Windows.Controls
     public sealed class RowDefinitionCollection : PresentationFrameworkCollection<RowDefinition> { }
     public sealed class ColumnDefinitionCollection : PresentationFrameworkCollection<ColumnDefinition> { }
 
-    public class Control : FrameworkElement { }
+    public class Control : FrameworkElement
+    {
+        public Thickness BorderThickness { get; set; }
+    }
 
     [ContentProperty("Content")]
     public class ContentControl : Control
@@ -73,6 +76,8 @@ namespace System.Windows.Controls
             ColumnDefinitions = new ColumnDefinitionCollection { Owner = this };
         }
 
+        public static readonly DependencyProperty RowProperty = new DependencyProperty("Grid.Row");
+
         public RowDefinitionCollection RowDefinitions { get; private set; }
         public ColumnDefinitionCollection ColumnDefinitions { get; private set; }
 
@@ -95,6 +100,12 @@ namespace System.Windows.Controls
 
     public class StackPanel : Panel { }
 
+    public class Canvas : Panel { }
+
+    public enum Orientation { Vertical, Horizontal }
+
+    public class CheckBox : ToggleButton { }
+
     [ContentProperty("Inlines")]
     public sealed class TextBlock : FrameworkElement
     {
@@ -102,6 +113,9 @@ namespace System.Windows.Controls
 
         public double FontSize { get; set; } = 11;
         public FontWeight FontWeight { get; set; } = FontWeights.Normal;
+        public FontFamily FontFamily { get; set; }
+        public FontStyle FontStyle { get; set; } = FontStyles.Normal;
+        public Brush Foreground { get; set; }
         public TextWrapping TextWrapping { get; set; } = TextWrapping.NoWrap;
         public InlineCollection Inlines { get; private set; }
 
@@ -206,5 +220,27 @@ namespace System.Windows.Controls.Primitives
     }
 
     public abstract class RangeBase : Control { }
+
+    /// <summary>Setting IsChecked raises Checked or Unchecked when the value changes, as a click does.</summary>
+    public class ToggleButton : ButtonBase
+    {
+        bool? _isChecked = false;
+        public bool? IsChecked
+        {
+            get { return _isChecked; }
+            set
+            {
+                if (_isChecked == value)
+                    return;
+                _isChecked = value;
+                var handler = value == true ? Checked : value == false ? Unchecked : null;
+                if (handler != null)
+                    handler(this, new RoutedEventArgs { OriginalSource = this });
+            }
+        }
+
+        public event RoutedEventHandler Checked;
+        public event RoutedEventHandler Unchecked;
+    }
 
 }

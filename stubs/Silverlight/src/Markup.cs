@@ -40,6 +40,12 @@ namespace System.Windows.Data
     }
 }
 
+namespace System.Windows.Interop
+{
+    /// <summary>Only here because the code imports the namespace.</summary>
+    public sealed class Settings { }
+}
+
 namespace System.Windows.Ink
 {
     /// <summary>Only here because the code imports the namespace.</summary>

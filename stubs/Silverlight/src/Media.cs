@@ -42,6 +42,8 @@ namespace System.Windows.Media
 
     public abstract class Brush : DependencyObject { }
 
+    public sealed class PointCollection : Collection<Point> { }
+
     public sealed class GradientStop : DependencyObject
     {
         public Color Color { get; set; }
@@ -76,6 +78,19 @@ namespace System.Windows.Media
     public enum Stretch { None, Fill, Uniform, UniformToFill }
 
     public abstract class ImageSource : DependencyObject { }
+}
+
+namespace System.Windows.Media.Effects
+{
+    public abstract class Effect : DependencyObject { }
+
+    public sealed class DropShadowEffect : Effect
+    {
+        public double BlurRadius { get; set; }
+        public Color Color { get; set; }
+        public double Direction { get; set; }
+        public double ShadowDepth { get; set; }
+    }
 }
 
 namespace System.Windows.Media.Imaging
@@ -159,5 +174,10 @@ namespace System.Windows.Shapes
     }
 
     public sealed class Ellipse : Shape { }
+
+    public sealed class Polygon : Shape
+    {
+        public PointCollection Points { get; } = new PointCollection();
+    }
     public sealed class Rectangle : Shape { }
 }

@@ -14,11 +14,21 @@ namespace System.Windows
 
         public Dispatcher Dispatcher { get { return Deployment.Current.Dispatcher; } }
 
+        /// <summary>Sets an attached property (Grid.RowProperty, ...), as its static setter does.</summary>
+        public void SetValue(DependencyProperty dp, object value) { AttachedValues[dp.Name] = value; }
+
         internal T GetAttached<T>(string key)
         {
             object value;
             return AttachedValues.TryGetValue(key, out value) ? (T)value : default(T);
         }
+    }
+
+    /// <summary>An attached property, known by its owner and name ("Grid.Row").</summary>
+    public sealed class DependencyProperty
+    {
+        internal DependencyProperty(string name) { Name = name; }
+        internal readonly string Name;
     }
 
     /// <summary>The application's deployment; holds the UI dispatcher the plug-in host runs.</summary>
@@ -52,6 +62,8 @@ namespace System.Windows
     public abstract class UIElement : DependencyObject
     {
         public Visibility Visibility { get; set; }
+        public double Opacity { get; set; } = 1.0;
+        public Media.Effects.Effect Effect { get; set; }
 
         public event Input.MouseButtonEventHandler MouseLeftButtonDown;
 
@@ -94,6 +106,9 @@ namespace System.Windows
         public string Name { get; set; }
         public double Width { get; set; } = double.NaN;
         public double Height { get; set; } = double.NaN;
+        public double MinHeight { get; set; }
+        public double MaxWidth { get; set; } = double.PositiveInfinity;
+        public object Tag { get; set; }
         public Thickness Margin { get; set; }
         public HorizontalAlignment HorizontalAlignment { get; set; } = HorizontalAlignment.Stretch;
         public VerticalAlignment VerticalAlignment { get; set; } = VerticalAlignment.Stretch;
