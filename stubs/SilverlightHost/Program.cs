@@ -2,10 +2,13 @@
 // a web part's assembly, raises Startup with the initParams the server part rendered, runs the
 // dispatcher queue and the network completions until the page is idle, and prints the visual tree
 // each time it has changed. Usage:
-//   SilverlightHost.exe <app assembly> "<initParams>" [page URL] [--event "<selectedItemChanged xml>"]...
+//   SilverlightHost.exe <app assembly> "<initParams>" [page URL] [--event "<selectedItemChanged xml>"] [--click "<text>"]...
+// Each call the part makes to a page function is printed with its arguments. --click raises a
+// click on the first element whose printed line holds the text (a data point, a button).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -13,6 +16,7 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using Silverlight.Stub;
+using Visifire.Charts;
 
 namespace SilverlightHost
 {
@@ -22,15 +26,15 @@ namespace SilverlightHost
         {
             if (args.Length < 2)
             {
-                Console.Error.WriteLine("Usage: SilverlightHost.exe <app assembly> \"<initParams>\" [page URL] [--event \"<xml>\"]...");
+                Console.Error.WriteLine("Usage: SilverlightHost.exe <app assembly> \"<initParams>\" [page URL] [--event \"<xml>\"] [--click \"<text>\"]...");
                 return 2;
             }
             var events = new List<string>();
             var rest = new List<string>();
             for (int i = 2; i < args.Length; i++)
             {
-                if (args[i] == "--event" && i + 1 < args.Length)
-                    events.Add(args[++i]);
+                if ((args[i] == "--event" || args[i] == "--click") && i + 1 < args.Length)
+                    events.Add(args[i] == "--click" ? ClickPrefix + args[++i] : args[++i]);
                 else
                     rest.Add(args[i]);
             }
@@ -41,6 +45,9 @@ namespace SilverlightHost
         /// <summary>
         /// The plug-in's reading of initParams: pairs split at ',', each at its first '='.
         /// </summary>
+        // A --click among the events, told from an --event's XML by this prefix.
+        private const string ClickPrefix = "\u0001click:";
+
         public static IDictionary<string, string> ParseInitParams(string initParams)
         {
             var result = new Dictionary<string, string>();
@@ -66,9 +73,18 @@ namespace SilverlightHost
             PluginHost.SetDocumentUri(new Uri(pageUrl));
             if (initParams.ContainsKey("webPartId"))
                 PluginHost.AddElement(initParams["webPartId"]);
-            // The page functions the server parts register: each calls every plug-in's LayoutRoot.
-            PluginHost.DefineFunction("selectedItemChanged", a => CallScriptable("OnSelectedItemChanged", a));
-            PluginHost.DefineFunction("requestMasterState", a => CallScriptable("OnRequestMasterState", a));
+            // The page functions the server parts register: selectedItemChanged and requestMasterState
+            // call every plug-in's LayoutRoot; Selector's keep a value in the page's local store under
+            // its persistStateId, and popitSelector shows an alert. Each call is printed.
+            DefinePageFunction(output, "selectedItemChanged", a => CallScriptable("OnSelectedItemChanged", a));
+            DefinePageFunction(output, "requestMasterState", a => CallScriptable("OnRequestMasterState", a));
+            var localStore = new Dictionary<string, object>();
+            string storeKey;
+            initParams.TryGetValue("persistStateId", out storeKey);
+            storeKey = storeKey ?? string.Empty;
+            DefinePageFunction(output, "localStoreSetValue", a => localStore[storeKey] = a.Length > 0 ? a[0] : null);
+            DefinePageFunction(output, "localStoreGetValue", a => localStore.ContainsKey(storeKey) ? localStore[storeKey] : null);
+            DefinePageFunction(output, "popitSelector", a => null);
 
             Type appType = Assembly.LoadFrom(appAssembly).GetTypes().First(t => typeof(Application).IsAssignableFrom(t) && !t.IsAbstract);
             var app = (Application)Activator.CreateInstance(appType);
@@ -80,10 +96,39 @@ namespace SilverlightHost
             string last = RunUntilSettled(app, null, output, watch);
             foreach (string e in events)
             {
-                output.WriteLine("=== selectedItemChanged " + e);
-                PluginHost.Dispatcher.BeginInvoke(() => CallScriptable("OnSelectedItemChanged", new object[] { e }));
+                if (e.StartsWith(ClickPrefix))
+                {
+                    string text = e.Substring(ClickPrefix.Length);
+                    output.WriteLine("=== click " + text);
+                    PluginHost.Dispatcher.BeginInvoke(() => Click(app, text));
+                }
+                else
+                {
+                    output.WriteLine("=== selectedItemChanged " + e);
+                    PluginHost.Dispatcher.BeginInvoke(() => CallScriptable("OnSelectedItemChanged", new object[] { e }));
+                }
                 last = RunUntilSettled(app, last, output, watch);
             }
+        }
+
+        private static void DefinePageFunction(TextWriter output, string name, Func<object[], object> body)
+        {
+            PluginHost.DefineFunction(name, args =>
+            {
+                output.WriteLine(">>> page call {0}({1})", name, string.Join(", ", args.Select(a => a == null ? "null" : "\"" + a + "\"")));
+                return body(args);
+            });
+        }
+
+        /// <summary>Raises a click on the first printed element whose line holds the text.</summary>
+        private static void Click(Application app, string text)
+        {
+            var lines = new List<KeyValuePair<object, string>>();
+            Print(app, lines);
+            object target = lines.Where(l => l.Value.Contains(text)).Select(l => l.Key).FirstOrDefault();
+            if (!(target is UIElement))
+                throw new InvalidOperationException("No element to click shows \"" + text + "\".");
+            PluginHost.RaiseMouseLeftButtonDown((UIElement)target);
         }
 
         private static object CallScriptable(string method, object[] args)
@@ -125,26 +170,36 @@ namespace SilverlightHost
         /// </summary>
         public static string Print(Application app)
         {
+            var lines = new List<KeyValuePair<object, string>>();
+            Print(app, lines);
             var text = new StringBuilder();
-            var shown = new HashSet<object>();
-            Print(app.RootVisual, 0, text, shown);
-            foreach (ChildWindow window in PluginHost.OpenWindows)
-            {
-                text.AppendLine("(pop-up)");
-                Print(window, 1, text, shown);
-            }
-            foreach (FrameworkElement component in PluginHost.Components.Where(c => !shown.Contains(c)).ToList())
-            {
-                text.AppendLine("(built, not shown)");
-                Print(component, 1, text, shown);
-            }
+            foreach (var line in lines)
+                text.AppendLine(line.Value);
             return text.ToString();
         }
 
-        private static void Print(object element, int depth, StringBuilder text, HashSet<object> shown)
+        /// <summary>The printed lines, each with the element it shows (null for a heading).</summary>
+        private static void Print(Application app, List<KeyValuePair<object, string>> lines)
+        {
+            var shown = new HashSet<object>();
+            Print(app.RootVisual, 0, lines, shown);
+            foreach (ChildWindow window in PluginHost.OpenWindows)
+            {
+                lines.Add(new KeyValuePair<object, string>(null, "(pop-up)"));
+                Print(window, 1, lines, shown);
+            }
+            foreach (FrameworkElement component in PluginHost.Components.Where(c => !shown.Contains(c)).ToList())
+            {
+                lines.Add(new KeyValuePair<object, string>(null, "(built, not shown)"));
+                Print(component, 1, lines, shown);
+            }
+        }
+
+        private static void Print(object element, int depth, List<KeyValuePair<object, string>> lines, HashSet<object> shown)
         {
             if (element == null || !shown.Add(element))
                 return;
+            var text = new StringBuilder();
             text.Append(new string(' ', depth * 2)).Append(element.GetType().Name);
             var framework = element as FrameworkElement;
             if (framework != null && !string.IsNullOrEmpty(framework.Name))
@@ -153,15 +208,47 @@ namespace SilverlightHost
                 text.AppendFormat(" Text=\"{0}\"", ((TextBlock)element).Text);
             if (element is UIElement && ((UIElement)element).Visibility != Visibility.Visible)
                 text.Append(" Visibility=").Append(((UIElement)element).Visibility);
-            text.AppendLine();
+            PrintValues(element, text);
+            lines.Add(new KeyValuePair<object, string>(element, text.ToString()));
             if (element is DependencyObject && ToolTipService.GetToolTip((DependencyObject)element) != null)
             {
-                text.Append(new string(' ', depth * 2 + 2)).AppendLine("(tool tip)");
-                Print(ToolTipService.GetToolTip((DependencyObject)element), depth + 2, text, shown);
+                lines.Add(new KeyValuePair<object, string>(null, new string(' ', depth * 2 + 2) + "(tool tip)"));
+                Print(ToolTipService.GetToolTip((DependencyObject)element), depth + 2, lines, shown);
             }
-            foreach (object child in PluginHost.Children(element))
+            foreach (object child in Children(element))
                 if (!(child is string))
-                    Print(child, depth + 1, text, shown);
+                    Print(child, depth + 1, lines, shown);
+        }
+
+        /// <summary>The values of third-party controls that show the app's result.</summary>
+        private static void PrintValues(object element, StringBuilder text)
+        {
+            if (element is Chart)
+                text.AppendFormat(" View3D={0}", ((Chart)element).View3D);
+            else if (element is Title)
+                text.AppendFormat(" Text=\"{0}\"", ((Title)element).Text);
+            else if (element is DataSeries)
+                text.AppendFormat(" RenderAs={0}", ((DataSeries)element).RenderAs);
+            else if (element is DataPoint)
+            {
+                var point = (DataPoint)element;
+                text.AppendFormat(CultureInfo.InvariantCulture, " YValue={0} LabelText=\"{1}\" LegendText=\"{2}\" ToolTipText=\"{3}\" Color={4}", point.YValue, point.LabelText, point.LegendText, point.ToolTipText, point.Color);
+                if (point.Exploded == true)
+                    text.Append(" Exploded");
+            }
+            else if (element is Legend)
+                text.AppendFormat(" Enabled={0}", ((Legend)element).Enabled);
+        }
+
+        /// <summary>The stand-in's children, then what third-party controls hold.</summary>
+        private static IEnumerable<object> Children(object element)
+        {
+            var chart = element as Chart;
+            if (chart != null)
+                return chart.Titles.Cast<object>().Concat(chart.Series).Concat(chart.Legends);
+            if (element is DataSeries)
+                return ((DataSeries)element).DataPoints;
+            return PluginHost.Children(element);
         }
     }
 }
