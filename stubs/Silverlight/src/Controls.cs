@@ -98,7 +98,29 @@ namespace System.Windows.Controls
         public GridLength Width { get; set; } = new GridLength(1.0, GridUnitType.Star);
     }
 
-    public class StackPanel : Panel { }
+    public class StackPanel : Panel
+    {
+        public Orientation Orientation { get; set; }
+    }
+
+    public sealed class ItemCollection : PresentationFrameworkCollection<object> { }
+
+    /// <summary>Keeps the items added; no container is generated.</summary>
+    [ContentProperty("Items")]
+    public class ItemsControl : Control
+    {
+        public ItemsControl() { Items = new ItemCollection { Owner = this }; }
+        public ItemCollection Items { get; private set; }
+    }
+
+    /// <summary>SDK TabControl: its items are the TabItems.</summary>
+    public class TabControl : ItemsControl { }
+
+    /// <summary>SDK TabItem: a header and the content shown when it is selected.</summary>
+    public class TabItem : ContentControl
+    {
+        public object Header { get; set; }
+    }
 
     public class Canvas : Panel { }
 

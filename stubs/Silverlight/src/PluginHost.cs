@@ -77,7 +77,7 @@ namespace Silverlight.Stub
         /// <summary>Raises MouseLeftButtonDown on the element, as a click on it does.</summary>
         public static void RaiseMouseLeftButtonDown(UIElement element) { element.RaiseMouseLeftButtonDown(); }
 
-        /// <summary>The visual children of an element: panel children, content, border child.</summary>
+        /// <summary>The visual children of an element: panel children, content, border child, items.</summary>
         public static IEnumerable<object> Children(object element)
         {
             if (element is Panel)
@@ -89,6 +89,9 @@ namespace Silverlight.Stub
                 yield return ((ContentControl)element).Content;
             else if (element is Border && ((Border)element).Child != null)
                 yield return ((Border)element).Child;
+            else if (element is ItemsControl)
+                foreach (var item in ((ItemsControl)element).Items)
+                    yield return item;
         }
 
         /// <summary>
