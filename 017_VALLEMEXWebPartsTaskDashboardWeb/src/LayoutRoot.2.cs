@@ -7,6 +7,7 @@ using System.Xml.Linq;
 using System.Windows.Browser;
 using VALLEMEX.WebParts.Common;
 using Visifire.Charts;
+using VALLEMEX.WebParts.TaskDashboardModel;
 using Visifire.Commons;
 
 namespace VALLEMEX.WebParts.TaskDashboardWebPart

@@ -10,6 +10,7 @@ using System.Windows.Input;
 using VALLEMEX.WebParts.Common;
 using System.Text.RegularExpressions;
 using Visifire.Charts;
+using VALLEMEX.WebParts.TaskDashboardModel;
 
 namespace VALLEMEX.WebParts.TaskDashboardWebPart {
   public partial class LayoutRoot : VALLEMEX.WebParts.Common.DataWebPartControl {

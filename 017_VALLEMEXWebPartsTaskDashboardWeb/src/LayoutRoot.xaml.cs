@@ -69,6 +69,5 @@ namespace VALLEMEX.WebParts.TaskDashboardWebPart
         List<string> listCatogories;
         Visifire.Charts.Chart avgOverRunChart, taskDashChart;
 
-        private TextBlock txtMsgV, txtMsgC;
     }
 }

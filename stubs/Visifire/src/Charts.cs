@@ -8,7 +8,10 @@ using System.Windows.Media;
 
 namespace Visifire.Charts
 {
-    public enum RenderAs { Pie }
+    public enum RenderAs { Pie, Column }
+    public enum AxisTypes { Primary }
+    public enum IntervalTypes { Months }
+    public enum LineStyles { Dashed }
 
     public class Chart : Control
     {
@@ -17,6 +20,9 @@ namespace Visifire.Charts
             Series = new ObservableCollection<DataSeries>();
             Titles = new ObservableCollection<Title>();
             Legends = new ObservableCollection<Legend>();
+            AxesX = new ObservableCollection<Axis>();
+            AxesY = new ObservableCollection<Axis>();
+            TrendLines = new ObservableCollection<TrendLine>();
         }
 
         public bool View3D { get; set; }
@@ -24,6 +30,28 @@ namespace Visifire.Charts
         public ObservableCollection<DataSeries> Series { get; private set; }
         public ObservableCollection<Title> Titles { get; private set; }
         public ObservableCollection<Legend> Legends { get; private set; }
+        public ObservableCollection<Axis> AxesX { get; private set; }
+        public ObservableCollection<Axis> AxesY { get; private set; }
+        public ObservableCollection<TrendLine> TrendLines { get; private set; }
+    }
+
+    public class Axis : Control
+    {
+        public AxisTypes AxisType { get; set; }
+        public string Title { get; set; }
+        public IntervalTypes IntervalType { get; set; }
+        public double? Interval { get; set; }
+        public string ValueFormatString { get; set; }
+    }
+
+    /// <summary>A line across the plot area at Value.</summary>
+    public class TrendLine : Control
+    {
+        public Brush LineColor { get; set; }
+        public AxisTypes AxisType { get; set; }
+        public bool? Enabled { get; set; }
+        public LineStyles LineStyle { get; set; }
+        public double Value { get; set; }
     }
 
     public class DataSeries : Control
@@ -37,6 +65,7 @@ namespace Visifire.Charts
 
     public class DataPoint : Control
     {
+        public object XValue { get; set; }
         public double YValue { get; set; }
         public Brush Color { get; set; }
         public string LabelText { get; set; }
@@ -66,4 +95,10 @@ namespace Visifire.Charts
         /// <summary>A click on one of the legend's entries (no legend is drawn, so nothing raises it here).</summary>
         public new event EventHandler<LegendMouseButtonEventArgs> MouseLeftButtonDown;
     }
+}
+
+namespace Visifire.Commons
+{
+    // The apps import this namespace; they call nothing of it.
+    internal static class Namespace { }
 }
