@@ -83,5 +83,8 @@ public class ExtensionMethodTests
         Assert.Equal("Cost_x002A_", "Cost_x002A_".FormatSharepointInternalFieldName());
         Assert.Equal("Under_score", "Under_score".FormatStringToSharePointString());
         Assert.Equal(string.Empty, ((string)null).FormatSharepointInternalFieldName());
+        // Quotes are escaped as the ASCII characters, and come back as them.
+        Assert.Equal("It_x0027_s_x0020__x0022_A_x0022_", "It's \"A\"".FormatStringToSharePointString());
+        Assert.Equal("It's \"A\"", "It_x0027_s_x0020__x0022_A_x0022_".FormatSharepointInternalFieldName());
     }
 }

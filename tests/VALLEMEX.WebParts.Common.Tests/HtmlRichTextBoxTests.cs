@@ -62,4 +62,16 @@ public class HtmlRichTextBoxTests
         Assert.Equal(Stretch.None, image.Stretch);
         Assert.Equal(" a b", ((Run)last[2]).Text);
     }
+
+    [Fact]
+    public void Load_ends_a_style_at_its_own_end_tag_after_empty_elements()
+    {
+        var box = new HtmlRichTextBox();
+        box.Load("<b>x<hr/></b> y <i>z<span/></i> w");
+
+        var runs = box.Blocks.Cast<Paragraph>().SelectMany(p => p.Inlines).Cast<Run>().ToList();
+        Assert.Equal(new[] { "x", " y ", "z", " w" }, runs.Select(r => r.Text));
+        Assert.Equal(new[] { FontWeights.Bold, FontWeights.Normal, FontWeights.Normal, FontWeights.Normal }, runs.Select(r => r.FontWeight));
+        Assert.Equal(new[] { FontStyles.Normal, FontStyles.Normal, FontStyles.Italic, FontStyles.Normal }, runs.Select(r => r.FontStyle));
+    }
 }

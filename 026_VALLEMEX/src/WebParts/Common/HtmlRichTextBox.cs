@@ -321,9 +321,9 @@ namespace VALLEMEX.WebParts.Common
                                 break;
                         }
 
-                        // img and br, written as empty elements, produce no EndElement to pop
+                        // Empty elements (img, br, hr, <span/>) produce no EndElement to pop
                         // them, so they are not pushed.
-                        if (currentTagName != "img" && currentTagName != "br" && currentTagName != "xhtml")
+                        if (!xmlReader.IsEmptyElement && currentTagName != "img" && currentTagName != "br" && currentTagName != "xhtml")
                         {
                             styleStack.Push(styleItem);
                         }

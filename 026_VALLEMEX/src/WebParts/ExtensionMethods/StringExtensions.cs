@@ -25,12 +25,12 @@ namespace VALLEMEX.WebParts.ExtensionMethods
             var replace = new StringBuilder(internalFieldName);
             replace.Replace("_x0020_", " ");
             replace.Replace("_x0021_", "!");
-            replace.Replace("_x0022_", "“");
+            replace.Replace("_x0022_", "\"");
             replace.Replace("_x0023_", "#");
             replace.Replace("_x0024_", "$");
             replace.Replace("_x0025_", "%");
             replace.Replace("_x0026_", "&");
-            replace.Replace("_x0027_", "‘");
+            replace.Replace("_x0027_", "'");
             replace.Replace("_x0028_", "(");
             replace.Replace("_x0029_", ")");
             replace.Replace("_x002a_", "*");
@@ -68,12 +68,12 @@ namespace VALLEMEX.WebParts.ExtensionMethods
             // through unchanged and later decodes as if it had been encoded here.
             replace.Replace(" ", "_x0020_");
             replace.Replace("!", "_x0021_");
-            replace.Replace("“", "_x0022_");
+            replace.Replace("\"", "_x0022_");
             replace.Replace("#", "_x0023_");
             replace.Replace("$", "_x0024_");
             replace.Replace("%", "_x0025_");
             replace.Replace("&", "_x0026_");
-            replace.Replace("‘", "_x0027_");
+            replace.Replace("'", "_x0027_");
             replace.Replace("(", "_x0028_");
             replace.Replace(")", "_x0029_");
             replace.Replace("*", "_x002a_");

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Windows.AutomationPeers;
 
 namespace VALLEMEX.WebParts.Common.Data.OpenXML.Common.Storage
 {

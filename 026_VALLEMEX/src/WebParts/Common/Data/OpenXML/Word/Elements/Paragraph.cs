@@ -44,6 +44,10 @@ namespace VALLEMEX.WebParts.Common.Data.OpenXML.Word.Elements{
         #region Overrides
         protected override void SaveContent(XmlWriter writer)
         {
+            if (Properties != null)
+            {
+                Properties.Save(writer);
+            }
             WriteRuns(writer);
         }
         #endregion

@@ -35,8 +35,9 @@ namespace VALLEMEX.WebParts.Common.Data.OpenXML.Word.Elements
             }
             if (LineRule.HasValue)
             {
-                // Writes the LineSpacingRule member name as the attribute text.
-                writer.WritePrefixedAttributeString(Namespace, "lineRule", LineRule.Value.ToString());
+                // The schema's values are the member names in camel case: atLeast, auto, exact.
+                string rule = LineRule.Value.ToString();
+                writer.WritePrefixedAttributeString(Namespace, "lineRule", char.ToLowerInvariant(rule[0]) + rule.Substring(1));
             }
         }
 
