@@ -5,12 +5,14 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using Visifire.Commons;
 
 namespace Visifire.Charts
 {
-    public enum RenderAs { Pie, Column }
-    public enum AxisTypes { Primary }
-    public enum IntervalTypes { Months }
+    public enum RenderAs { Pie, Column, Line, Area, Bar, Doughnut, StackedColumn, StackedColumn100, StackedBar, StackedBar100, StackedArea, StackedArea100, Bubble, Point, StepLine, Spline }
+    public enum AxisTypes { Primary, Secondary }
+    public enum IntervalTypes { Months, Days }
+    public enum ChartValueTypes { Auto, Numeric, Date }
     public enum LineStyles { Dashed }
 
     public class Chart : Control
@@ -27,6 +29,7 @@ namespace Visifire.Charts
 
         public bool View3D { get; set; }
         public bool SmartLabelEnabled { get; set; }
+        public double DataPointWidth { get; set; }
         public ObservableCollection<DataSeries> Series { get; private set; }
         public ObservableCollection<Title> Titles { get; private set; }
         public ObservableCollection<Legend> Legends { get; private set; }
@@ -42,7 +45,19 @@ namespace Visifire.Charts
         public IntervalTypes IntervalType { get; set; }
         public double? Interval { get; set; }
         public string ValueFormatString { get; set; }
+        public object AxisMinimum { get; set; }
+        public object AxisMaximum { get; set; }
+        public bool? Enabled { get; set; }
+        public AxisLabels AxisLabels { get; set; }
+        public ObservableCollection<ChartGrid> Grids { get; } = new ObservableCollection<ChartGrid>();
     }
+
+    public class AxisLabels : Control
+    {
+        public double? Angle { get; set; }
+    }
+
+    public class ChartGrid : Control { }
 
     /// <summary>A line across the plot area at Value.</summary>
     public class TrendLine : Control
@@ -54,22 +69,32 @@ namespace Visifire.Charts
         public double Value { get; set; }
     }
 
-    public class DataSeries : Control
+    public class DataSeries : VisifireElement
     {
-        public DataSeries() { DataPoints = new ObservableCollection<DataPoint>(); }
+        public DataSeries() { DataPoints = new DataPointCollection(); }
 
         public RenderAs RenderAs { get; set; }
         public bool SelectionEnabled { get; set; }
-        public ObservableCollection<DataPoint> DataPoints { get; private set; }
+        public DataPointCollection DataPoints { get; private set; }
+        public AxisTypes AxisYType { get; set; }
+        public ChartValueTypes XValueType { get; set; }
+        public string Legend { get; set; }
+        public int ZIndex { get; set; }
+        public bool? Enabled { get; set; }
+        public bool? ShowInLegend { get; set; }
+        public bool? Bevel { get; set; }
     }
 
-    public class DataPoint : Control
+    public class DataPointCollection : ObservableCollection<DataPoint> { }
+
+    public class DataPoint : VisifireElement
     {
         public object XValue { get; set; }
+        public string AxisXLabel { get; set; }
+        public bool? LabelEnabled { get; set; }
         public double YValue { get; set; }
         public Brush Color { get; set; }
         public string LabelText { get; set; }
-        public string ToolTipText { get; set; }
         public string LegendText { get; set; }
         public bool? ShowInLegend { get; set; }
         public bool Selected { get; set; }
@@ -99,6 +124,9 @@ namespace Visifire.Charts
 
 namespace Visifire.Commons
 {
-    // The apps import this namespace; they call nothing of it.
-    internal static class Namespace { }
+    /// <summary>Base of the chart's series and points: the tool tip text.</summary>
+    public class VisifireElement : Control
+    {
+        public string ToolTipText { get; set; }
+    }
 }
