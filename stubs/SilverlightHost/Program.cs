@@ -8,7 +8,9 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Collections;
 using System.Globalization;
+using System.Windows.Media.Imaging;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -89,6 +91,7 @@ namespace SilverlightHost
             Type appType = Assembly.LoadFrom(appAssembly).GetTypes().First(t => typeof(Application).IsAssignableFrom(t) && !t.IsAbstract);
             var app = (Application)Activator.CreateInstance(appType);
             PluginHost.Start(app, initParams);
+            _startContent = app.RootVisual is UserControl ? ((UserControl)app.RootVisual).Content : null;
             if (app.RootVisual is FrameworkElement)
                 PluginHost.RaiseLoaded((FrameworkElement)app.RootVisual);
 
@@ -193,11 +196,20 @@ namespace SilverlightHost
                 lines.Add(new KeyValuePair<object, string>(null, "(built, not shown)"));
                 Print(component, 1, lines, shown);
             }
+            // The view a part built in code at startup, whose place the licence message has taken.
+            if (_startContent != null && !shown.Contains(_startContent))
+            {
+                lines.Add(new KeyValuePair<object, string>(null, "(built, not shown)"));
+                Print(_startContent, 1, lines, shown);
+            }
         }
+
+        // The root's content right after Startup.
+        private static UIElement _startContent;
 
         private static void Print(object element, int depth, List<KeyValuePair<object, string>> lines, HashSet<object> shown)
         {
-            if (element == null || !shown.Add(element))
+            if (element == null || (!(element is string) && !shown.Add(element)))
                 return;
             var text = new StringBuilder();
             text.Append(new string(' ', depth * 2)).Append(element.GetType().Name);
@@ -206,6 +218,8 @@ namespace SilverlightHost
                 text.Append(" #").Append(framework.Name);
             if (element is TextBlock)
                 text.AppendFormat(" Text=\"{0}\"", ((TextBlock)element).Text);
+            if (element is string)
+                text.AppendFormat(" \"{0}\"", element);
             if (element is UIElement && ((UIElement)element).Visibility != Visibility.Visible)
                 text.Append(" Visibility=").Append(((UIElement)element).Visibility);
             PrintValues(element, text);
@@ -238,6 +252,24 @@ namespace SilverlightHost
             }
             else if (element is Legend)
                 text.AppendFormat(" Enabled={0}", ((Legend)element).Enabled);
+            else if (element is Axis)
+                text.AppendFormat(" Title=\"{0}\" IntervalType={1} ValueFormatString=\"{2}\"", ((Axis)element).Title, ((Axis)element).IntervalType, ((Axis)element).ValueFormatString);
+            else if (element is TrendLine)
+                text.AppendFormat(CultureInfo.InvariantCulture, " Value={0} LineStyle={1}", ((TrendLine)element).Value, ((TrendLine)element).LineStyle);
+            else if (element is TabItem)
+                text.AppendFormat(" Header=\"{0}\"", ((TabItem)element).Header);
+            else if (element is Image && ((Image)element).Source is BitmapImage)
+                text.AppendFormat(" Source={0}", ((BitmapImage)((Image)element).Source).UriSource);
+            if (element is DataPoint && ((DataPoint)element).XValue is DateTime)
+                text.AppendFormat(" XValue={0:yyyy-MM-dd}", ((DataPoint)element).XValue);
+            // Ids an element keeps for its click: a list of them, or a list of such lists.
+            if (element is FrameworkElement && ((FrameworkElement)element).Tag is IEnumerable && !(((FrameworkElement)element).Tag is string))
+                text.Append(" Tag=").Append(FormatList((IEnumerable)((FrameworkElement)element).Tag));
+        }
+
+        private static string FormatList(IEnumerable list)
+        {
+            return "[" + string.Join(",", list.Cast<object>().Select(o => o is IEnumerable && !(o is string) ? FormatList((IEnumerable)o) : o)) + "]";
         }
 
         /// <summary>The stand-in's children, then what third-party controls hold.</summary>
@@ -245,7 +277,7 @@ namespace SilverlightHost
         {
             var chart = element as Chart;
             if (chart != null)
-                return chart.Titles.Cast<object>().Concat(chart.Series).Concat(chart.Legends);
+                return chart.Titles.Cast<object>().Concat(chart.Series).Concat(chart.Legends).Concat(chart.AxesX).Concat(chart.AxesY).Concat(chart.TrendLines);
             if (element is DataSeries)
                 return ((DataSeries)element).DataPoints;
             return PluginHost.Children(element);
