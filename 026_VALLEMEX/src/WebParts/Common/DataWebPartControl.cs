@@ -135,6 +135,7 @@ namespace VALLEMEX.WebParts.Common
                     // Stamps the sender title on the passed element so receivers can pick their
                     // masters or mute their own echo.
                     value.SetAttributeValue("webPartSender", WebPartDisplayTitle);
+                    _lastKnownValueState = value;
                     _selectedItemChangedEvent.InvokeSelf(value.ToString(SaveOptions.DisableFormatting));
                 }
             }
