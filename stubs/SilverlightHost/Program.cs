@@ -2,9 +2,10 @@
 // a web part's assembly, raises Startup with the initParams the server part rendered, runs the
 // dispatcher queue and the network completions until the page is idle, and prints the visual tree
 // each time it has changed. Usage:
-//   SilverlightHost.exe <app assembly> "<initParams>" [page URL] [--event "<selectedItemChanged xml>"] [--click "<text>"]...
+//   SilverlightHost.exe <app assembly> "<initParams>" [page URL] [--event "<selectedItemChanged xml>"] [--click "<text>"] [--link "<uri>"]...
 // Each call the part makes to a page function is printed with its arguments. --click raises a
-// click on the first element whose printed line holds the text (a data point, a button).
+// click on the first element whose printed line holds the text (a data point, a button). --link
+// raises a click on that link of an item of each PivotViewer.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -18,6 +19,9 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using Silverlight.Stub;
+using System.Windows.Pivot;
+using Microsoft.SilverlightMediaFramework.Core;
+using Microsoft.SilverlightMediaFramework.Core.Media;
 using Visifire.Charts;
 
 namespace SilverlightHost
@@ -28,15 +32,15 @@ namespace SilverlightHost
         {
             if (args.Length < 2)
             {
-                Console.Error.WriteLine("Usage: SilverlightHost.exe <app assembly> \"<initParams>\" [page URL] [--event \"<xml>\"] [--click \"<text>\"]...");
+                Console.Error.WriteLine("Usage: SilverlightHost.exe <app assembly> \"<initParams>\" [page URL] [--event \"<xml>\"] [--click \"<text>\"] [--link \"<uri>\"]...");
                 return 2;
             }
             var events = new List<string>();
             var rest = new List<string>();
             for (int i = 2; i < args.Length; i++)
             {
-                if ((args[i] == "--event" || args[i] == "--click") && i + 1 < args.Length)
-                    events.Add(args[i] == "--click" ? ClickPrefix + args[++i] : args[++i]);
+                if ((args[i] == "--event" || args[i] == "--click" || args[i] == "--link") && i + 1 < args.Length)
+                    events.Add(args[i] == "--click" ? ClickPrefix + args[++i] : args[i] == "--link" ? LinkPrefix + args[++i] : args[++i]);
                 else
                     rest.Add(args[i]);
             }
@@ -49,6 +53,7 @@ namespace SilverlightHost
         /// </summary>
         // A --click among the events, told from an --event's XML by this prefix.
         private const string ClickPrefix = "\u0001click:";
+        private const string LinkPrefix = "\u0001link:";
 
         public static IDictionary<string, string> ParseInitParams(string initParams)
         {
@@ -105,6 +110,12 @@ namespace SilverlightHost
                     output.WriteLine("=== click " + text);
                     PluginHost.Dispatcher.BeginInvoke(() => Click(app, text));
                 }
+                else if (e.StartsWith(LinkPrefix))
+                {
+                    var link = new Uri(e.Substring(LinkPrefix.Length));
+                    output.WriteLine("=== link " + link);
+                    PluginHost.Dispatcher.BeginInvoke(() => ClickLink(app, link));
+                }
                 else
                 {
                     output.WriteLine("=== selectedItemChanged " + e);
@@ -132,6 +143,15 @@ namespace SilverlightHost
             if (!(target is UIElement))
                 throw new InvalidOperationException("No element to click shows \"" + text + "\".");
             PluginHost.RaiseMouseLeftButtonDown((UIElement)target);
+        }
+
+        /// <summary>Raises LinkClicked on each printed PivotViewer, as a click on an item's link does.</summary>
+        private static void ClickLink(Application app, Uri link)
+        {
+            var lines = new List<KeyValuePair<object, string>>();
+            Print(app, lines);
+            foreach (PivotViewer viewer in lines.Select(l => l.Key).OfType<PivotViewer>().ToList())
+                viewer.RaiseLinkClicked(link);
         }
 
         private static object CallScriptable(string method, object[] args)
@@ -230,7 +250,7 @@ namespace SilverlightHost
                 Print(ToolTipService.GetToolTip((DependencyObject)element), depth + 2, lines, shown);
             }
             foreach (object child in Children(element))
-                if (!(child is string))
+                if (!(child is string) || element is ItemsControl)
                     Print(child, depth + 1, lines, shown);
         }
 
@@ -256,6 +276,12 @@ namespace SilverlightHost
                 text.AppendFormat(" Title=\"{0}\" IntervalType={1} ValueFormatString=\"{2}\"", ((Axis)element).Title, ((Axis)element).IntervalType, ((Axis)element).ValueFormatString);
             else if (element is TrendLine)
                 text.AppendFormat(CultureInfo.InvariantCulture, " Value={0} LineStyle={1}", ((TrendLine)element).Value, ((TrendLine)element).LineStyle);
+            else if (element is SMFPlayer)
+                text.AppendFormat(" AutoPlay={0} PlayerGraphVisibility={1} PlaylistVisibility={2}", ((SMFPlayer)element).AutoPlay, ((SMFPlayer)element).PlayerGraphVisibility, ((SMFPlayer)element).PlaylistVisibility);
+            else if (element is PlaylistItem)
+                text.AppendFormat(" Title=\"{0}\" MediaSource={1} DeliveryMethod={2}", ((PlaylistItem)element).Title, ((PlaylistItem)element).MediaSource.AbsoluteUri, ((PlaylistItem)element).DeliveryMethod);
+            else if (element is PivotViewer)
+                text.AppendFormat(" Collection=\"{0}\"", ((PivotViewer)element).CollectionUri);
             else if (element is TabItem)
                 text.AppendFormat(" Header=\"{0}\"", ((TabItem)element).Header);
             else if (element is Image && ((Image)element).Source is BitmapImage)
@@ -280,6 +306,8 @@ namespace SilverlightHost
                 return chart.Titles.Cast<object>().Concat(chart.Series).Concat(chart.Legends).Concat(chart.AxesX).Concat(chart.AxesY).Concat(chart.TrendLines);
             if (element is DataSeries)
                 return ((DataSeries)element).DataPoints;
+            if (element is SMFPlayer)
+                return ((SMFPlayer)element).Playlist;
             return PluginHost.Children(element);
         }
     }
