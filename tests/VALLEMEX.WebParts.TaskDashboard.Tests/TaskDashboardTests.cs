@@ -100,5 +100,57 @@ namespace VALLEMEX.WebParts.TaskDashboard.Tests
             Assert.Contains("Image Source=Images/Complete.png Tag=[2] | String \"Completed\"", behind);
             Assert.DoesNotContain("Waiting", behind);
         }
+
+        [Fact]
+        public void CalendarTabShowsTheOpenTasksDueInEachPeriodByDay()
+        {
+            string printed = Run(new string[0], "--click", "Tag=[1,4]");
+            Assert.Equal("TextBlock Text=\"Month\" | TextBlock Text=\"" + Day(5, 1) + ": 1\" Tag=[8] | TextBlock Text=\"" + Day(5, 15) + ": 1\" Tag=[3]"
+                + " | TextBlock Text=\"Quarter\" | TextBlock Text=\"" + Day(5, 1) + ": 1\" Tag=[8] | TextBlock Text=\"" + Day(5, 15) + ": 1\" Tag=[3] | TextBlock Text=\"" + Day(6, 30) + ": 2\" Tag=[1,4]",
+                Tab(printed, "calenderTab"));
+            Assert.Contains(">>> page call selectedItemChanged(\"<TaskDashboardChanged Items=\"1,4\" webPartSender=\"Untitled\" />\")", printed);
+        }
+
+        [Fact]
+        public void ChartsShowCompletedTasksAndAverageOverrunPerMonthOrNoData()
+        {
+            string printed = Run(new string[0], "--click", "Tag=[[6,7]]", "--click", "Tag=[2,2]", "--event", FromSelector);
+            string before = printed.Substring(0, printed.IndexOf("=== selectedItemChanged", StringComparison.Ordinal));
+            string complete = Tab(before, "completeTab"), overrun = Tab(before, "avgTab");
+            Assert.Contains("DataPoint YValue=1 LabelText=\"\" LegendText=\"\" ToolTipText=\"\" Color= XValue=" + Month(2, 13) + " Tag=[2,2]", complete);
+            Assert.Contains("DataPoint YValue=2 LabelText=\"\" LegendText=\"\" ToolTipText=\"\" Color= XValue=" + Month(4, 15) + " Tag=[6,6,7]", complete);
+            Assert.Contains("Axis Title=\"No. of Task\"", complete);
+            // Task 2 ended two days early; tasks 6 and 7 five days and one day late.
+            Assert.Contains("DataPoint YValue=-2 LabelText=\"\" LegendText=\"\" ToolTipText=\"\" Color= XValue=" + Month(2, 13) + " Tag=[[2]]", overrun);
+            Assert.Contains("DataPoint YValue=3 LabelText=\"\" LegendText=\"\" ToolTipText=\"\" Color= XValue=" + Month(4, 15) + " Tag=[[6,7]]", overrun);
+            Assert.Contains("TrendLine Value=0 LineStyle=Dashed | TextBlock Text=\"No data available\" Visibility=Collapsed", overrun);
+            Assert.Contains(">>> page call selectedItemChanged(\"<TaskDashboardChanged Items=\"6,7\" webPartSender=\"Untitled\" />\")", printed);
+            Assert.Contains(">>> page call selectedItemChanged(\"<TaskDashboardChanged Items=\"2,\" webPartSender=\"Untitled\" />\")", printed);
+
+            // Tasks 1 and 3 are open: neither chart has a point.
+            foreach (string tab in new[] { Tab(printed, "completeTab"), Tab(printed, "avgTab") })
+            {
+                Assert.DoesNotContain("DataPoint", tab);
+                Assert.EndsWith("TextBlock Text=\"No data available\"", tab);
+            }
+        }
+
+        [Fact]
+        public void TabPickerSettingsGiveTheTabs()
+        {
+            Func<string, string[]> headers = printed => Regex.Matches(printed.Substring(printed.LastIndexOf("--- ", StringComparison.Ordinal)), "TabItem #\\w+ Header=\"([^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+            Assert.Equal(new[] { "List", "Calendar", "Complete", "Avg Overrun" }, headers(Run(new string[0])));
+            Assert.Equal(new[] { "List", "Complete", "Overrun" }, headers(Run(new[] { "Edit:_selCheckBoxC=false", "Edit:_selTextBoxA=Overrun" })));
+        }
+
+        [Fact]
+        public void MastersMessageRebuildsWithItsItemsAndDashboardMessagesAreIgnored()
+        {
+            string printed = Run(new string[0], "--event", FromSelector, "--event", "<TaskDashboardChanged webPartSender='Other' Items='2'/>");
+            Assert.Equal("TextBlock Text=\"Execute\" | TextBlock Text=\"Build\" | Image Source=Images/InProgress.png Tag=[3] | String \"In Progress\" | TextBlock Text=\"Design\" | Image Source=Images/InProgress.png Tag=[1] | String \"In Progress\"",
+                Tab(printed, "ListTab"));
+            // Nothing is printed after the second message: the tree stayed as it was.
+            Assert.DoesNotContain("--- ", printed.Substring(printed.IndexOf("=== selectedItemChanged <TaskDashboardChanged", StringComparison.Ordinal)));
+        }
     }
 }
