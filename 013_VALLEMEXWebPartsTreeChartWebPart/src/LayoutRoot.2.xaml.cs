@@ -450,13 +450,14 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                 bool isColumnY1 = false;
                 #region Reset Legend Position based on type combination.
                 // The seed is re-derived before the secondary series are built. With different
-                // types it becomes 0 whenever it exceeds either field count. It becomes -1 when
+                // types it becomes 0 when it exceeds either field count and the secondary is neither
+                // Column nor Bar. It becomes -1 when
                 // only one axis is stacked, or when the primary is a single Column. With equal
                 // types it becomes -1 when only one axis is stacked, or when both are stacked
                 // Area.
                 if (_ySeriesType != _y2SeriesType)
                 {
-                    if (((legend > y2F.Length || legend > yFields.Length) && (_y2SeriesType != SeriesType.Column || _y2SeriesType != SeriesType.Bar)))
+                    if (((legend > y2F.Length || legend > yFields.Length) && (_y2SeriesType != SeriesType.Column && _y2SeriesType != SeriesType.Bar)))
                         legend = 0;
                     if ((stacked && !y2Stacked) || (!stacked && y2Stacked))
                         legend = -1;
@@ -1363,7 +1364,7 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                                                 CheckBox chk = d as CheckBox;
                                                 if ((bool)!(chk.IsChecked) && chk.IsChecked != null)
                                                 {
-                                                    var dataS = (w1.Children[3] as TextBlock).Text;
+                                                    var dataS = (w1.Children[3] as TextBlock).Text.Trim();
                                                     var dataSer = from t in chart.Series where t.Tag.ToString() == dataS select t;
                                                     foreach (DataSeries d1 in dataSer)
                                                         d1.Enabled = false;

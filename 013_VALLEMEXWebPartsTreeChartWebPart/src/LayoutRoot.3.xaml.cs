@@ -57,9 +57,9 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
         void stackYSeriesGroupBy(int zIndexLoc, bool accumulate, string yField, SeriesType seriesType, string AxisFlyOutFormat, Aggregation YAggregation, AxisTypes axisType)
         {
             // The period filter runs lazily when records is enumerated below. Bounds are
-            // exclusive, so a date equal to StartDate or EndDate is dropped. DateTime.MinValue and
-            // DateTime.MaxValue mean no lower or upper bound.
-            IEnumerable<XElement> records = chartItems.Descendants("Item").Where(p =>
+            // exclusive, so a date equal to StartDate or EndDate is dropped. TreeChartPeriod's default,
+            // 1 Jan 1900, means no lower or upper bound.
+            IEnumerable<XElement> records = chartItems.Descendants("Item").Where(JoinIncludeItem).Where(p =>
             {
                 switch (xFieldType)
                 {
@@ -68,42 +68,42 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                         // A dotted field name is list-qualified. The part before the dot goes
                         // through FormatSharePointListName to build the attribute name. The
                         // undotted branches repeat the same bound tests on the plain name.
-                        if (TreeChartPeriod.StartDate != DateTime.MinValue && TreeChartPeriod.EndDate == DateTime.MaxValue && _xField.Contains('.'))
+                        if (TreeChartPeriod.StartDate != new DateTime(1900, 1, 1) && myPeriod.EndDate == new DateTime(1900, 1, 1) && _xField.Contains('.'))
                         {
                             var xFieldParts = _xField.Split('.');
                             xDate = DateTime.Parse(p.Attribute(FormatSharePointListName(xFieldParts[0]) + "." + xFieldParts[1]).Value);
 
                             return (TreeChartPeriod.StartDate < xDate);
                         }
-                        else if (TreeChartPeriod.StartDate == DateTime.MinValue && TreeChartPeriod.EndDate != DateTime.MaxValue && _xField.Contains('.'))
+                        else if (TreeChartPeriod.StartDate == new DateTime(1900, 1, 1) && myPeriod.EndDate != new DateTime(1900, 1, 1) && _xField.Contains('.'))
                         {
                             var xFieldParts = _xField.Split('.');
                             xDate = DateTime.Parse(p.Attribute(FormatSharePointListName(xFieldParts[0]) + "." + xFieldParts[1]).Value);
 
-                            return (TreeChartPeriod.EndDate > xDate);
+                            return (myPeriod.EndDate > xDate);
                         }
-                        else if (TreeChartPeriod.StartDate != DateTime.MinValue && TreeChartPeriod.EndDate != DateTime.MaxValue && _xField.Contains('.'))
+                        else if (TreeChartPeriod.StartDate != new DateTime(1900, 1, 1) && myPeriod.EndDate != new DateTime(1900, 1, 1) && _xField.Contains('.'))
                         {
                             var xFieldParts = _xField.Split('.');
                             xDate = DateTime.Parse(p.Attribute(FormatSharePointListName(xFieldParts[0]) + "." + xFieldParts[1]).Value);
 
-                            return (TreeChartPeriod.StartDate < xDate && TreeChartPeriod.EndDate > xDate);
+                            return (TreeChartPeriod.StartDate < xDate && myPeriod.EndDate > xDate);
                         }
-                        else if (TreeChartPeriod.StartDate != DateTime.MinValue && TreeChartPeriod.EndDate == DateTime.MaxValue)
+                        else if (TreeChartPeriod.StartDate != new DateTime(1900, 1, 1) && myPeriod.EndDate == new DateTime(1900, 1, 1))
                         {
                             xDate = DateTime.Parse(p.Attribute(_xField).Value);
                             return (TreeChartPeriod.StartDate < xDate);
                         }
-                        else if (TreeChartPeriod.StartDate == DateTime.MinValue && TreeChartPeriod.EndDate != DateTime.MaxValue)
+                        else if (TreeChartPeriod.StartDate == new DateTime(1900, 1, 1) && myPeriod.EndDate != new DateTime(1900, 1, 1))
                         {
                             xDate = DateTime.Parse(p.Attribute(_xField).Value);
-                            return (TreeChartPeriod.EndDate > xDate);
+                            return (myPeriod.EndDate > xDate);
                         }
-                        else if (TreeChartPeriod.StartDate != DateTime.MinValue && TreeChartPeriod.EndDate != DateTime.MaxValue)
+                        else if (TreeChartPeriod.StartDate != new DateTime(1900, 1, 1) && myPeriod.EndDate != new DateTime(1900, 1, 1))
                         {
                             xDate = DateTime.Parse(p.Attribute(_xField).Value);
 
-                            return (TreeChartPeriod.StartDate < xDate && TreeChartPeriod.EndDate > xDate);
+                            return (TreeChartPeriod.StartDate < xDate && myPeriod.EndDate > xDate);
                         }
                         else
                         {

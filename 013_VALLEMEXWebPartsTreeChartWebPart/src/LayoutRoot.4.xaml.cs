@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Linq;
 using System.Xml.Linq;
 using VALLEMEX.WebParts.Common;
-using VALLEMEX.WebParts.Common.Controls.Charts;
 using System.Windows.Browser;
 
 namespace VALLEMEX.WebParts.TreeChartWebPart
@@ -104,7 +103,7 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                 }
                 if (hasYSeries == false)
                 {
-                    for (int k = 0; k < chart.Titles.Count; k++)
+                    for (int k = chart.Titles.Count - 1; k >= 0; k--)
                     {
                         chart.Titles.RemoveAt(k);
                     }

@@ -48,7 +48,7 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
 
             #region Calculate aggregations
 
-            var points2 = chartItems.Descendants("Item").Where(item => item.Attribute(xField) != null);
+            var points2 = chartItems.Descendants("Item").Where(item => item.Attribute(_xField) != null && JoinIncludeItem(item));
 
             foreach (XElement item in points2)
             {
@@ -354,44 +354,7 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                     dataPoint.XValue = runningTotal.Key;
                     dataPoint.YValue = runningTotal.Value;
 
-                    dataPoint.MouseLeftButtonDown += (object sender, MouseButtonEventArgs e) =>
-                        {
-                            /* Filter ZAML with X- and Y- value */
-                            string xml = "<Filters>";
-                            xml += "<Filter>";
-                            xml += "<ColumnName>" + xField + "</ColumnName>";
-                            xml += "<Operator>Contains</Operator>";
-                            xml += "<Value>" + xValue + "</Value>";
-                            xml += "</Filter>";
-                            xml += "<Filter>";
-                            xml += "<ColumnName>" + dt.field + "</ColumnName>";
-                            xml += "<Operator>Contains</Operator>";
-                            xml += "<Value>" + System.Security.SecurityElement.Escape(((VisifireElement)sender).ToolTipText.Remove(((VisifireElement)sender).ToolTipText.LastIndexOf(" (")).Trim()) + "</Value>";
-                            xml += "</Filter>";
-                            xml += "</Filters>";
-
-                            totText.Text = LookupList;
-                            LookupList = string.Empty;
-                            string zamlCode = WebPartCommand.CreateXmlDataSourceZaml(siteData, xml, "R", configData, dfi);
-
-                            zamlCode = zamlCode.Replace("ContentFilterTitle", "ALT_ContentFilterTitle=\"" + WebPartTitle + ":  {0}\" ContentFilterTitle");
-
-                            if (this.tabsToDrillDown == "Current Tab Only")
-                            {
-                                string js = "javascript:ExecuteOrDelayUntilScriptLoaded(function(){var wpq = queryString['WP']; if (wpq==null){wpq=queryString['wp'];}var processedhtml=" + WebPartCommand.ToScript(WebPartCommand.ObjectToXml(WebPartCommand.CreateVanillaZam(zamlCode))) + ";document.getElementById('MSOZoneCell_WebPart'+ wpq).innerHTML = processedhtml;}, 'sp.core.js');";
-                                HtmlPage.Window.Navigate(new Uri(js), "_self");
-                            }
-                            else if (zamlCode.Contains("%3cMSGRID "))
-                            {
-                                string js = "javascript:ExecuteOrDelayUntilScriptLoaded(function(){var wpq = queryString['WP']; if (wpq==null){wpq=queryString['wp'];}var processedhtml=" + WebPartCommand.ToScript(WebPartCommand.ObjectToXml(WebPartCommand.Base64DecodeZaml(" MSGridZaml=core")) + WebPartCommand.CreateVanillaZam(zamlCode)).Replace("MSGridZaml=core", "%") + ";document.getElementById('MSOZoneCell_WebPart'+ wpq).innerHTML = processedhtml;}, 'sp.core.js');";
-                                HtmlPage.Window.Navigate(new Uri(js), "_self");
-                            }
-                            else
-                            {
-                                string js = "javascript:ExecuteOrDelayUntilScriptLoaded(function(){var wpq = queryString['WP']; if (wpq==null){wpq=queryString['wp'];}var processedhtml=" + WebPartCommand.ToScript(WebPartCommand.ObjectToXml(WebPartCommand.Base64DecodeZaml("CoreZaml=vanilla")) + WebPartCommand.CreateVanillaZam(zamlCode)).Replace("CoreZaml=vanilla", "%") + ";document.getElementById('MSOZoneCell_WebPart'+ wpq).innerHTML = processedhtml;}, 'sp.core.js');";
-                                HtmlPage.Window.Navigate(new Uri(js), "_self");
-                            }
-                        };
+                    dataPoint.MouseLeftButtonDown += delegate { SendFilter(xValue); };
 
                     if (!string.IsNullOrEmpty(xAxisDateFormat))
                     {
@@ -475,42 +438,7 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
 
                                 string aTempDate = tempDate.ToString();
 
-                                dataPoint.MouseLeftButtonDown += (object sender, MouseButtonEventArgs e) =>
-                                {
-                                    /* Filter ZAML with X- and Y- value */
-                                    string xml = "<Filters>";
-                                    xml += "<Filter>";
-                                    xml += "<ColumnName>" + xField + "</ColumnName>";
-                                    xml += "<Operator>Contains</Operator>";
-                                    xml += "<Value>" + aTempDate + "</Value>";
-                                    xml += "</Filter>";
-                                    xml += "<Filter>";
-                                    xml += "<ColumnName>" + dt.field + "</ColumnName>";
-                                    xml += "<Operator>Contains</Operator>";
-                                    xml += "<Value>" + System.Security.SecurityElement.Escape(((VisifireElement)sender).ToolTipText.Remove(((VisifireElement)sender).ToolTipText.LastIndexOf(" (")).Trim()) + "</Value>";
-                                    xml += "</Filter>";
-                                    xml += "</Filters>";
-
-                                    string zamlCode = WebPartCommand.CreateXmlDataSourceZaml(siteData, xml, "R", configData, dfi);
-
-                                    zamlCode = zamlCode.Replace("ContentFilterTitle", "ALT_ContentFilterTitle=\"" + WebPartTitle + ":  {0}\" ContentFilterTitle");
-
-                                    if (this.tabsToDrillDown == "Current Tab Only")
-                                    {
-                                        string js = "javascript:ExecuteOrDelayUntilScriptLoaded(function(){var wpq = queryString['WP']; if (wpq==null){wpq=queryString['wp'];}var processedhtml=" + WebPartCommand.ToScript(WebPartCommand.ObjectToXml(WebPartCommand.CreateVanillaZam(zamlCode))) + ";document.getElementById('MSOZoneCell_WebPart'+ wpq).innerHTML = processedhtml;}, 'sp.core.js');";
-                                        HtmlPage.Window.Navigate(new Uri(js), "_self");
-                                    }
-                                    else if (zamlCode.Contains("%3cMSGRID "))
-                                    {
-                                        string js = "javascript:ExecuteOrDelayUntilScriptLoaded(function(){var wpq = queryString['WP']; if (wpq==null){wpq=queryString['wp'];}var processedhtml=" + WebPartCommand.ToScript(WebPartCommand.ObjectToXml(WebPartCommand.Base64DecodeZaml(" MSGridZaml=core")) + WebPartCommand.CreateVanillaZam(zamlCode)).Replace("MSGridZaml=core", "%") + ";document.getElementById('MSOZoneCell_WebPart'+ wpq).innerHTML = processedhtml;}, 'sp.core.js');";
-                                        HtmlPage.Window.Navigate(new Uri(js), "_self");
-                                    }
-                                    else
-                                    {
-                                        string js = "javascript:ExecuteOrDelayUntilScriptLoaded(function(){var wpq = queryString['WP']; if (wpq==null){wpq=queryString['wp'];}var processedhtml=" + WebPartCommand.ToScript(WebPartCommand.ObjectToXml(WebPartCommand.Base64DecodeZaml("CoreZaml=vanilla")) + WebPartCommand.CreateVanillaZam(zamlCode)).Replace("CoreZaml=vanilla", "%") + ";document.getElementById('MSOZoneCell_WebPart'+ wpq).innerHTML = processedhtml;}, 'sp.core.js');";
-                                        HtmlPage.Window.Navigate(new Uri(js), "_self");
-                                    }
-                                };
+                                dataPoint.MouseLeftButtonDown += delegate { SendFilter(aTempDate); };
 
                                 switch (aggregation)
                                 {
@@ -685,43 +613,7 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
 
                     string xValue = dataItem.Key.ToString();
 
-                    dataPoint.MouseLeftButtonDown += (object sender, MouseButtonEventArgs e) =>
-                        {
-                            /* Filter ZAML with X- and Y- value */
-                            string xml = "<Filters>";
-                            xml += "<Filter>";
-                            xml += "<ColumnName>" + xField + "</ColumnName>";
-                            xml += "<Operator>Contains</Operator>";
-                            xml += "<Value>" + System.Security.SecurityElement.Escape(xValue) + "</Value>";
-                            xml += "</Filter>";
-                            xml += "<Filter>";
-                            xml += "<ColumnName>" + dt.field + "</ColumnName>";
-                            xml += "<Operator>Contains</Operator>";
-                            xml += "<Value>" + dataPoint.YValue.ToString() + "</Value>";
-                            xml += "</Filter>";
-                            xml += "</Filters>";
-
-                            string zamlCode = WebPartCommand.CreateXmlDataSourceZaml(siteData, xml, "R", configData, dfi);
-
-                            zamlCode = zamlCode.Replace("ContentFilterTitle", "ALT_ContentFilterTitle=\"" + WebPartTitle + ":  {0}\" ContentFilterTitle");
-
-                            if (this.tabsToDrillDown == "Current Tab Only")
-                            {
-                                string js = "javascript:ExecuteOrDelayUntilScriptLoaded(function(){var wpq = queryString['WP']; if (wpq==null){wpq=queryString['wp'];}var processedhtml=" + WebPartCommand.ToScript(WebPartCommand.ObjectToXml(WebPartCommand.CreateVanillaZam(zamlCode))) + ";document.getElementById('MSOZoneCell_WebPart'+ wpq).innerHTML = processedhtml;}, 'sp.core.js');";
-                                HtmlPage.Window.Navigate(new Uri(js), "_self");
-                            }
-                            else if (zamlCode.Contains("%3cMSGRID "))
-                            {
-                                string js = "javascript:ExecuteOrDelayUntilScriptLoaded(function(){var wpq = queryString['WP']; if (wpq==null){wpq=queryString['wp'];}var processedhtml=" + WebPartCommand.ToScript(WebPartCommand.ObjectToXml(WebPartCommand.Base64DecodeZaml(" MSGridZaml=core")) + WebPartCommand.CreateVanillaZam(zamlCode)).Replace("MSGridZaml=core", "%") + ";document.getElementById('MSOZoneCell_WebPart'+ wpq).innerHTML = processedhtml;}, 'sp.core.js');";
-                                HtmlPage.Window.Navigate(new Uri(js), "_self");
-                            }
-                            else
-                            {
-                                string js = "javascript:ExecuteOrDelayUntilScriptLoaded(function(){var wpq = queryString['WP']; if (wpq==null){wpq=queryString['wp'];}var processedhtml=" + WebPartCommand.ToScript(WebPartCommand.ObjectToXml(WebPartCommand.Base64DecodeZaml("CoreZaml=vanilla")) + WebPartCommand.CreateVanillaZam(zamlCode)).Replace("CoreZaml=vanilla", "%") + ";document.getElementById('MSOZoneCell_WebPart'+ wpq).innerHTML = processedhtml;}, 'sp.core.js');";
-                                HtmlPage.Window.Navigate(new Uri(js), "_self");
-                            }
-
-                        };
+                    dataPoint.MouseLeftButtonDown += delegate { SendFilter(xValue); };
 
                     dataPoint.YValue = dataItem.Value;
 
@@ -797,43 +689,7 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
 
                                 string xValue = dataItem.Key.ToString();
 
-                                dataPoint.MouseLeftButtonDown += (object sender, MouseButtonEventArgs e) =>
-                                    {
-                                        /* Filter ZAML with X- and Y- value */
-                                        string xml = "<Filters>";
-                                        xml += "<Filter>";
-                                        xml += "<ColumnName>" + xField + "</ColumnName>";
-                                        xml += "<Operator>Contains</Operator>";
-                                        xml += "<Value>" + System.Security.SecurityElement.Escape(xValue) + "</Value>";
-                                        xml += "</Filter>";
-                                        xml += "<Filter>";
-                                        xml += "<ColumnName>" + dt.field + "</ColumnName>";
-                                        xml += "<Operator>Contains</Operator>";
-                                        xml += "<Value>" + dataPoint.YValue.ToString() + "</Value>";
-                                        xml += "</Filter>";
-                                        xml += "</Filters>";
-
-                                        string zamlCode = WebPartCommand.CreateXmlDataSourceZaml(siteData, xml, "R", configData, dfi);
-
-                                        zamlCode = zamlCode.Replace("ContentFilterTitle", "ALT_ContentFilterTitle=\"" + WebPartTitle + ":  {0}\" ContentFilterTitle");
-
-                                        if (this.tabsToDrillDown == "Current Tab Only")
-                                        {
-                                            string js = "javascript:ExecuteOrDelayUntilScriptLoaded(function(){var wpq = queryString['WP']; if (wpq==null){wpq=queryString['wp'];}var processedhtml=" + WebPartCommand.ToScript(WebPartCommand.ObjectToXml(WebPartCommand.CreateVanillaZam(zamlCode))) + ";document.getElementById('MSOZoneCell_WebPart'+ wpq).innerHTML = processedhtml;}, 'sp.core.js');";
-                                            HtmlPage.Window.Navigate(new Uri(js), "_self");
-                                        }
-                                        else if (zamlCode.Contains("%3cMSGRID "))
-                                        {
-                                            string js = "javascript:ExecuteOrDelayUntilScriptLoaded(function(){var wpq = queryString['WP']; if (wpq==null){wpq=queryString['wp'];}var processedhtml=" + WebPartCommand.ToScript(WebPartCommand.ObjectToXml(WebPartCommand.Base64DecodeZaml(" MSGridZaml=core")) + WebPartCommand.CreateVanillaZam(zamlCode)).Replace("MSGridZaml=core", "%") + ";document.getElementById('MSOZoneCell_WebPart'+ wpq).innerHTML = processedhtml;}, 'sp.core.js');";
-                                            HtmlPage.Window.Navigate(new Uri(js), "_self");
-                                        }
-                                        else
-                                        {
-                                            string js = "javascript:ExecuteOrDelayUntilScriptLoaded(function(){var wpq = queryString['WP']; if (wpq==null){wpq=queryString['wp'];}var processedhtml=" + WebPartCommand.ToScript(WebPartCommand.ObjectToXml(WebPartCommand.Base64DecodeZaml("CoreZaml=vanilla")) + WebPartCommand.CreateVanillaZam(zamlCode)).Replace("CoreZaml=vanilla", "%") + ";document.getElementById('MSOZoneCell_WebPart'+ wpq).innerHTML = processedhtml;}, 'sp.core.js');";
-                                            HtmlPage.Window.Navigate(new Uri(js), "_self");
-                                        }
-
-                                    };
+                                dataPoint.MouseLeftButtonDown += delegate { SendFilter(xValue); };
 
                                 if (!string.IsNullOrEmpty(maxLabelLength) && labelMaxLength > 0 && labelMaxLengthFlag)
                                     dataPoint.AxisXLabel = xValue.Length > labelMaxLength ? xValue.Substring(0, labelMaxLength) + "..." : xValue;
@@ -869,42 +725,7 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                                 };
                                 string xValue = dataItem.Key.ToString();
 
-                                dataPoint.MouseLeftButtonDown += (object sender, MouseButtonEventArgs e) =>
-                                    {
-                                        /* Filter ZAML with X- and Y- value */
-                                        string xml = "<Filters>";
-                                        xml += "<Filter>";
-                                        xml += "<ColumnName>" + xField + "</ColumnName>";
-                                        xml += "<Operator>Contains</Operator>";
-                                        xml += "<Value>" + System.Security.SecurityElement.Escape(xValue) + "</Value>";
-                                        xml += "</Filter>";
-                                        xml += "<Filter>";
-                                        xml += "<ColumnName>" + dt.field + "</ColumnName>";
-                                        xml += "<Operator>Contains</Operator>";
-                                        xml += "<Value>" + dataPoint.YValue.ToString() + "</Value>";
-                                        xml += "</Filter>";
-                                        xml += "</Filters>";
-
-                                        string zamlCode = WebPartCommand.CreateXmlDataSourceZaml(siteData, xml, "R", configData, dfi);
-
-                                        zamlCode = zamlCode.Replace("ContentFilterTitle", "ALT_ContentFilterTitle=\"" + WebPartTitle + ":  {0}\" ContentFilterTitle");
-
-                                        if (this.tabsToDrillDown == "Current Tab Only")
-                                        {
-                                            string js = "javascript:ExecuteOrDelayUntilScriptLoaded(function(){var wpq = queryString['WP']; if (wpq==null){wpq=queryString['wp'];}var processedhtml=" + WebPartCommand.ToScript(WebPartCommand.ObjectToXml(WebPartCommand.CreateVanillaZam(zamlCode))) + ";document.getElementById('MSOZoneCell_WebPart'+ wpq).innerHTML = processedhtml;}, 'sp.core.js');";
-                                            HtmlPage.Window.Navigate(new Uri(js), "_self");
-                                        }
-                                        else if (zamlCode.Contains("%3cMSGRID "))
-                                        {
-                                            string js = "javascript:ExecuteOrDelayUntilScriptLoaded(function(){var wpq = queryString['WP']; if (wpq==null){wpq=queryString['wp'];}var processedhtml=" + WebPartCommand.ToScript(WebPartCommand.ObjectToXml(WebPartCommand.Base64DecodeZaml(" MSGridZaml=core")) + WebPartCommand.CreateVanillaZam(zamlCode)).Replace("MSGridZaml=core", "%") + ";document.getElementById('MSOZoneCell_WebPart'+ wpq).innerHTML = processedhtml;}, 'sp.core.js');";
-                                            HtmlPage.Window.Navigate(new Uri(js), "_self");
-                                        }
-                                        else
-                                        {
-                                            string js = "javascript:ExecuteOrDelayUntilScriptLoaded(function(){var wpq = queryString['WP']; if (wpq==null){wpq=queryString['wp'];}var processedhtml=" + WebPartCommand.ToScript(WebPartCommand.ObjectToXml(WebPartCommand.Base64DecodeZaml("CoreZaml=vanilla")) + WebPartCommand.CreateVanillaZam(zamlCode)).Replace("CoreZaml=vanilla", "%") + ";document.getElementById('MSOZoneCell_WebPart'+ wpq).innerHTML = processedhtml;}, 'sp.core.js');";
-                                            HtmlPage.Window.Navigate(new Uri(js), "_self");
-                                        }
-                                    };
+                                dataPoint.MouseLeftButtonDown += delegate { SendFilter(xValue); };
 
                                 if (!string.IsNullOrEmpty(maxLabelLength) && labelMaxLength > 0 && labelMaxLengthFlag)
                                     dataPoint.AxisXLabel = xValue.Length > labelMaxLength ? xValue.Substring(0, labelMaxLength) + "..." : xValue;
@@ -937,42 +758,7 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                                 };
                                 string xValue = dataItem.Key.ToString();
 
-                                dataPoint.MouseLeftButtonDown += (object sender, MouseButtonEventArgs e) =>
-                                {
-                                    /* Filter ZAML with X- and Y- value */
-                                    string xml = "<Filters>";
-                                    xml += "<Filter>";
-                                    xml += "<ColumnName>" + xField + "</ColumnName>";
-                                    xml += "<Operator>Contains</Operator>";
-                                    xml += "<Value>" + System.Security.SecurityElement.Escape(xValue) + "</Value>";
-                                    xml += "</Filter>";
-                                    xml += "<Filter>";
-                                    xml += "<ColumnName>" + dt.field + "</ColumnName>";
-                                    xml += "<Operator>Contains</Operator>";
-                                    xml += "<Value>" + dataPoint.YValue.ToString() + "</Value>";
-                                    xml += "</Filter>";
-                                    xml += "</Filters>";
-
-                                    string zamlCode = WebPartCommand.CreateXmlDataSourceZaml(siteData, xml, "R", configData, dfi);
-
-                                    zamlCode = zamlCode.Replace("ContentFilterTitle", "ALT_ContentFilterTitle=\"" + WebPartTitle + ":  {0}\" ContentFilterTitle");
-
-                                    if (this.tabsToDrillDown == "Current Tab Only")
-                                    {
-                                        string js = "javascript:ExecuteOrDelayUntilScriptLoaded(function(){var wpq = queryString['WP']; if (wpq==null){wpq=queryString['wp'];}var processedhtml=" + WebPartCommand.ToScript(WebPartCommand.ObjectToXml(WebPartCommand.CreateVanillaZam(zamlCode))) + ";document.getElementById('MSOZoneCell_WebPart'+ wpq).innerHTML = processedhtml;}, 'sp.core.js');";
-                                        HtmlPage.Window.Navigate(new Uri(js), "_self");
-                                    }
-                                    else if (zamlCode.Contains("%3cMSGRID "))
-                                    {
-                                        string js = "javascript:ExecuteOrDelayUntilScriptLoaded(function(){var wpq = queryString['WP']; if (wpq==null){wpq=queryString['wp'];}var processedhtml=" + WebPartCommand.ToScript(WebPartCommand.ObjectToXml(WebPartCommand.Base64DecodeZaml(" MSGridZaml=core")) + WebPartCommand.CreateVanillaZam(zamlCode)).Replace("MSGridZaml=core", "%") + ";document.getElementById('MSOZoneCell_WebPart'+ wpq).innerHTML = processedhtml;}, 'sp.core.js');";
-                                        HtmlPage.Window.Navigate(new Uri(js), "_self");
-                                    }
-                                    else
-                                    {
-                                        string js = "javascript:ExecuteOrDelayUntilScriptLoaded(function(){var wpq = queryString['WP']; if (wpq==null){wpq=queryString['wp'];}var processedhtml=" + WebPartCommand.ToScript(WebPartCommand.ObjectToXml(WebPartCommand.Base64DecodeZaml("CoreZaml=vanilla")) + WebPartCommand.CreateVanillaZam(zamlCode)).Replace("CoreZaml=vanilla", "%") + ";document.getElementById('MSOZoneCell_WebPart'+ wpq).innerHTML = processedhtml;}, 'sp.core.js');";
-                                        HtmlPage.Window.Navigate(new Uri(js), "_self");
-                                    }
-                                };
+                                dataPoint.MouseLeftButtonDown += delegate { SendFilter(xValue); };
 
                                 if (!string.IsNullOrEmpty(maxLabelLength) && labelMaxLength > 0 && labelMaxLengthFlag)
                                     dataPoint.AxisXLabel = xValue.Length > labelMaxLength ? xValue.Substring(0, labelMaxLength) + "..." : xValue;

@@ -461,12 +461,12 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
             // order.
             s.Replace(" ", "_x0020_");
             s.Replace("!", "_x0021_");
-            s.Replace("“", "_x0022_");
+            s.Replace("\"", "_x0022_");
             s.Replace("#", "_x0023_");
             s.Replace("$", "_x0024_");
             s.Replace("%", "_x0025_");
             s.Replace("&", "_x0026_");
-            s.Replace("‘", "_x0027_");
+            s.Replace("'", "_x0027_");
             s.Replace("(", "_x0028_");
             s.Replace(")", "_x0029_");
             s.Replace("*", "_x002a_");

@@ -173,32 +173,30 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                 // A key containing '+' stands for several categories. Every record whose X value
                 // is one of them is selected.
                 var filterItems = chartItems.Descendants("Item").Where(x =>
-                    keyValues.Contains(x.Element("X").Element("Value").Value));
-                // Date categories are compared by month name and year in the current culture. This
-                // query replaces the one above rather than narrowing it.
+                    keyValues.Contains(x.Attribute(_xField).Value));
+                // Date categories are compared by the start of their period, as the chart keys them.
+                // This query replaces the one above rather than narrowing it.
                 if (xFieldType == "DateTime")
                     filterItems = chartItems.Descendants("Item").Where(x =>
-                        keyValues.Contains(Convert.ToDateTime(x.Element("X").Element("Value").Value).ToString("MMMM yyyy")));
+                        keyValues.Contains(TreeChartPeriod.GetPeriodStartDate(Convert.ToDateTime(x.Attribute(_xField).Value)).ToString(DATE_FORMAT_STRING)));
              
                 // When earlier filtering has limited the records, only IDs in _filterIds are sent.
-                // Each ID must parse as an integer.
                 if (_filterIds != null)
-                    filterItems = filterItems.Where(x => _filterIds.Contains(Convert.ToInt32(x.Element("ID").Value)));
+                    filterItems = filterItems.Where(IsXFilter);
 
                 // The queries above are deferred and only run here.
-                var items = filterItems.Select(x => x.Element("ID").Value).ToArray();
+                var items = filterItems.Select(GetXFilterId).ToArray();
                 var eventArgs = new XElement("TreeChartChanged", new XAttribute("Items", WebPartControl.GetDelimitedString(items)));
                 SendEvent(eventArgs);
             }
             else if (_xField.Contains('.'))
             {
-                // For a dotted field the lookup element is named after the part before the dot, so
-                // "Customer.Name" reads "CustomerLookup".
-                var filterItems = chartItems.Descendants("Item").Where(x => x.Element(string.Format("{0}Lookup", _xField.Substring(0, _xField.IndexOf('.')))).Element("Value").Value == xValue);
+                // A dotted field "List.Field" is read from the joined item's "List.Field" attribute.
+                var filterItems = chartItems.Descendants("Item").Where(x => x.Attribute(FormatSharePointListName(_xField.Split('.')[0]) + "." + _xField.Split('.')[1]).Value == xValue);
                 if (_filterIds != null)
-                    filterItems = filterItems.Where(x => _filterIds.Contains(Convert.ToInt32(x.Element("ID").Value)));
+                    filterItems = filterItems.Where(IsXAndYFilter);
 
-                var items = filterItems.Select(x => x.Element("ID").Value).ToArray();
+                var items = filterItems.Select(GetXAndYFilterId).ToArray();
                 var eventArgs = new XElement("TreeChartChanged", new XAttribute("Items", WebPartControl.GetDelimitedString(items)));
                 SendEvent(eventArgs);
             }
@@ -211,17 +209,17 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                     // "North**Open" selects records whose X value is "North".
                     var xyValue = xValue.Split(new[] { "**" }, StringSplitOptions.None);
                     var filterItems = chartItems.Descendants("Item").Where(x =>
-                        x.Element("X").Element("Value").Value == xyValue[0]);
+                        x.Attribute(_xField).Value == xyValue[0]);
                     if (xFieldType == "DateTime")
                         filterItems = chartItems.Descendants("Item").Where(x =>
-                            Convert.ToDateTime(x.Element("X").Element("Value").Value).ToString("MMMM yyyy") ==
-                            xyValue[0]);
+                            TreeChartPeriod.GetPeriodStartDate(Convert.ToDateTime(x.Attribute(_xField).Value)) ==
+                            Convert.ToDateTime(xyValue[0]));
                     if (_filterIds != null)
                         filterItems =
-                            filterItems.Where(x => _filterIds.Contains(Convert.ToInt32(x.Element("ID").Value)));
+                            filterItems.Where(IsXFilter);
 
 
-                    var items = filterItems.Select(x => x.Element("ID").Value).ToArray();
+                    var items = filterItems.Select(GetXFilterId).ToArray();
                     var eventArgs = new XElement("TreeChartChanged",
                                                  new XAttribute("Items",
                                                                 WebPartControl.GetDelimitedString(items)));
@@ -231,16 +229,16 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                 {
                     var xyValue = xValue.Split(new[] { "**" }, StringSplitOptions.None);
                     var filterItems = chartItems.Descendants("Item").Where(x =>
-                        x.Element("X").Element("Value").Value == xyValue[0]);
+                        x.Attribute(_xField).Value == xyValue[0]);
                     if (xFieldType == "DateTime")
                         filterItems = chartItems.Descendants("Item").Where(x =>
-                            Convert.ToDateTime(x.Element("X").Element("Value").Value).ToString("MMMM yyyy") ==
-                            xyValue[0] );
+                            TreeChartPeriod.GetPeriodStartDate(Convert.ToDateTime(x.Attribute(_xField).Value)) ==
+                            Convert.ToDateTime(xyValue[0]));
                     if (_filterIds != null)
                         filterItems =
-                            filterItems.Where(x => _filterIds.Contains(Convert.ToInt32(x.Element("ID").Value)));
+                            filterItems.Where(IsXFilter);
 
-                    var items = filterItems.Select(x => x.Element("ID").Value).ToArray();
+                    var items = filterItems.Select(GetXFilterId).ToArray();
                     var eventArgs = new XElement("TreeChartChanged",
                                                  new XAttribute("Items",
                                                                 WebPartControl.GetDelimitedString(items)));
@@ -313,7 +311,7 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
             string columnType = string.Empty;
             // If several FieldRefs share the name, the last one wins. With none, the result is an
             // empty string.
-            var type = chartItems.Descendants("FieldRef").Where(x => x.Attribute("Name").Value == fieldName).Select(x => x.Attribute("FieldType").Value);
+            var type = chartItems.Descendants("FieldRef").Where(x => x.Attribute("Name").Value == fieldName).Select(x => x.Attribute("Type").Value);
             foreach (var item in type)
             {
                 columnType = item;
@@ -353,7 +351,7 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                             // A first-series category with no matching value is added with a
                             // "%Skip%" suffix and the last value found (NaN before any), so the
                             // second series keeps the first series' categories and order.
-                            var yValue = val.Where(val1 => field == val1.Key + "%Skip%").Select(val1 => val1.Value);
+                            var yValue = val.Where(val1 => item.Key == val1.Key).Select(val1 => val1.Value);
                             if (yValue.Count() > 0)
                             {
                                 values.Add(item.Key, yValue.ToArray()[0]);
@@ -368,7 +366,7 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                     case SortOrder.LowToHigh:
                         foreach (var item in firstSeries.OrderBy(pair => pair.Value))
                         {
-                            var yValue = val.Where(val1 => field == val1.Key + "%Skip%").Select(val1 => val1.Value);
+                            var yValue = val.Where(val1 => item.Key == val1.Key).Select(val1 => val1.Value);
                             if (yValue.Count() > 0)
                             {
                                 values.Add(item.Key, yValue.ToArray()[0]);
@@ -383,7 +381,7 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                     case SortOrder.HighToLow:
                         foreach (var item in firstSeries.OrderByDescending(pair => pair.Value))
                         {
-                            var yValue = val.Where(val1 => field == val1.Key + "%Skip%").Select(val1 => val1.Value);
+                            var yValue = val.Where(val1 => item.Key == val1.Key).Select(val1 => val1.Value);
                             if (yValue.Count() > 0)
                             {
                                 values.Add(item.Key, yValue.ToArray()[0]);

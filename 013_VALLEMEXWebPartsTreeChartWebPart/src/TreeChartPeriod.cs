@@ -19,6 +19,12 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
         public static DateTime StartDate { get; private set; }
         public DateTime EndDate { get; private set; }
 
+        /// <summary>
+        /// Bounds of a Number X axis; 0 is no bound, and nothing sets them.
+        /// </summary>
+        public static double YStartValue { get; private set; }
+        public static double YEndValue { get; private set; }
+
         public int Months 
         {
             get { return _months; }
