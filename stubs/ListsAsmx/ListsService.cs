@@ -193,22 +193,31 @@ namespace ListsAsmx
         }
 
         /// <summary>
-        /// Runs a Batch of Update methods on the running data; each Result carries the row as it
-        /// now stands.
+        /// Runs a Batch of Update, New and Delete methods on the running data; each Result of an
+        /// Update or New carries the row as it now stands (a new item takes the next ID).
         /// </summary>
         private static XElement UpdateListItems(SPList list, XElement batch)
         {
             var results = new XElement(Sp + "Results");
             foreach (XElement method in batch.Elements("Method"))
             {
+                string cmd = (string)method.Attribute("Cmd");
                 var values = method.Elements("Field").ToDictionary(f => (string)f.Attribute("Name"), f => f.Value);
+                if (cmd == "New")
+                {
+                    values["ID"] = (list.Element.Elements("Item").Select(i => (int)i.Attribute("ID")).DefaultIfEmpty().Max() + 1).ToString(CultureInfo.InvariantCulture);
+                    list.Element.Add(new XElement("Item", new XAttribute("ID", values["ID"])));
+                }
                 XElement item = list.Element.Elements("Item").First(i => (string)i.Attribute("ID") == values["ID"]);
-                foreach (var value in values.Where(v => v.Key != "ID"))
-                    item.SetAttributeValue(value.Key, string.IsNullOrEmpty(value.Value) ? null : value.Value);
+                if (cmd == "Delete")
+                    item.Remove();
+                else
+                    foreach (var value in values.Where(v => v.Key != "ID"))
+                        item.SetAttributeValue(value.Key, string.IsNullOrEmpty(value.Value) ? null : value.Value);
 
-                results.Add(new XElement(Sp + "Result", new XAttribute("ID", method.Attribute("ID").Value + "," + (string)method.Attribute("Cmd")),
+                results.Add(new XElement(Sp + "Result", new XAttribute("ID", method.Attribute("ID").Value + "," + cmd),
                     new XElement(Sp + "ErrorCode", "0x00000000"),
-                    Row(list, item, list.Element.Elements("Field").Select(f => (string)f.Attribute("Name")))));
+                    cmd == "Delete" ? null : Row(list, item, list.Element.Elements("Field").Select(f => (string)f.Attribute("Name")))));
             }
             return results;
         }
