@@ -2,10 +2,14 @@
 // a web part's assembly, raises Startup with the initParams the server part rendered, runs the
 // dispatcher queue and the network completions until the page is idle, and prints the visual tree
 // each time it has changed. Usage:
-//   SilverlightHost.exe <app assembly> "<initParams>" [page URL] [--event "<selectedItemChanged xml>"] [--click "<text>"] [--link "<uri>"]...
+//   SilverlightHost.exe <app assembly> "<initParams>" [page URL] [--part <app assembly> "<initParams>"]...
+//       [--event "<selectedItemChanged xml>"] [--click "<text>"] [--link "<uri>"] [--select "<item>"]...
 // Each call the part makes to a page function is printed with its arguments. --click raises a
 // click on the first element whose printed line holds the text (a data point, a button). --link
-// raises a click on that link of an item of each PivotViewer.
+// raises a click on that link of an item of each PivotViewer. --select chooses that item in the
+// first selector (combo box) that holds it. Each --part adds another part to the page: each part
+// runs in its own application domain (its own plug-in), the page functions reach every part, and
+// each tree is printed under its part's number.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -37,14 +41,24 @@ namespace SilverlightHost
             }
             var events = new List<string>();
             var rest = new List<string>();
+            var parts = new List<string[]> { new[] { Path.GetFullPath(args[0]), args[1] } };
             for (int i = 2; i < args.Length; i++)
             {
-                if ((args[i] == "--event" || args[i] == "--click" || args[i] == "--link") && i + 1 < args.Length)
-                    events.Add(args[i] == "--click" ? ClickPrefix + args[++i] : args[i] == "--link" ? LinkPrefix + args[++i] : args[++i]);
+                if (args[i] == "--part" && i + 2 < args.Length)
+                {
+                    parts.Add(new[] { Path.GetFullPath(args[i + 1]), args[i + 2] });
+                    i += 2;
+                }
+                else if ((args[i] == "--event" || args[i] == "--click" || args[i] == "--link" || args[i] == "--select") && i + 1 < args.Length)
+                    events.Add(args[i] == "--click" ? ClickPrefix + args[++i] : args[i] == "--link" ? LinkPrefix + args[++i] : args[i] == "--select" ? SelectPrefix + args[++i] : args[++i]);
                 else
                     rest.Add(args[i]);
             }
-            Run(Path.GetFullPath(args[0]), ParseInitParams(args[1]), rest.Count > 0 ? rest[0] : "http://127.0.0.1/default.aspx", events, Console.Out);
+            string pageUrl = rest.Count > 0 ? rest[0] : "http://127.0.0.1/default.aspx";
+            if (parts.Count == 1)
+                Run(parts[0][0], ParseInitParams(parts[0][1]), pageUrl, events, Console.Out);
+            else
+                Page.Run(parts, pageUrl, events, Console.Out);
             return 0;
         }
 
@@ -54,6 +68,7 @@ namespace SilverlightHost
         // A --click among the events, told from an --event's XML by this prefix.
         private const string ClickPrefix = "\u0001click:";
         private const string LinkPrefix = "\u0001link:";
+        private const string SelectPrefix = "\u0001select:";
 
         public static IDictionary<string, string> ParseInitParams(string initParams)
         {
@@ -69,6 +84,64 @@ namespace SilverlightHost
 
         public static void Run(string appAssembly, IDictionary<string, string> initParams, string pageUrl, IEnumerable<string> events, TextWriter output)
         {
+            Application app = StartApp(appAssembly, initParams, pageUrl, output, null);
+            var watch = Stopwatch.StartNew();
+            string last = RunUntilSettled(app, null, output, watch);
+            foreach (string e in events)
+            {
+                output.WriteLine(Heading(e));
+                PluginHost.Dispatcher.BeginInvoke(() => Act(app, e));
+                last = RunUntilSettled(app, last, output, watch);
+            }
+        }
+
+        internal static string HeadingOf(string e) { return Heading(e); }
+
+        internal static bool ActOn(Application app, string e) { return Act(app, e); }
+
+        internal static void CallScriptableMethod(string method, string arg) { CallScriptable(method, new object[] { arg }); }
+
+        /// <summary>An action on a page of several parts: an event goes to every part, the others to the first part they act on.</summary>
+        internal static void SendAction(List<PartRunner> parts, string e)
+        {
+            bool toAll = !(e.StartsWith(ClickPrefix) || e.StartsWith(SelectPrefix));
+            foreach (PartRunner part in parts)
+                if (part.Act(e) && !toAll)
+                    return;
+        }
+
+        private static string Heading(string e)
+        {
+            if (e.StartsWith(ClickPrefix))
+                return "=== click " + e.Substring(ClickPrefix.Length);
+            if (e.StartsWith(LinkPrefix))
+                return "=== link " + new Uri(e.Substring(LinkPrefix.Length));
+            if (e.StartsWith(SelectPrefix))
+                return "=== select " + e.Substring(SelectPrefix.Length);
+            return "=== selectedItemChanged " + e;
+        }
+
+        /// <summary>Does an --event, --click, --link or --select on the app (on the UI thread); false when it had nothing to act on.</summary>
+        private static bool Act(Application app, string e)
+        {
+            if (e.StartsWith(ClickPrefix))
+                return Click(app, e.Substring(ClickPrefix.Length));
+            if (e.StartsWith(LinkPrefix))
+                ClickLink(app, new Uri(e.Substring(LinkPrefix.Length)));
+            else if (e.StartsWith(SelectPrefix))
+                return Select(app, e.Substring(SelectPrefix.Length));
+            else
+                CallScriptable("OnSelectedItemChanged", new object[] { e });
+            return true;
+        }
+
+        /// <summary>
+        /// Sets up the page (its address, the part's element, the page functions: each call printed,
+        /// and sent to <paramref name="page"/> when the part shares a page with others), creates the
+        /// app, raises Startup with the initParams and Loaded.
+        /// </summary>
+        internal static Application StartApp(string appAssembly, IDictionary<string, string> initParams, string pageUrl, TextWriter output, PartPage page)
+        {
             string folder = Path.GetDirectoryName(appAssembly);
             AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
             {
@@ -83,15 +156,24 @@ namespace SilverlightHost
             // The page functions the server parts register: selectedItemChanged and requestMasterState
             // call every plug-in's LayoutRoot; Selector's keep a value in the page's local store under
             // its persistStateId, and popitSelector shows an alert. Each call is printed.
-            DefinePageFunction(output, "selectedItemChanged", a => CallScriptable("OnSelectedItemChanged", a));
-            DefinePageFunction(output, "requestMasterState", a => CallScriptable("OnRequestMasterState", a));
-            var localStore = new Dictionary<string, object>();
             string storeKey;
             initParams.TryGetValue("persistStateId", out storeKey);
             storeKey = storeKey ?? string.Empty;
-            DefinePageFunction(output, "localStoreSetValue", a => localStore[storeKey] = a.Length > 0 ? a[0] : null);
-            DefinePageFunction(output, "localStoreGetValue", a => localStore.ContainsKey(storeKey) ? localStore[storeKey] : null);
-            DefinePageFunction(output, "popitSelector", a => null);
+            if (page == null)
+            {
+                DefinePageFunction(output, "selectedItemChanged", a => CallScriptable("OnSelectedItemChanged", a));
+                DefinePageFunction(output, "requestMasterState", a => CallScriptable("OnRequestMasterState", a));
+                var localStore = new Dictionary<string, object>();
+                DefinePageFunction(output, "localStoreSetValue", a => localStore[storeKey] = a.Length > 0 ? a[0] : null);
+                DefinePageFunction(output, "localStoreGetValue", a => localStore.ContainsKey(storeKey) ? localStore[storeKey] : null);
+                DefinePageFunction(output, "popitSelector", a => null);
+            }
+            else
+                foreach (string name in new[] { "selectedItemChanged", "requestMasterState", "localStoreSetValue", "localStoreGetValue", "popitSelector" })
+                {
+                    string function = name;
+                    PluginHost.DefineFunction(function, a => page.Call(function, storeKey, a.Select(v => v == null ? null : v.ToString()).ToArray()));
+                }
 
             Type appType = Assembly.LoadFrom(appAssembly).GetTypes().First(t => typeof(Application).IsAssignableFrom(t) && !t.IsAbstract);
             var app = (Application)Activator.CreateInstance(appType);
@@ -99,30 +181,7 @@ namespace SilverlightHost
             _startContent = app.RootVisual is UserControl ? ((UserControl)app.RootVisual).Content : null;
             if (app.RootVisual is FrameworkElement)
                 PluginHost.RaiseLoaded((FrameworkElement)app.RootVisual);
-
-            var watch = Stopwatch.StartNew();
-            string last = RunUntilSettled(app, null, output, watch);
-            foreach (string e in events)
-            {
-                if (e.StartsWith(ClickPrefix))
-                {
-                    string text = e.Substring(ClickPrefix.Length);
-                    output.WriteLine("=== click " + text);
-                    PluginHost.Dispatcher.BeginInvoke(() => Click(app, text));
-                }
-                else if (e.StartsWith(LinkPrefix))
-                {
-                    var link = new Uri(e.Substring(LinkPrefix.Length));
-                    output.WriteLine("=== link " + link);
-                    PluginHost.Dispatcher.BeginInvoke(() => ClickLink(app, link));
-                }
-                else
-                {
-                    output.WriteLine("=== selectedItemChanged " + e);
-                    PluginHost.Dispatcher.BeginInvoke(() => CallScriptable("OnSelectedItemChanged", new object[] { e }));
-                }
-                last = RunUntilSettled(app, last, output, watch);
-            }
+            return app;
         }
 
         private static void DefinePageFunction(TextWriter output, string name, Func<object[], object> body)
@@ -134,15 +193,28 @@ namespace SilverlightHost
             });
         }
 
-        /// <summary>Raises a click on the first printed element whose line holds the text.</summary>
-        private static void Click(Application app, string text)
+        /// <summary>Raises a click on the first printed element whose line holds the text: a button is clicked, another element gets MouseLeftButtonDown.</summary>
+        private static bool Click(Application app, string text)
         {
             var lines = new List<KeyValuePair<object, string>>();
             Print(app, lines);
-            object target = lines.Where(l => l.Value.Contains(text)).Select(l => l.Key).FirstOrDefault();
-            if (!(target is UIElement))
-                throw new InvalidOperationException("No element to click shows \"" + text + "\".");
-            PluginHost.RaiseMouseLeftButtonDown((UIElement)target);
+            object target = lines.Where(l => l.Value.Contains(text)).Select(l => l.Key).FirstOrDefault(k => k is UIElement);
+            if (target is System.Windows.Controls.Primitives.ButtonBase)
+                PluginHost.Click((System.Windows.Controls.Primitives.ButtonBase)target);
+            else if (target != null)
+                PluginHost.RaiseMouseLeftButtonDown((UIElement)target);
+            return target != null;
+        }
+
+        /// <summary>Chooses the item in the first printed selector (combo box) that holds it, as the user does.</summary>
+        private static bool Select(Application app, string item)
+        {
+            var lines = new List<KeyValuePair<object, string>>();
+            Print(app, lines);
+            var selector = lines.Select(l => l.Key).OfType<System.Windows.Controls.Primitives.Selector>().FirstOrDefault(c => c.Items.Cast<object>().Any(i => Convert.ToString(i) == item));
+            if (selector != null)
+                selector.SelectedItem = selector.Items.Cast<object>().First(i => Convert.ToString(i) == item);
+            return selector != null;
         }
 
         /// <summary>Raises LinkClicked on each printed PivotViewer, as a click on an item's link does.</summary>
@@ -250,7 +322,7 @@ namespace SilverlightHost
                 Print(ToolTipService.GetToolTip((DependencyObject)element), depth + 2, lines, shown);
             }
             foreach (object child in Children(element))
-                if (!(child is string) || element is ItemsControl)
+                if (!(child is string) || element is ItemsControl || element is ContentControl)
                     Print(child, depth + 1, lines, shown);
         }
 
@@ -282,6 +354,14 @@ namespace SilverlightHost
                 text.AppendFormat(" Title=\"{0}\" MediaSource={1} DeliveryMethod={2}", ((PlaylistItem)element).Title, ((PlaylistItem)element).MediaSource.AbsoluteUri, ((PlaylistItem)element).DeliveryMethod);
             else if (element is PivotViewer)
                 text.AppendFormat(" Collection=\"{0}\"", ((PivotViewer)element).CollectionUri);
+            else if (element is System.Windows.Controls.Primitives.Selector && ((System.Windows.Controls.Primitives.Selector)element).SelectedIndex >= 0)
+                text.AppendFormat(" SelectedItem=\"{0}\"", ((System.Windows.Controls.Primitives.Selector)element).SelectedItem);
+            else if (element is System.Windows.Controls.Primitives.ToggleButton)
+                text.AppendFormat(" IsChecked={0}", ((System.Windows.Controls.Primitives.ToggleButton)element).IsChecked);
+            else if (element is HyperlinkButton && ((HyperlinkButton)element).NavigateUri != null)
+                text.AppendFormat(" NavigateUri={0}", ((HyperlinkButton)element).NavigateUri);
+            else if (element is System.Windows.Documents.Run)
+                text.AppendFormat(" Text=\"{0}\"{1}", ((System.Windows.Documents.Run)element).Text, ((System.Windows.Documents.Run)element).FontWeight.Equals(FontWeights.Bold) ? " Bold" : string.Empty);
             else if (element is TabItem)
                 text.AppendFormat(" Header=\"{0}\"", ((TabItem)element).Header);
             else if (element is Image && ((Image)element).Source is BitmapImage)
@@ -308,7 +388,199 @@ namespace SilverlightHost
                 return ((DataSeries)element).DataPoints;
             if (element is SMFPlayer)
                 return ((SMFPlayer)element).Playlist;
+            if (element is RichTextBox)
+                return ((RichTextBox)element).Blocks;
+            if (element is System.Windows.Documents.Paragraph)
+                return ((System.Windows.Documents.Paragraph)element).Inlines;
+            if (element is System.Windows.Documents.Span)
+                return ((System.Windows.Documents.Span)element).Inlines;
             return PluginHost.Children(element);
         }
+    }
+
+    /// <summary>
+    /// A page holding several parts: each part runs in its own application domain on its own UI
+    /// thread, as each Silverlight plug-in has its own runtime. The page functions are here: each
+    /// call is printed; selectedItemChanged and requestMasterState are queued to every part's
+    /// LayoutRoot; the local store keeps one value per key.
+    /// </summary>
+    public sealed class Page : MarshalByRefObject
+    {
+        private readonly TextWriter _output;
+        private readonly List<PartRunner> _parts = new List<PartRunner>();
+        private readonly Dictionary<string, string> _localStore = new Dictionary<string, string>();
+
+        private Page(TextWriter output) { _output = output; }
+
+        public override object InitializeLifetimeService() { return null; }
+
+        public static void Run(List<string[]> parts, string pageUrl, IEnumerable<string> events, TextWriter output)
+        {
+            // Each part is started once the page has settled, as a part added to a page whose
+            // masters have already made their selection.
+            var page = new Page(output);
+            var watch = Stopwatch.StartNew();
+            var last = new string[parts.Count];
+            for (int i = 0; i < parts.Count; i++)
+            {
+                AppDomain domain = AppDomain.CreateDomain("part " + (i + 1), null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+                var runner = (PartRunner)domain.CreateInstanceAndUnwrap(typeof(PartRunner).Assembly.FullName, typeof(PartRunner).FullName);
+                lock (page._parts)
+                    page._parts.Add(runner);
+                page.Write(string.Format("=== part {0}: {1}", i + 1, Path.GetFileNameWithoutExtension(parts[i][0])));
+                runner.Start(i + 1, parts[i][0], parts[i][1], pageUrl, page);
+                page.RunUntilSettled(last, watch);
+            }
+            foreach (string e in events)
+            {
+                page.Write(Program.HeadingOf(e));
+                Program.SendAction(page.Parts, e);
+                page.RunUntilSettled(last, watch);
+            }
+            foreach (PartRunner runner in page.Parts)
+                runner.Stop();
+        }
+
+        private List<PartRunner> Parts { get { lock (_parts) return _parts.ToList(); } }
+
+        private void Write(string line)
+        {
+            lock (_output)
+                _output.WriteLine(line);
+        }
+
+        /// <summary>Prints each part's tree whenever it changed, until none has changed for three seconds.</summary>
+        private void RunUntilSettled(string[] last, Stopwatch watch)
+        {
+            var quiet = Stopwatch.StartNew();
+            while (quiet.Elapsed < TimeSpan.FromSeconds(3) && watch.Elapsed < TimeSpan.FromMinutes(2))
+            {
+                System.Threading.Thread.Sleep(300);
+                List<PartRunner> parts = Parts;
+                for (int i = 0; i < parts.Count; i++)
+                {
+                    string tree = parts[i].Print();
+                    if (tree != last[i])
+                    {
+                        lock (_output)
+                        {
+                            _output.WriteLine("--- {0:0.0}s part {1}", watch.Elapsed.TotalSeconds, i + 1);
+                            _output.Write(tree);
+                        }
+                        last[i] = tree;
+                        quiet.Restart();
+                    }
+                }
+            }
+        }
+
+        /// <summary>A page function called by a part (on its UI thread).</summary>
+        public string Call(int part, string name, string storeKey, string[] args)
+        {
+            Write(string.Format(">>> page call {0}({1}) from part {2}", name, string.Join(", ", args.Select(a => a == null ? "null" : "\"" + a + "\"")), part));
+            string value;
+            switch (name)
+            {
+                case "selectedItemChanged":
+                    foreach (PartRunner runner in Parts)
+                        runner.Post("OnSelectedItemChanged", args[0]);
+                    return null;
+                case "requestMasterState":
+                    foreach (PartRunner runner in Parts)
+                        runner.Post("OnRequestMasterState", args[0]);
+                    return null;
+                case "localStoreSetValue":
+                    lock (_localStore)
+                        _localStore[storeKey] = args.Length > 0 ? args[0] : null;
+                    return null;
+                case "localStoreGetValue":
+                    lock (_localStore)
+                        return _localStore.TryGetValue(storeKey, out value) ? value : null;
+                default:
+                    return null;
+            }
+        }
+    }
+
+    /// <summary>One part of a page, in its own application domain: its app runs on its own UI thread.</summary>
+    public sealed class PartRunner : MarshalByRefObject
+    {
+        private Application _app;
+        private volatile bool _stopped;
+        private readonly System.Threading.ManualResetEvent _started = new System.Threading.ManualResetEvent(false);
+
+        public string Name { get; private set; }
+
+        public override object InitializeLifetimeService() { return null; }
+
+        public string Start(int number, string appAssembly, string initParams, string pageUrl, Page page)
+        {
+            Name = Path.GetFileNameWithoutExtension(appAssembly);
+            var thread = new System.Threading.Thread(() =>
+            {
+                try
+                {
+                    _app = Program.StartApp(appAssembly, Program.ParseInitParams(initParams), pageUrl, null, new PartPage(page, number));
+                }
+                finally
+                {
+                    _started.Set();
+                }
+                while (!_stopped)
+                    PluginHost.RunUntilIdle(TimeSpan.FromMilliseconds(100), TimeSpan.FromMilliseconds(500));
+            }) { IsBackground = true };
+            thread.Start();
+            _started.WaitOne();
+            return Name;
+        }
+
+        public void Stop() { _stopped = true; }
+
+        /// <summary>Queues a call to the part's LayoutRoot, as the page's script makes it.</summary>
+        public void Post(string method, string arg)
+        {
+            PluginHost.Dispatcher.BeginInvoke(() => Program.CallScriptableMethod(method, arg));
+        }
+
+        /// <summary>Does an --event, --click, --link or --select on the part (false: nothing to act on).</summary>
+        public bool Act(string action)
+        {
+            return OnUiThread(() => Program.ActOn(_app, action));
+        }
+
+        public string Print()
+        {
+            return OnUiThread(() => Program.Print(_app));
+        }
+
+        private T OnUiThread<T>(Func<T> body)
+        {
+            T result = default(T);
+            Exception error = null;
+            using (var done = new System.Threading.ManualResetEvent(false))
+            {
+                PluginHost.Dispatcher.BeginInvoke(() =>
+                {
+                    try { result = body(); }
+                    catch (Exception e) { error = e; }
+                    done.Set();
+                });
+                done.WaitOne(TimeSpan.FromSeconds(30));
+            }
+            if (error != null)
+                throw new InvalidOperationException(error.Message);
+            return result;
+        }
+    }
+
+    /// <summary>A part's view of the page: its calls go to the page with the part's number.</summary>
+    public sealed class PartPage
+    {
+        private readonly Page _page;
+        private readonly int _number;
+
+        public PartPage(Page page, int number) { _page = page; _number = number; }
+
+        public object Call(string name, string storeKey, string[] args) { return _page.Call(_number, name, storeKey, args); }
     }
 }

@@ -1,6 +1,8 @@
 // Stand-in for Silverlight's System.Windows.Controls (core and SDK controls the code uses).
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Collections.ObjectModel;
 using System.Windows.Documents;
 using System.Windows.Markup;
@@ -36,6 +38,8 @@ namespace System.Windows.Controls
     public class Control : FrameworkElement
     {
         public Thickness BorderThickness { get; set; }
+        public Brush Background { get; set; }
+        public Brush Foreground { get; set; }
     }
 
     [ContentProperty("Content")]
@@ -105,13 +109,74 @@ namespace System.Windows.Controls
 
     public sealed class ItemCollection : PresentationFrameworkCollection<object> { }
 
-    /// <summary>Keeps the items added; no container is generated.</summary>
+    /// <summary>
+    /// Keeps the items added, or those of ItemsSource (followed while it notifies changes); no
+    /// container is generated.
+    /// </summary>
     [ContentProperty("Items")]
     public class ItemsControl : Control
     {
+        IEnumerable _itemsSource;
+
         public ItemsControl() { Items = new ItemCollection { Owner = this }; }
         public ItemCollection Items { get; private set; }
+
+        public IEnumerable ItemsSource
+        {
+            get { return _itemsSource; }
+            set
+            {
+                if (_itemsSource is INotifyCollectionChanged)
+                    ((INotifyCollectionChanged)_itemsSource).CollectionChanged -= ItemsSourceChanged;
+                _itemsSource = value;
+                if (_itemsSource is INotifyCollectionChanged)
+                    ((INotifyCollectionChanged)_itemsSource).CollectionChanged += ItemsSourceChanged;
+                ItemsSourceChanged(null, null);
+            }
+        }
+
+        void ItemsSourceChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            Items.Clear();
+            if (_itemsSource != null)
+                foreach (object item in _itemsSource)
+                    Items.Add(item);
+            OnItemsChanged();
+        }
+
+        internal virtual void OnItemsChanged() { }
     }
+
+    public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
+
+    public class SelectionChangedEventArgs : RoutedEventArgs
+    {
+        public SelectionChangedEventArgs(IList removedItems, IList addedItems) { RemovedItems = removedItems; AddedItems = addedItems; }
+        public IList AddedItems { get; private set; }
+        public IList RemovedItems { get; private set; }
+    }
+
+    public class ComboBox : Selector
+    {
+        public double MaxDropDownHeight { get; set; } = double.PositiveInfinity;
+    }
+
+    /// <summary>Scrolls nothing: it holds its content.</summary>
+    public class ScrollViewer : ContentControl
+    {
+        public ScrollBarVisibility VerticalScrollBarVisibility { get; set; }
+        public ScrollBarVisibility HorizontalScrollBarVisibility { get; set; }
+    }
+
+    public enum ScrollBarVisibility { Disabled, Auto, Hidden, Visible }
+
+    public class HyperlinkButton : ButtonBase
+    {
+        public Uri NavigateUri { get; set; }
+        public string TargetName { get; set; }
+    }
+
+    public class ToolTip : ContentControl { }
 
     /// <summary>SDK TabControl: its items are the TabItems.</summary>
     public class TabControl : ItemsControl { }
@@ -139,6 +204,7 @@ namespace System.Windows.Controls
         public FontStyle FontStyle { get; set; } = FontStyles.Normal;
         public Brush Foreground { get; set; }
         public TextWrapping TextWrapping { get; set; } = TextWrapping.NoWrap;
+        public TextAlignment TextAlignment { get; set; }
         public InlineCollection Inlines { get; private set; }
 
         /// <summary>The text of the inlines; setting it replaces them with one Run.</summary>
@@ -188,6 +254,8 @@ namespace System.Windows.Controls
 
     public static class ToolTipService
     {
+        public static readonly DependencyProperty ToolTipProperty = new DependencyProperty("ToolTipService.ToolTip");
+
         public static void SetToolTip(DependencyObject element, object value) { element.AttachedValues["ToolTipService.ToolTip"] = value; }
         public static object GetToolTip(DependencyObject element) { return element.GetAttached<object>("ToolTipService.ToolTip"); }
     }
@@ -229,6 +297,7 @@ namespace System.Windows.Controls
         }
 
         public BlockCollection Blocks { get; private set; }
+        public string Xaml { get; set; }
         public TextSelection Selection { get; private set; }
         public TextPointer ContentStart { get { return new TextPointer(this, 0); } }
     }
@@ -239,6 +308,51 @@ namespace System.Windows.Controls.Primitives
     public abstract class ButtonBase : ContentControl
     {
         public event RoutedEventHandler Click;
+
+        /// <summary>A click (the plug-in host's, for user input): a toggle button toggles first.</summary>
+        internal virtual void OnClick()
+        {
+            var handler = Click;
+            if (handler != null)
+                handler(this, new RoutedEventArgs { OriginalSource = this });
+        }
+    }
+
+    /// <summary>The selection of an items control: SelectedIndex and SelectedItem follow each other; a change raises SelectionChanged.</summary>
+    public abstract class Selector : ItemsControl
+    {
+        int _selectedIndex = -1;
+
+        public event SelectionChangedEventHandler SelectionChanged;
+
+        public int SelectedIndex
+        {
+            get { return _selectedIndex; }
+            set { Select(value >= 0 && value < Items.Count ? value : -1); }
+        }
+
+        public object SelectedItem
+        {
+            get { return _selectedIndex < 0 ? null : Items[_selectedIndex]; }
+            set { Select(value == null ? -1 : Items.IndexOf(value)); }
+        }
+
+        /// <summary>New items clear the selection (the control's own items reset it).</summary>
+        internal override void OnItemsChanged()
+        {
+            Select(-1);
+        }
+
+        void Select(int index)
+        {
+            if (index == _selectedIndex)
+                return;
+            var removed = _selectedIndex < 0 || _selectedIndex >= Items.Count ? new object[0] : new[] { Items[_selectedIndex] };
+            _selectedIndex = index;
+            var handler = SelectionChanged;
+            if (handler != null)
+                handler(this, new SelectionChangedEventArgs(removed, index < 0 ? new object[0] : new[] { Items[index] }));
+        }
     }
 
     public abstract class RangeBase : Control { }
@@ -263,6 +377,12 @@ namespace System.Windows.Controls.Primitives
 
         public event RoutedEventHandler Checked;
         public event RoutedEventHandler Unchecked;
+
+        internal override void OnClick()
+        {
+            IsChecked = IsChecked != true;
+            base.OnClick();
+        }
     }
 
 }

@@ -74,6 +74,9 @@ namespace Silverlight.Stub
                     RaiseLoaded((FrameworkElement)child);
         }
 
+        /// <summary>Clicks a button, as the user does: a toggle button (check box) toggles, then Click is raised.</summary>
+        public static void Click(System.Windows.Controls.Primitives.ButtonBase button) { button.OnClick(); }
+
         /// <summary>Raises MouseLeftButtonDown on the element, as a click on it does.</summary>
         public static void RaiseMouseLeftButtonDown(UIElement element) { element.RaiseMouseLeftButtonDown(); }
 
