@@ -15,6 +15,7 @@ namespace VALLEMEX.WebParts.SelectorWebPart
     /// <summary>
     /// Silverlight webpart to provide search-driven filtering capabilities to other WebPart/UserControls on a page.
     /// </summary>
+    [ScriptableType]
     public class LayoutRoot : DataWebPartControl
     {
         //variables
@@ -47,6 +48,7 @@ namespace VALLEMEX.WebParts.SelectorWebPart
         /// <param name="properties">A dictionary of parameters sent in by the webpart XML and passed on by the DataWebPartControl</param>
         public LayoutRoot(IDictionary<string, string> properties) : base("Selector", properties)
         {
+            HtmlPage.RegisterScriptableObject("LayoutRoot", this);
             // A missing key leaves its field at its initializer. "webUrl" is required, because the
             // end of the constructor uses _client unconditionally.
             if (properties != null)

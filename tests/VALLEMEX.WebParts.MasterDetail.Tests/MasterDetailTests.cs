@@ -1,0 +1,127 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using VALLEMEX.WebParts.Tests.Shared;
+using Xunit;
+
+namespace VALLEMEX.WebParts.MasterDetail.Tests
+{
+    /// <summary>
+    /// Selector, Filter, TreeKpi and ActivityViewer over the demo site's Deliverables and Activities
+    /// lists, each rendered by the page host and started in the plug-in host.
+    /// </summary>
+    public class MasterDetailTests : IClassFixture<ListsServer>
+    {
+        private readonly ListsServer _server;
+
+        public MasterDetailTests(ListsServer server)
+        {
+            _server = server;
+            // A fresh isolated storage for the apps this class starts.
+            Environment.SetEnvironmentVariable("SILVERLIGHT_ISOLATED_STORAGE", Path.Combine(Path.GetTempPath(), "MasterDetailTests-" + Guid.NewGuid().ToString("N")));
+        }
+
+        private string Render(string part, params string[] properties)
+        {
+            string initParams = AppRun.Render(new[] { part, "Width=400px", "Height=300px", "WebUrl=/", "IdField=ID" }.Concat(properties).ToArray());
+            Assert.Contains("webUrl=" + _server.Url + ",", initParams);
+            return initParams;
+        }
+
+        /// <summary>Renders the part and starts its app; the actions are the plug-in host's (--event, --click, ...).</summary>
+        private string Start(string part, string app, string[] properties, params string[] actions)
+        {
+            return AppRun.Mono("SilverlightHost.exe", new[] { app, Render(part, properties) }.Concat(actions).ToArray());
+        }
+
+        /// <summary>
+        /// Gives the part a title and its masters: under Mono the page host has no WebPartManager,
+        /// so every part is "Untitled" and MessagingMasters cannot be rendered.
+        /// </summary>
+        private static string Titled(string initParams, string title, string masters)
+        {
+            return initParams.Replace("webPartDisplayTitle=Untitled,", "webPartDisplayTitle=" + title + ",").Replace("messagingMasters=,", "messagingMasters=" + masters + ",");
+        }
+
+        /// <summary>The text printed after the last heading that holds the marker (the last tree before it, with none).</summary>
+        private static string After(string printed, string marker)
+        {
+            return printed.Substring(printed.LastIndexOf(marker, StringComparison.Ordinal));
+        }
+
+        private static string[] PageCalls(string printed)
+        {
+            return Regex.Matches(printed, "^>>> page call (.*)$", RegexOptions.Multiline).Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+        }
+
+        private static readonly string[] Kpi = { "List=Deliverables", "ListView=All Items", "KpiField=KPI", "KpiValue1=Green", "KpiValue2=Amber", "KpiValue3=Red", "ChartTitle=Deliverables by KPI", "ShowLegends=True", "MaxLabelLength=5" };
+
+        [Fact]
+        public void TreeKpiCountsPerValueClickPublishesAndAMessageRedraws()
+        {
+            string printed = Start("TreeKpiWebPart", "VALLEMEX.WebParts.TreeKpiWebPart.dll", Kpi.Concat(new[] { "ShowOtherValues=True" }).ToArray(),
+                "--click", "LabelText=\"Red (1)\"", "--event", "<selectedItemChanged webPartSender='Selector' Items='1,3,5'/>");
+            string first = printed.Substring(0, printed.IndexOf("=== click", StringComparison.Ordinal));
+            Assert.Contains("DataPoint YValue=2 LabelText=\"Green (2)\" LegendText=\"Green\" ToolTipText=\"Green (2)\" Color=#FF008000", first);
+            Assert.Contains("DataPoint YValue=1 LabelText=\"Amber (1)\"", first);
+            Assert.Contains("DataPoint YValue=2 LabelText=\"Other (2)\"", first);
+            Assert.Contains("TextBlock Text=\"Total:6\"", first);
+            Assert.Equal(new[] { "selectedItemChanged(\"<TreeChartChanged Items=\"3\" webPartSender=\"Untitled\" />\")" }, PageCalls(printed));
+            string last = After(printed, "=== selectedItemChanged");
+            Assert.Contains("LabelText=\"Green (1)\"", last);
+            Assert.Contains("LabelText=\"Other (1)\"", last);
+            Assert.DoesNotContain("Amber", last);
+            Assert.Contains("TextBlock Text=\"Total:3\"", last);
+        }
+
+        private const string Selector = "VALLEMEX.WebParts.SelectorWebPart.dll";
+        private static readonly string[] ByCategory = { "List=Deliverables", "ListView=All Items", "SelectorColumnName=Category", "SelectorLabelName=Category", "WebPartRenderMode=Silverlight" };
+
+        [Fact]
+        public void SelectorOffersTheDistinctValuesAndPublishesTheMatchingIds()
+        {
+            string printed = Start("SelectorWebPart", Selector, ByCategory, "--select", "Build", "--select", "(Empty)");
+            Assert.Contains("      ComboBox SelectedItem=\"(Select All)\"\n        String \"(Select All)\"\n        String \"(Empty)\"\n        String \"Build\"\n        String \"Design\"\n        String \"Test\"\n", printed);
+            Assert.Equal(new[] { "1,2,3,4,5,6", "2,3", "5" },
+                PageCalls(printed).Select(c => Regex.Match(c, "^selectedItemChanged\\(\"<selectedItemChanged Items=\"([^\"]*)\" webPartSender=\"Untitled\" />\"\\)$").Groups[1].Value).ToArray());
+        }
+
+        [Fact]
+        public void SelectorStartsFromTheQueryStringThenTheDefaultThenThePersistedValue()
+        {
+            string initParams = Render("SelectorWebPart", ByCategory.Concat(new[] { "PersistStateID=deliverables" }).ToArray());
+            string printed = AppRun.Mono("SilverlightHost.exe", Selector, initParams, "http://127.0.0.1/default.aspx?deliverables=Design");
+            Assert.Contains("ComboBox SelectedItem=\"Design\"", printed);
+            Assert.Equal(new[] { "localStoreSetValue(\"Design\")", "selectedItemChanged(\"<selectedItemChanged Items=\"1\" webPartSender=\"Untitled\" />\")" }, PageCalls(printed));
+
+            // The next page has no query string and a fresh local store: the value comes from isolated storage.
+            printed = AppRun.Mono("SilverlightHost.exe", Selector, initParams);
+            Assert.Contains("ComboBox SelectedItem=\"Design\"", printed);
+            Assert.Equal("localStoreGetValue()", PageCalls(printed)[0]);
+
+            // Without a persistence id the default is chosen; a default that is no value gives all.
+            Assert.Contains("ComboBox SelectedItem=\"Test\"", Start("SelectorWebPart", Selector, ByCategory.Concat(new[] { "DefaultSelectorValue=Test" }).ToArray()));
+            Assert.Contains("ComboBox SelectedItem=\"(Select All)\"", Start("SelectorWebPart", Selector, ByCategory.Concat(new[] { "DefaultSelectorValue=Plan" }).ToArray()));
+        }
+
+        [Fact]
+        public void ActivityViewerShowsTheSelectedActivity()
+        {
+            string printed = Start("ActivityViewerWebPart", "VALLEMEX.WebParts.ActivityViewerWebPart.dll", new[] { "List=Activities", "ListView=All Items", "DescriptionField=Description" },
+                "--event", "<selectedItemChanged webPartSender='Selector' Items='1'/>");
+            string shown = After(printed, "=== selectedItemChanged");
+            string[] expected =
+            {
+                "TextBlock #DescriptionTextBlock Text=\"Record the customer's order\"",
+                "WrapPanel #InputTextWrapPanel\n          TextBlock Text=\"Customer request\"\n          HyperlinkButton NavigateUri=" + _server.Url + "/Shared Documents/prices.xlsx\n            String \"Price list\"",
+                "HtmlRichTextBox #SummaryTextBox\n          Paragraph\n            Run Text=\"Check\" Bold\n            Run Text=\" the stock before confirming.\"",
+                "TextBlock #ResponsibleTextBlock Text=\"Sales\"\n          TextBlock #AccountableTextBlock Text=\"Sales Lead\"\n          TextBlock #ConsultTextBlock Text=\"Finance\"\n          TextBlock #InformTextBlock Text=\"Warehouse\"",
+                "WrapPanel #TemplatesGuidesWrapPanel\n          HyperlinkButton\n            String \"Order form\"",
+                "WrapPanel #OutputsWrapPanel\n          HyperlinkButton NavigateUri=http://intranet.example/orders\n            String \"Sales order\""
+            };
+            foreach (string part in expected)
+                Assert.Contains(part, shown);
+        }
+    }
+}
