@@ -187,7 +187,13 @@ namespace System.Windows.Controls
         public object Header { get; set; }
     }
 
-    public class Canvas : Panel { }
+    public class Canvas : Panel
+    {
+        public static readonly DependencyProperty LeftProperty = new DependencyProperty("Canvas.Left");
+        public static readonly DependencyProperty TopProperty = new DependencyProperty("Canvas.Top");
+    }
+
+    public class ListBox : Selector { }
 
     public enum Orientation { Vertical, Horizontal }
 
@@ -356,6 +362,19 @@ namespace System.Windows.Controls.Primitives
     }
 
     public abstract class RangeBase : Control { }
+
+    /// <summary>Shows its child (PluginHost.Children gives it) while IsOpen.</summary>
+    [ContentProperty("Child")]
+    public sealed class Popup : FrameworkElement
+    {
+        UIElement _child;
+        public UIElement Child
+        {
+            get { return _child; }
+            set { _child = value; FrameworkElement.Adopt(this, value); }
+        }
+        public bool IsOpen { get; set; }
+    }
 
     /// <summary>Setting IsChecked raises Checked or Unchecked when the value changes, as a click does.</summary>
     public class ToggleButton : ButtonBase

@@ -15,7 +15,11 @@ namespace System.Windows.Input
         public static Cursor Hand { get { return _hand; } }
     }
 
-    public class MouseButtonEventArgs : RoutedEventArgs
+    public class MouseEventArgs : RoutedEventArgs { }
+
+    public delegate void MouseEventHandler(object sender, MouseEventArgs e);
+
+    public class MouseButtonEventArgs : MouseEventArgs
     {
         public bool Handled { get; set; }
     }

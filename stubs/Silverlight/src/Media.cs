@@ -177,7 +177,15 @@ namespace System.Windows.Shapes
 
     public sealed class Polygon : Shape
     {
-        public PointCollection Points { get; } = new PointCollection();
+        public PointCollection Points { get; set; } = new PointCollection();
+    }
+
+    public sealed class Line : Shape
+    {
+        public double X1 { get; set; }
+        public double Y1 { get; set; }
+        public double X2 { get; set; }
+        public double Y2 { get; set; }
     }
     public sealed class Rectangle : Shape { }
 }

@@ -80,6 +80,13 @@ namespace Silverlight.Stub
         /// <summary>Raises MouseLeftButtonDown on the element, as a click on it does.</summary>
         public static void RaiseMouseLeftButtonDown(UIElement element) { element.RaiseMouseLeftButtonDown(); }
 
+        /// <summary>An attached value set on the element ("Canvas.Left"), or null.</summary>
+        public static object Attached(DependencyObject element, string name)
+        {
+            object value;
+            return element.AttachedValues.TryGetValue(name, out value) ? value : null;
+        }
+
         /// <summary>The visual children of an element: panel children, content, border child, items.</summary>
         public static IEnumerable<object> Children(object element)
         {
@@ -92,6 +99,8 @@ namespace Silverlight.Stub
                 yield return ((ContentControl)element).Content;
             else if (element is Border && ((Border)element).Child != null)
                 yield return ((Border)element).Child;
+            else if (element is System.Windows.Controls.Primitives.Popup && ((System.Windows.Controls.Primitives.Popup)element).IsOpen)
+                yield return ((System.Windows.Controls.Primitives.Popup)element).Child;
             else if (element is ItemsControl)
                 foreach (var item in ((ItemsControl)element).Items)
                     yield return item;

@@ -66,6 +66,7 @@ namespace System.Windows
         public Media.Effects.Effect Effect { get; set; }
 
         public event Input.MouseButtonEventHandler MouseLeftButtonDown;
+        public event Input.MouseEventHandler MouseLeave;
 
         /// <summary>Raises MouseLeftButtonDown, as a click on the element does (the plug-in host calls it).</summary>
         internal void RaiseMouseLeftButtonDown()

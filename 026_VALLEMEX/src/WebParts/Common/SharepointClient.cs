@@ -767,7 +767,11 @@ namespace VALLEMEX.WebParts.Common
 
         #region Update List Items
 
-        public void BeginUpdateListItems(string listName, XElement items, XElement viewFields)
+        /// <summary>
+        /// Sends each Item as one method of the batch: an Update, or the given command ("New",
+        /// "Delete").
+        /// </summary>
+        public void BeginUpdateListItems(string listName, XElement items, XElement viewFields, string cmd = "Update")
         {
             // Get the user's culture
             CultureInfo clientCulture = Thread.CurrentThread.CurrentCulture;
@@ -783,7 +787,7 @@ namespace VALLEMEX.WebParts.Common
                 XAttribute attID = new XAttribute("ID", rowCounter);
                 method.Add(attID);
                 
-                XAttribute attCmd = new XAttribute("Cmd", "Update");
+                XAttribute attCmd = new XAttribute("Cmd", cmd);
                 method.Add(attCmd);
 
                 foreach (XAttribute fieldItem in item.Attributes())
