@@ -123,5 +123,46 @@ namespace VALLEMEX.WebParts.MasterDetail.Tests
             foreach (string part in expected)
                 Assert.Contains(part, shown);
         }
+
+        private const string TreeKpi = "VALLEMEX.WebParts.TreeKpiWebPart.dll";
+
+        [Fact]
+        public void ADetailAsksItsMasterForItsStateOnLoad()
+        {
+            string selector = Titled(Render("SelectorWebPart", ByCategory.Concat(new[] { "DefaultSelectorValue=Build" }).ToArray()), "Chooser", "");
+            string detail = Titled(Render("TreeKpiWebPart", Kpi.Concat(new[] { "ShowOtherValues=True" }).ToArray()), "Viewer", "Chooser");
+            string printed = AppRun.Mono("SilverlightHost.exe", Selector, selector, "--part", TreeKpi, detail);
+            string[] calls = PageCalls(After(printed, "=== part 2"));
+            Assert.Equal("requestMasterState(\"Chooser\") from part 2", calls[0]);
+            Assert.Equal("selectedItemChanged(\"<selectedItemChanged Items=\"2,3\" webPartSender=\"Chooser\" />\") from part 1", calls[1]);
+            string shown = After(printed, "--- ");
+            Assert.Contains("LabelText=\"Green (1)\"", shown);
+            Assert.Contains("LabelText=\"Red (1)\"", shown);
+            Assert.Contains("TextBlock Text=\"Total:2\"", shown);
+
+            // A master that has sent nothing answers nothing: the detail keeps its loading dialog
+            // until the master publishes.
+            string master = Titled(Render("TreeKpiWebPart", Kpi.Concat(new[] { "ShowOtherValues=True" }).ToArray()), "Kpi", "");
+            printed = AppRun.Mono("SilverlightHost.exe", TreeKpi, master, "--part", TreeKpi, Titled(detail, "Viewer", "Kpi").Replace("messagingMasters=Chooser,", "messagingMasters=Kpi,"),
+                "--click", "LabelText=\"Red (1)\"");
+            Assert.Equal(new[] { "requestMasterState(\"Kpi\") from part 2" }, PageCalls(printed.Substring(0, printed.IndexOf("=== click", StringComparison.Ordinal))));
+            Assert.Contains("(pop-up)\n  ChildWindow\n    Grid\n      TextBlock Text=\"Loading Data...\"", After(printed.Substring(0, printed.IndexOf("=== click", StringComparison.Ordinal)), "part 2\n"));
+            Assert.Equal(new[] { "selectedItemChanged(\"<TreeChartChanged Items=\"3\" webPartSender=\"Kpi\" />\") from part 1" }, PageCalls(After(printed, "=== click")));
+            Assert.DoesNotContain("(pop-up)", After(printed, "part 2\n"));
+        }
+
+        [Fact]
+        public void AMessageFromAPartThatIsNotAMasterIsDropped()
+        {
+            string detail = Titled(Render("TreeKpiWebPart", Kpi.Concat(new[] { "ShowOtherValues=True" }).ToArray()), "Viewer", "Chooser");
+            string printed = AppRun.Mono("SilverlightHost.exe", TreeKpi, detail,
+                "--event", "<TreeItemChanged webPartSender='Filter' Items='1'/>", "--event", "<selectedItemChanged webPartSender='chooser' Items='1'/>");
+            string filter = printed.Substring(printed.IndexOf("=== selectedItemChanged <TreeItemChanged", StringComparison.Ordinal));
+            filter = filter.Substring(0, filter.IndexOf("=== selectedItemChanged <selectedItemChanged", StringComparison.Ordinal));
+            Assert.DoesNotContain("--- ", filter);
+            string last = After(printed, "--- ");
+            Assert.Contains("LabelText=\"Green (1)\"", last);
+            Assert.Contains("TextBlock Text=\"Total:1\"", last);
+        }
     }
 }
