@@ -371,6 +371,50 @@ namespace SilverlightHost
             // Ids an element keeps for its click: a list of them, or a list of such lists.
             if (element is FrameworkElement && ((FrameworkElement)element).Tag is IEnumerable && !(((FrameworkElement)element).Tag is string))
                 text.Append(" Tag=").Append(FormatList((IEnumerable)((FrameworkElement)element).Tag));
+            PrintChartSettings(element, text);
+        }
+
+        /// <summary>
+        /// What else a chart's parts are set to: a series' tag, axis and disabling, a point's other X
+        /// value, axis label and hidden label, an axis' type, interval, bounds and disabling; and the
+        /// tag of a check box (the TreeChart's legend names its series with it).
+        /// </summary>
+        private static void PrintChartSettings(object element, StringBuilder text)
+        {
+            var series = element as DataSeries;
+            if (series != null)
+            {
+                if (series.Tag is string)
+                    text.AppendFormat(" Tag=\"{0}\"", series.Tag);
+                if (series.AxisYType == AxisTypes.Secondary)
+                    text.Append(" AxisYType=Secondary");
+                if (series.Enabled == false)
+                    text.Append(" Enabled=False");
+            }
+            var point = element as DataPoint;
+            if (point != null)
+            {
+                if (point.XValue != null && !(point.XValue is DateTime))
+                    text.AppendFormat(CultureInfo.InvariantCulture, " XValue={0}", point.XValue);
+                if (point.AxisXLabel != null)
+                    text.AppendFormat(" AxisXLabel=\"{0}\"", point.AxisXLabel);
+                if (point.LabelEnabled == false)
+                    text.Append(" LabelEnabled=False");
+            }
+            var axis = element as Axis;
+            if (axis != null)
+            {
+                text.AppendFormat(CultureInfo.InvariantCulture, " AxisType={0}", axis.AxisType);
+                if (axis.Interval != null)
+                    text.AppendFormat(CultureInfo.InvariantCulture, " Interval={0}", axis.Interval);
+                foreach (var bound in new[] { new KeyValuePair<string, object>("AxisMinimum", axis.AxisMinimum), new KeyValuePair<string, object>("AxisMaximum", axis.AxisMaximum) })
+                    if (bound.Value != null)
+                        text.AppendFormat(CultureInfo.InvariantCulture, bound.Value is DateTime ? " {0}={1:yyyy-MM-dd}" : " {0}={1}", bound.Key, bound.Value);
+                if (axis.Enabled == false)
+                    text.Append(" Enabled=False");
+            }
+            if (element is System.Windows.Controls.Primitives.ToggleButton && ((FrameworkElement)element).Tag is string)
+                text.AppendFormat(" Tag=\"{0}\"", ((FrameworkElement)element).Tag);
         }
 
         private static string FormatList(IEnumerable list)

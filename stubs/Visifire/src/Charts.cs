@@ -80,7 +80,8 @@ namespace Visifire.Charts
         public ChartValueTypes XValueType { get; set; }
         public string Legend { get; set; }
         public int ZIndex { get; set; }
-        public bool? Enabled { get; set; }
+        /// <summary>A series is shown until the code disables it.</summary>
+        public bool? Enabled { get; set; } = true;
         public bool? ShowInLegend { get; set; }
         public bool? Bevel { get; set; }
     }
