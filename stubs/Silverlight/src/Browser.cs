@@ -94,6 +94,14 @@ namespace System.Windows.Browser
             Console.Error.WriteLine("page script: " + code);
             return null;
         }
+
+        public void Navigate(Uri navigateToUri) { Navigate(navigateToUri, "_self"); }
+
+        /// <summary>No browser: the navigation is printed.</summary>
+        public void Navigate(Uri navigateToUri, string target)
+        {
+            Console.Out.WriteLine(">>> navigate {0} ({1})", navigateToUri, target);
+        }
     }
 
     public static class HtmlPage

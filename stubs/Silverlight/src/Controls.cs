@@ -37,6 +37,11 @@ namespace System.Windows.Controls
 
     public class Control : FrameworkElement
     {
+        protected object DefaultStyleKey { get; set; }
+
+        /// <summary>No template is applied, so it has no parts.</summary>
+        protected DependencyObject GetTemplateChild(string childName) { return null; }
+
         public Thickness BorderThickness { get; set; }
         public Brush Background { get; set; }
         public Brush Foreground { get; set; }
@@ -81,6 +86,7 @@ namespace System.Windows.Controls
         }
 
         public static readonly DependencyProperty RowProperty = new DependencyProperty("Grid.Row");
+        public static readonly DependencyProperty ColumnProperty = new DependencyProperty("Grid.Column");
 
         public RowDefinitionCollection RowDefinitions { get; private set; }
         public ColumnDefinitionCollection ColumnDefinitions { get; private set; }
@@ -166,6 +172,8 @@ namespace System.Windows.Controls
     {
         public ScrollBarVisibility VerticalScrollBarVisibility { get; set; }
         public ScrollBarVisibility HorizontalScrollBarVisibility { get; set; }
+        public void ScrollToTop() { }
+        public void ScrollToLeft() { }
     }
 
     public enum ScrollBarVisibility { Disabled, Auto, Hidden, Visible }
@@ -191,6 +199,13 @@ namespace System.Windows.Controls
     {
         public static readonly DependencyProperty LeftProperty = new DependencyProperty("Canvas.Left");
         public static readonly DependencyProperty TopProperty = new DependencyProperty("Canvas.Top");
+        static readonly DependencyProperty ZIndexProperty = new DependencyProperty("Canvas.ZIndex");
+
+        public static void SetLeft(UIElement element, double length) { element.SetValue(LeftProperty, length); }
+        public static double GetLeft(UIElement element) { return element.GetAttached<double>("Canvas.Left"); }
+        public static void SetTop(UIElement element, double length) { element.SetValue(TopProperty, length); }
+        public static double GetTop(UIElement element) { return element.GetAttached<double>("Canvas.Top"); }
+        public static void SetZIndex(UIElement element, int value) { element.SetValue(ZIndexProperty, value); }
     }
 
     public class ListBox : Selector { }
@@ -211,6 +226,7 @@ namespace System.Windows.Controls
         public Brush Foreground { get; set; }
         public TextWrapping TextWrapping { get; set; } = TextWrapping.NoWrap;
         public TextAlignment TextAlignment { get; set; }
+        public Thickness Padding { get; set; }
         public InlineCollection Inlines { get; private set; }
 
         /// <summary>The text of the inlines; setting it replaces them with one Run.</summary>
@@ -245,6 +261,7 @@ namespace System.Windows.Controls
         public Brush BorderBrush { get; set; }
         public Thickness BorderThickness { get; set; }
         public CornerRadius CornerRadius { get; set; }
+        public Thickness Padding { get; set; }
     }
 
     public class ProgressBar : RangeBase
@@ -273,6 +290,9 @@ namespace System.Windows.Controls
 
         public bool HasCloseButton { get; set; } = true;
         public Brush OverlayBrush { get; set; }
+        public object Title { get; set; }
+
+        public event EventHandler Closed;
 
         public bool? DialogResult
         {
@@ -289,6 +309,9 @@ namespace System.Windows.Controls
         public void Close()
         {
             Silverlight.Stub.PluginHost.OpenWindows.Remove(this);
+            var handler = Closed;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
         }
     }
 
@@ -304,6 +327,7 @@ namespace System.Windows.Controls
 
         public BlockCollection Blocks { get; private set; }
         public string Xaml { get; set; }
+        public bool IsReadOnly { get; set; }
         public TextSelection Selection { get; private set; }
         public TextPointer ContentStart { get { return new TextPointer(this, 0); } }
     }
@@ -361,7 +385,12 @@ namespace System.Windows.Controls.Primitives
         }
     }
 
-    public abstract class RangeBase : Control { }
+    public abstract class RangeBase : Control
+    {
+        public double Minimum { get; set; }
+        public double Maximum { get; set; } = 1;
+        public double Value { get; set; }
+    }
 
     /// <summary>Shows its child (PluginHost.Children gives it) while IsOpen.</summary>
     [ContentProperty("Child")]

@@ -95,8 +95,31 @@ namespace System.Windows.Media.Effects
 
 namespace System.Windows.Media.Imaging
 {
+    public abstract class BitmapSource : ImageSource
+    {
+        public int PixelWidth { get; protected set; }
+        public int PixelHeight { get; protected set; }
+
+        /// <summary>Reads the picture's size from its header (PNG, GIF); nothing else is decoded.</summary>
+        public void SetSource(IO.Stream streamSource)
+        {
+            var header = new byte[24];
+            int read = streamSource.Read(header, 0, header.Length);
+            if (read >= 24 && header[1] == 'P' && header[2] == 'N' && header[3] == 'G')
+            {
+                PixelWidth = header[16] << 24 | header[17] << 16 | header[18] << 8 | header[19];
+                PixelHeight = header[20] << 24 | header[21] << 16 | header[22] << 8 | header[23];
+            }
+            else if (read >= 10 && header[0] == 'G' && header[1] == 'I' && header[2] == 'F')
+            {
+                PixelWidth = header[6] | header[7] << 8;
+                PixelHeight = header[8] | header[9] << 8;
+            }
+        }
+    }
+
     /// <summary>Holds its address; nothing is downloaded or decoded.</summary>
-    public sealed class BitmapImage : ImageSource
+    public sealed class BitmapImage : BitmapSource
     {
         public BitmapImage() { }
         public BitmapImage(Uri uriSource) { UriSource = uriSource; }
@@ -188,4 +211,9 @@ namespace System.Windows.Shapes
         public double Y2 { get; set; }
     }
     public sealed class Rectangle : Shape { }
+
+    public sealed class Polyline : Shape
+    {
+        public PointCollection Points { get; set; } = new PointCollection();
+    }
 }

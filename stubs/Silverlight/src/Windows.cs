@@ -14,8 +14,25 @@ namespace System.Windows
 
         public Dispatcher Dispatcher { get { return Deployment.Current.Dispatcher; } }
 
-        /// <summary>Sets an attached property (Grid.RowProperty, ...), as its static setter does.</summary>
-        public void SetValue(DependencyProperty dp, object value) { AttachedValues[dp.Name] = value; }
+        /// <summary>Sets a property (Grid.RowProperty, a registered one, ...); a change calls the property's callback.</summary>
+        public void SetValue(DependencyProperty dp, object value)
+        {
+            object old = GetValue(dp);
+            AttachedValues[dp.Name] = value;
+            if (dp.Metadata != null && dp.Metadata.PropertyChangedCallback != null && !Equals(old, value))
+                dp.Metadata.PropertyChangedCallback(this, new DependencyPropertyChangedEventArgs(dp, old, value));
+        }
+
+        /// <summary>The value set, else the property's default (its metadata's, else its type's).</summary>
+        public object GetValue(DependencyProperty dp)
+        {
+            object value;
+            if (AttachedValues.TryGetValue(dp.Name, out value))
+                return value;
+            if (dp.Metadata != null && dp.Metadata.DefaultValue != null)
+                return dp.Metadata.DefaultValue;
+            return dp.PropertyType != null && dp.PropertyType.IsValueType ? Activator.CreateInstance(dp.PropertyType) : null;
+        }
 
         internal T GetAttached<T>(string key)
         {
@@ -29,6 +46,36 @@ namespace System.Windows
     {
         internal DependencyProperty(string name) { Name = name; }
         internal readonly string Name;
+        internal Type PropertyType;
+        internal PropertyMetadata Metadata;
+
+        public static DependencyProperty Register(string name, Type propertyType, Type ownerType, PropertyMetadata typeMetadata)
+        {
+            return new DependencyProperty(ownerType.Name + "." + name) { PropertyType = propertyType, Metadata = typeMetadata };
+        }
+
+        public static DependencyProperty RegisterAttached(string name, Type propertyType, Type ownerType, PropertyMetadata defaultMetadata)
+        {
+            return Register(name, propertyType, ownerType, defaultMetadata);
+        }
+    }
+
+    public delegate void PropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e);
+
+    public class PropertyMetadata
+    {
+        public PropertyMetadata(object defaultValue) { DefaultValue = defaultValue; }
+        public PropertyMetadata(PropertyChangedCallback propertyChangedCallback) { PropertyChangedCallback = propertyChangedCallback; }
+        public object DefaultValue { get; private set; }
+        public PropertyChangedCallback PropertyChangedCallback { get; private set; }
+    }
+
+    public class DependencyPropertyChangedEventArgs : EventArgs
+    {
+        internal DependencyPropertyChangedEventArgs(DependencyProperty property, object oldValue, object newValue) { Property = property; OldValue = oldValue; NewValue = newValue; }
+        public DependencyProperty Property { get; private set; }
+        public object OldValue { get; private set; }
+        public object NewValue { get; private set; }
     }
 
     /// <summary>The application's deployment; holds the UI dispatcher the plug-in host runs.</summary>
@@ -65,7 +112,35 @@ namespace System.Windows
         public double Opacity { get; set; } = 1.0;
         public Media.Effects.Effect Effect { get; set; }
 
+        public Media.Transform RenderTransform { get; set; }
+
         public event Input.MouseButtonEventHandler MouseLeftButtonDown;
+        public event Input.MouseButtonEventHandler MouseLeftButtonUp;
+        public event Input.MouseEventHandler MouseMove;
+        public event Input.MouseEventHandler MouseEnter;
+        public event Input.MouseWheelEventHandler MouseWheel;
+        public event Input.KeyEventHandler KeyDown;
+
+        public bool CaptureMouse() { return true; }
+        public void ReleaseMouseCapture() { }
+
+        /// <summary>Raises a mouse event at a point (the plug-in host calls it for user input): "down", "up", "move", "enter", "leave".</summary>
+        internal void RaiseMouse(string kind, Point position)
+        {
+            var args = new Input.MouseButtonEventArgs { OriginalSource = this, Position = position };
+            Delegate handler = kind == "down" ? MouseLeftButtonDown : kind == "up" ? MouseLeftButtonUp : kind == "move" ? MouseMove
+                : kind == "enter" ? MouseEnter : kind == "leave" ? (Delegate)MouseLeave : null;
+            if (handler != null)
+                handler.DynamicInvoke(this, args);
+        }
+
+        /// <summary>Raises KeyDown (the plug-in host calls it for user input).</summary>
+        internal void RaiseKeyDown(Input.Key key)
+        {
+            var handler = KeyDown;
+            if (handler != null)
+                handler(this, new Input.KeyEventArgs { OriginalSource = this, Key = key });
+        }
         public event Input.MouseEventHandler MouseLeave;
 
         /// <summary>Raises MouseLeftButtonDown, as a click on the element does (the plug-in host calls it).</summary>
@@ -128,6 +203,10 @@ namespace System.Windows
 
         /// <summary>Nothing is laid out: the size set, else 0.</summary>
         public double ActualWidth { get { return double.IsNaN(Width) ? 0 : Width; } }
+        public double ActualHeight { get { return double.IsNaN(Height) ? 0 : Height; } }
+
+        /// <summary>No template is applied: a control's override runs only when its code calls it.</summary>
+        public virtual void OnApplyTemplate() { }
 
         /// <summary>Raises Loaded; the plug-in host calls it once the element is in the tree.</summary>
         internal void RaiseLoaded()
