@@ -104,6 +104,15 @@ namespace System.Windows.Browser
         }
     }
 
+    public static class HttpUtility
+    {
+        /// <summary>Decodes %xx escapes and '+' as a space.</summary>
+        public static string UrlDecode(string url)
+        {
+            return url == null ? null : Uri.UnescapeDataString(url.Replace('+', ' '));
+        }
+    }
+
     public static class HtmlPage
     {
         internal static HtmlDocument CurrentDocument = new HtmlDocument();

@@ -45,6 +45,19 @@ namespace System.Windows.Interop
 {
     /// <summary>Only here because the code imports the namespace.</summary>
     public sealed class Settings { }
+
+    /// <summary>The plug-in as the application sees it.</summary>
+    public sealed class SilverlightHost
+    {
+        public Content Content { get; } = new Content();
+    }
+
+    /// <summary>The plug-in's content area: nothing is laid out, so its size is 0.</summary>
+    public sealed class Content
+    {
+        public double ActualWidth { get; }
+        public double ActualHeight { get; }
+    }
 }
 
 namespace System.Windows.Ink

@@ -343,6 +343,8 @@ namespace System.Windows
 
         public UIElement RootVisual { get; set; }
 
+        public Interop.SilverlightHost Host { get; } = new Interop.SilverlightHost();
+
         ResourceDictionary _resources;
         public ResourceDictionary Resources
         {
