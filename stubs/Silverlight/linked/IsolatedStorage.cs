@@ -1,5 +1,5 @@
 // Stand-in for Silverlight's isolated storage (System.IO.IsolatedStorage: IsolatedStorageFile,
-// IsolatedStorageFileStream, IsolatedStorageSettings) over a folder. It is compiled into each app
+// IsolatedStorageFileStream) over a folder. It is compiled into each app
 // (Silverlight.targets links it, internal), because the desktop mscorlib has public types of the
 // same names, whose stores need a ClickOnce identity. The folder is
 // $SILVERLIGHT_ISOLATED_STORAGE (else the temp folder's SilverlightIsolatedStorage), then the
@@ -61,13 +61,5 @@ namespace System.IO.IsolatedStorage
     internal sealed class IsolatedStorageFileStream : FileStream
     {
         internal IsolatedStorageFileStream(string fullPath, FileMode mode) : base(fullPath, mode) { }
-    }
-
-    /// <summary>The application's settings; kept for the process only, as nothing here calls Save.</summary>
-    internal sealed class IsolatedStorageSettings : Dictionary<string, object>
-    {
-        static readonly IsolatedStorageSettings _application = new IsolatedStorageSettings();
-
-        public static IsolatedStorageSettings ApplicationSettings { get { return _application; } }
     }
 }

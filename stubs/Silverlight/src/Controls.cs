@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows.Documents;
 using System.Windows.Markup;
 using System.Windows.Controls.Primitives;
@@ -147,7 +148,57 @@ namespace System.Windows.Controls
             if (_itemsSource != null)
                 foreach (object item in _itemsSource)
                     Items.Add(item);
+            _containers.RemoveAll(c => !Items.Contains(c.Key));
+            Presented().ToList();
             OnItemsChanged();
+        }
+
+        /// <summary>Each item shown by the template: a container built once per item when ItemTemplate is set (as layout would).</summary>
+        public DataTemplate ItemTemplate { get; set; }
+
+        readonly List<KeyValuePair<object, DependencyObject>> _containers = new List<KeyValuePair<object, DependencyObject>>();
+
+        /// <summary>What the control shows for its items: each item's container, or the item itself.</summary>
+        internal IEnumerable<object> Presented()
+        {
+            foreach (object item in Items)
+            {
+                if (item is UIElement)
+                {
+                    yield return item;
+                    continue;
+                }
+                var found = _containers.FirstOrDefault(c => ReferenceEquals(c.Key, item));
+                DependencyObject container = found.Value;
+                if (found.Key == null)
+                {
+                    container = GetContainerForItemOverride();
+                    if (container != null)
+                    {
+                        FrameworkElement.Adopt(this, container);
+                        PrepareContainerForItemOverride(container, item);
+                    }
+                    _containers.Add(new KeyValuePair<object, DependencyObject>(item, container));
+                }
+                yield return container ?? item;
+            }
+        }
+
+        /// <summary>A ContentPresenter when ItemTemplate is set; else none (the item is shown as it is).</summary>
+        protected virtual DependencyObject GetContainerForItemOverride()
+        {
+            return ItemTemplate == null ? null : new ContentPresenter();
+        }
+
+        /// <summary>The container gets the item as its data context and the template's content.</summary>
+        protected virtual void PrepareContainerForItemOverride(DependencyObject element, object item)
+        {
+            var presenter = element as ContentPresenter;
+            if (presenter != null)
+            {
+                presenter.DataContext = item;
+                presenter.Content = ItemTemplate.LoadContent();
+            }
         }
 
         internal virtual void OnItemsChanged() { }
@@ -417,6 +468,7 @@ namespace System.Windows.Controls.Primitives
                 if (_isChecked == value)
                     return;
                 _isChecked = value;
+                NotifyTargetChanged("IsChecked");
                 var handler = value == true ? Checked : value == false ? Unchecked : null;
                 if (handler != null)
                     handler(this, new RoutedEventArgs { OriginalSource = this });

@@ -1,5 +1,5 @@
 // Stand-in for Silverlight's text and key input, mouse wheel, transforms, Viewbox, TextBox, Slider,
-// ContentPresenter, DataTemplate, DispatcherTimer and StreamResourceInfo (what the HotSpots app calls).
+// ContentPresenter, DispatcherTimer and StreamResourceInfo (what the HotSpots app calls).
 using System;
 using System.IO;
 using System.Windows.Controls.Primitives;
@@ -16,9 +16,6 @@ namespace System.Windows
     }
 
     public delegate void RoutedPropertyChangedEventHandler<T>(object sender, RoutedPropertyChangedEventArgs<T> e);
-
-    /// <summary>A template; nothing is built from it.</summary>
-    public class DataTemplate : DependencyObject { }
 }
 
 namespace System.Windows.Resources
@@ -124,9 +121,15 @@ namespace System.Windows.Controls
 
     public delegate void TextChangedEventHandler(object sender, TextChangedEventArgs e);
 
+    /// <summary>Shows its content (an items control's container for a templated item).</summary>
     public class ContentPresenter : FrameworkElement
     {
-        public object Content { get; set; }
+        object _content;
+        public object Content
+        {
+            get { return _content; }
+            set { _content = value; FrameworkElement.Adopt(this, value); }
+        }
         public DataTemplate ContentTemplate { get; set; }
     }
 

@@ -102,8 +102,10 @@ namespace Silverlight.Stub
             else if (element is System.Windows.Controls.Primitives.Popup && ((System.Windows.Controls.Primitives.Popup)element).IsOpen)
                 yield return ((System.Windows.Controls.Primitives.Popup)element).Child;
             else if (element is ItemsControl)
-                foreach (var item in ((ItemsControl)element).Items)
+                foreach (var item in ((ItemsControl)element).Presented())
                     yield return item;
+            else if (element is ContentPresenter && ((ContentPresenter)element).Content != null)
+                yield return ((ContentPresenter)element).Content;
         }
 
         /// <summary>

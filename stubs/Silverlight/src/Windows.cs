@@ -216,6 +216,53 @@ namespace System.Windows
                 handler(this, new RoutedEventArgs { OriginalSource = this });
         }
 
+        // Bindings of this element's properties ({Binding} in XAML), evaluated against DataContext.
+        internal List<BindingExpression> Bindings;
+        object _dataContext;
+        bool _hasDataContext;
+
+        /// <summary>The element's own data context, else its parent's.</summary>
+        public object DataContext
+        {
+            get { return _hasDataContext ? _dataContext : Parent is FrameworkElement ? ((FrameworkElement)Parent).DataContext : null; }
+            set
+            {
+                _dataContext = value;
+                _hasDataContext = true;
+                RefreshBindings(this);
+            }
+        }
+
+        /// <summary>Evaluates the bindings of the element and of everything below it that inherits its data context.</summary>
+        internal static void RefreshBindings(object element)
+        {
+            var framework = element as FrameworkElement;
+            if (framework != null && framework.Bindings != null)
+                foreach (var binding in framework.Bindings.ToArray())
+                    binding.Update();
+            foreach (var child in Silverlight.Stub.PluginHost.Children(element))
+                if (child is FrameworkElement && !((FrameworkElement)child)._hasDataContext)
+                    RefreshBindings(child);
+        }
+
+        /// <summary>A property a TwoWay binding may write back has changed (IsChecked).</summary>
+        internal void NotifyTargetChanged(string property)
+        {
+            if (Bindings != null)
+                foreach (var binding in Bindings.ToArray())
+                    if (binding.PropertyName == property)
+                        binding.UpdateSource();
+        }
+
+        /// <summary>A keyed resource of the element or of one above it, else of the application.</summary>
+        internal object FindResource(string key)
+        {
+            for (var element = this; element != null; element = element.Parent as FrameworkElement)
+                if (element._resources != null && element._resources.ContainsKey(key))
+                    return element._resources[key];
+            return Application.Current == null ? null : Application.Current.Resources[key];
+        }
+
         public object FindName(string name)
         {
             object found;
@@ -232,7 +279,11 @@ namespace System.Windows
         {
             var element = child as FrameworkElement;
             if (element != null)
+            {
                 element.Parent = parent;
+                if (!element._hasDataContext)
+                    RefreshBindings(element);
+            }
         }
     }
 

@@ -119,11 +119,13 @@ namespace System.Windows
                 property.SetValue(target, name, null);
         }
 
-        static object Create(XElement element, object component, Dictionary<string, object> scope)
+        internal static object Create(XElement element, object component, Dictionary<string, object> scope)
         {
             var type = ResolveType(element.Name, component);
             if (type == null)
                 return null;
+            if (type == typeof(DataTemplate))
+                return new DataTemplate { Content = element.Elements().FirstOrDefault(), Component = component };
             object value;
             if (type == typeof(string) || type.IsPrimitive || type.GetConstructor(Type.EmptyTypes) == null)
                 return TryConvert(element.Value.Trim(), type, out value) ? value : null;
@@ -210,10 +212,20 @@ namespace System.Windows
 
         static void SetMember(object target, string ns, string name, string text, object component)
         {
+            if (text.StartsWith("{Binding", StringComparison.Ordinal))
+            {
+                var bound = target.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
+                if (bound != null && bound.GetSetMethod() != null && target is FrameworkElement)
+                {
+                    var element = (FrameworkElement)target;
+                    (element.Bindings ?? (element.Bindings = new List<BindingExpression>())).Add(new BindingExpression(element, bound, ParseBinding(text)));
+                }
+                return;
+            }
             if (text.StartsWith("{", StringComparison.Ordinal))
             {
                 if (!text.StartsWith("{}", StringComparison.Ordinal))
-                    return; // a markup extension (binding, static resource, ...)
+                    return; // another markup extension (static resource, ...)
                 text = text.Substring(2);
             }
 
@@ -243,6 +255,41 @@ namespace System.Windows
                 if (handler != null)
                     eventInfo.AddEventHandler(target, handler);
             }
+        }
+
+        /// <summary>{Binding Path, Path=.., Mode=.., Converter={StaticResource key}, ConverterParameter=..}.</summary>
+        static Data.Binding ParseBinding(string text)
+        {
+            var binding = new Data.Binding();
+            var body = text.Substring("{Binding".Length, text.Length - "{Binding".Length - 1);
+            var parts = new List<string>();
+            int depth = 0, start = 0;
+            for (int i = 0; i < body.Length; i++)
+            {
+                if (body[i] == '{') depth++;
+                else if (body[i] == '}') depth--;
+                else if (body[i] == ',' && depth == 0)
+                {
+                    parts.Add(body.Substring(start, i - start));
+                    start = i + 1;
+                }
+            }
+            parts.Add(body.Substring(start));
+            foreach (var part in parts.Select(p => p.Trim()).Where(p => p.Length > 0))
+            {
+                int equals = part.IndexOf('=');
+                string key = equals < 0 ? "Path" : part.Substring(0, equals).Trim();
+                string value = equals < 0 ? part : part.Substring(equals + 1).Trim();
+                if (key == "Path")
+                    binding.Path = new Data.PropertyPath(value);
+                else if (key == "Mode")
+                    binding.Mode = (Data.BindingMode)Enum.Parse(typeof(Data.BindingMode), value);
+                else if (key == "ConverterParameter")
+                    binding.ConverterParameter = value;
+                else if (key == "Converter" && value.StartsWith("{StaticResource", StringComparison.Ordinal))
+                    binding.ConverterKey = value.Substring("{StaticResource".Length).TrimEnd('}').Trim();
+            }
+            return binding;
         }
 
         static void SetAttached(Type owner, string name, object target, object value, string text)
