@@ -54,7 +54,7 @@ namespace VALLEMEX.WebParts.MediaPlayer
                         li.DeliveryMethod = DeliveryMethods.AdaptiveStreaming;
                         uri = pairs.Length > 1 ? new Uri(pairs[1]) : new Uri(pairs[0]);
                         title = uri.AbsolutePath;
-                        title = title.Substring(title.Length - title.LastIndexOf('/') + 1);
+                        title = title.Substring(title.LastIndexOf('/') + 1);
                         // Removes the extension and URL-decodes the name, so the segment must
                         // contain a '.'.
                         title = title.Substring(0, title.LastIndexOf('.'));
