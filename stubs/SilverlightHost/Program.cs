@@ -329,6 +329,14 @@ namespace SilverlightHost
         /// <summary>The values of third-party controls that show the app's result.</summary>
         private static void PrintValues(object element, StringBuilder text)
         {
+            // A place on a canvas (a flow chart's cell), and a line's ends.
+            if (element is DependencyObject && PluginHost.Attached((DependencyObject)element, "Canvas.Left") != null)
+                text.AppendFormat(CultureInfo.InvariantCulture, " Left={0} Top={1}", PluginHost.Attached((DependencyObject)element, "Canvas.Left"), PluginHost.Attached((DependencyObject)element, "Canvas.Top"));
+            if (element is System.Windows.Shapes.Line)
+            {
+                var line = (System.Windows.Shapes.Line)element;
+                text.AppendFormat(CultureInfo.InvariantCulture, " X1={0} Y1={1} X2={2} Y2={3}", line.X1, line.Y1, line.X2, line.Y2);
+            }
             if (element is Chart)
                 text.AppendFormat(" View3D={0}", ((Chart)element).View3D);
             else if (element is Title)
