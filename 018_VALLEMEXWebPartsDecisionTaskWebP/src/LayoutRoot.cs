@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Xml.Linq;
 using VALLEMEX.WebParts.Common;
@@ -13,6 +14,9 @@ namespace VALLEMEX.WebParts.DecisionTaskWebPart
 						positionField,
 						precedingLinesField;
 		FlowChartControl flowChartControl;
+		List<FlowChartListItem> items;
+		// The view's fields with their types, which an update of the list needs.
+		XElement viewFields;
 		// Since every cell is proportional to the next (landscape blocks of ~200px width),
 		// the units for these values are irrelevant; i.e., they are merely ratios
 		const double cellWidth = 220,
@@ -29,12 +33,15 @@ namespace VALLEMEX.WebParts.DecisionTaskWebPart
 			// The handler is attached before the request starts, so the completion cannot arrive
 			// before anything listens for it.
 			_client.GetListItemsCompleted += Client_GetListItemsCompleted;
+			// After an item is added or deleted, the chart is read again.
+			_client.UpdateListItemsCompleted += x => _client.BeginGetListViewItems(_list, _listView);
 			_client.BeginGetListViewItems(_list, _listView);
 		}
 
 		private void Client_GetListItemsCompleted(XElement x)
 		{
-			var items = new List<FlowChartListItem>();
+			items = new List<FlowChartListItem>();
+			viewFields = x.Element("ViewFields");
 			// Every Item needs ID, title, description, position and preceding-lines attributes. If
 			// one is missing, Attribute returns null and reading Value throws.
 			var descendants = x.Descendants("Item");
@@ -62,8 +69,25 @@ namespace VALLEMEX.WebParts.DecisionTaskWebPart
 			}
 		}
 
+		/// <summary>
+		/// A new item in the cell above, below or after the adjacent one, with a line from it.
+		/// </summary>
 		private void AddDecision(DecisionControl adjacentControl, DecisionLocation location)
 		{
+			var adjacent = items.Single(i => i.ID == adjacentControl.ID).Position;
+			var cell = location == DecisionLocation.Above ? new Point(adjacent.X, adjacent.Y - 1)
+				: location == DecisionLocation.Below ? new Point(adjacent.X, adjacent.Y + 1)
+				: new Point(adjacent.X + 1, adjacent.Y);
+			var item = new XElement("Item", new XAttribute("ID", "New"),
+				new XAttribute(positionField, GetCell(cell)),
+				new XAttribute(precedingLinesField, GetCell(adjacent) + "-" + GetCell(cell)));
+			_client.BeginUpdateListItems(_list, new XElement("Items", item), viewFields, "New");
+		}
+
+		/// <summary>The cell's name as FlowChartControl.GetPoint reads it: (1, 0) is "B1".</summary>
+		private static string GetCell(Point cell)
+		{
+			return (char)('A' + (int)cell.X) + ((int)cell.Y + 1).ToString();
 		}
 
 		private void UpdateDecision(DecisionControl control)
@@ -72,6 +96,7 @@ namespace VALLEMEX.WebParts.DecisionTaskWebPart
 
 		private void DeleteDecision(DecisionControl control)
 		{
+			_client.BeginUpdateListItems(_list, new XElement("Items", new XElement("Item", new XAttribute("ID", control.ID))), viewFields, "Delete");
 		}
 	}
 }
