@@ -22,6 +22,9 @@ namespace Silverlight.Stub
         /// <summary>Elements built from XAML (Application.LoadComponent), shown or not, in the order built.</summary>
         public static readonly List<FrameworkElement> Components = new List<FrameworkElement>();
 
+        /// <summary>The content each user control got from its XAML.</summary>
+        public static readonly Dictionary<FrameworkElement, UIElement> BuiltContents = new Dictionary<FrameworkElement, UIElement>();
+
         /// <summary>Objects the app registered with HtmlPage.RegisterScriptableObject, by script key.</summary>
         public static readonly Dictionary<string, object> ScriptableObjects = new Dictionary<string, object>();
 
@@ -42,6 +45,7 @@ namespace Silverlight.Stub
             Application.Current = null;
             OpenWindows.Clear();
             Components.Clear();
+            BuiltContents.Clear();
             ScriptableObjects.Clear();
         }
 
@@ -99,6 +103,8 @@ namespace Silverlight.Stub
                 yield return ((ContentControl)element).Content;
             else if (element is Border && ((Border)element).Child != null)
                 yield return ((Border)element).Child;
+            else if (element is Viewbox && ((Viewbox)element).Child != null)
+                yield return ((Viewbox)element).Child;
             else if (element is System.Windows.Controls.Primitives.Popup && ((System.Windows.Controls.Primitives.Popup)element).IsOpen)
                 yield return ((System.Windows.Controls.Primitives.Popup)element).Child;
             else if (element is ItemsControl)

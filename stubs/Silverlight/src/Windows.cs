@@ -272,6 +272,23 @@ namespace System.Windows
                 if (scope != null && scope.TryGetValue(name, out found))
                     return found;
             }
+            // An element added in code is found by its Name in the tree it joined.
+            DependencyObject top = this;
+            while (top is FrameworkElement && ((FrameworkElement)top).Parent != null)
+                top = ((FrameworkElement)top).Parent;
+            return FindBelow(top, name);
+        }
+
+        static object FindBelow(object element, string name)
+        {
+            foreach (var child in Silverlight.Stub.PluginHost.Children(element))
+            {
+                if (child is FrameworkElement && ((FrameworkElement)child).Name == name)
+                    return child;
+                object found = FindBelow(child, name);
+                if (found != null)
+                    return found;
+            }
             return null;
         }
 

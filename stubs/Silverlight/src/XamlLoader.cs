@@ -52,6 +52,8 @@ namespace System.Windows
             if (element != null)
                 element.NameScope = scope;
             Fill(component, document.Root, component, scope);
+            if (component is Controls.UserControl)
+                Silverlight.Stub.PluginHost.BuiltContents[(FrameworkElement)component] = ((Controls.UserControl)component).Content;
         }
 
         static IEnumerable<Assembly> LoadedAssemblies(Assembly start)
