@@ -149,11 +149,12 @@ namespace System.Windows.Controls
                 foreach (object item in _itemsSource)
                     Items.Add(item);
             _containers.RemoveAll(c => !Items.Contains(c.Key));
-            Presented().ToList();
+            // The containers are made by the next layout pass: after the work that changed the items.
+            Dispatcher.BeginInvoke(() => Presented().ToList());
             OnItemsChanged();
         }
 
-        /// <summary>Each item shown by the template: a container built once per item when ItemTemplate is set (as layout would).</summary>
+        /// <summary>Each item shown by the template: a container built once per item when ItemTemplate is set.</summary>
         public DataTemplate ItemTemplate { get; set; }
 
         readonly List<KeyValuePair<object, DependencyObject>> _containers = new List<KeyValuePair<object, DependencyObject>>();
