@@ -63,7 +63,9 @@ namespace VALLEMEX.WebParts.TreeChart.Tests
         [Fact]
         public void DateAxisBucketsByPeriodFillsEmptyPeriodsAndAccumulates()
         {
-            string months = Tree(Start(new[] { "XField=SaleDate", "XAxisDatePeriod=MONTH;1;2026-01-01;2026-06-30", "XAxisDateFormat=MMM yyyy", "ShowEmptyValues=true" }));
+            string printed = Start(new[] { "XField=SaleDate", "XAxisDatePeriod=MONTH;1;2026-01-01;2026-06-30", "XAxisDateFormat=MMM yyyy", "ShowEmptyValues=true" }, "--click", "LegendText=\"Feb 2026\"");
+            Assert.Contains(">>> page call selectedItemChanged(\"<TreeChartChanged Items=\"3,4\" webPartSender=\"Untitled\" />\")", printed);
+            string months = Tree(printed);
             Assert.Equal(new[] { "Jan 2026=2000 Feb 2026=1450 Mar 2026=0 Apr 2026=1100 May 2026=950 Jun 2026=0" }, Series(months));
             Assert.Contains("IntervalType=Months ValueFormatString=\"MMM yyyy\" AxisType=Primary Interval=1 AxisMinimum=2025-12-01 AxisMaximum=2026-07-01", months);
 
