@@ -283,8 +283,11 @@ namespace SilverlightHost
                 lines.Add(new KeyValuePair<object, string>(null, "(pop-up)"));
                 Print(window, 1, lines, shown);
             }
-            foreach (FrameworkElement component in PluginHost.Components.Where(c => !shown.Contains(c)).ToList())
+            foreach (FrameworkElement component in PluginHost.Components.ToList())
             {
+                // Checked as it goes: a control built inside an earlier one is printed there, with no heading of its own.
+                if (shown.Contains(component))
+                    continue;
                 lines.Add(new KeyValuePair<object, string>(null, "(built, not shown)"));
                 Print(component, 1, lines, shown);
             }
