@@ -174,13 +174,14 @@ namespace ListsAsmx
         }
 
         /// <summary>
-        /// A z:row with ows_ attributes for the asked fields, the ID and the FileRef; empty values
-        /// are left out, as SharePoint does.
+        /// A z:row with ows_ attributes for the asked fields, the ID and the FileRef (a document's
+        /// within its Folder); empty values are left out, as SharePoint does.
         /// </summary>
         private static XElement Row(SPList list, XElement item, System.Collections.Generic.IEnumerable<string> fields)
         {
             string id = (string)item.Attribute("ID");
-            string file = list.BaseType == SPBaseType.DocumentLibrary ? (string)item.Attribute("FileLeafRef") : id + "_.000";
+            string folder = (string)item.Attribute("Folder");
+            string file = list.BaseType == SPBaseType.DocumentLibrary ? (folder == null ? "" : folder + "/") + (string)item.Attribute("FileLeafRef") : id + "_.000";
             var row = new XElement(Z + "row", new XAttribute("ows_ID", id),
                 new XAttribute("ows_FileRef", id + ";#" + (list.ServerRelativeUrl + "/" + file).TrimStart('/')));
             foreach (string name in fields.Distinct())
