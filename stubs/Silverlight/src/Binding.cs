@@ -27,15 +27,16 @@ namespace System.Windows.Data
         internal string ConverterKey;
     }
 
+}
+
+namespace System.Windows
+{
     public sealed class PropertyPath
     {
         public PropertyPath(string path) { Path = path; }
         public string Path { get; private set; }
     }
-}
 
-namespace System.Windows
-{
     /// <summary>An item template: the XAML kept as written, built anew by each LoadContent.</summary>
     public class DataTemplate : DependencyObject
     {

@@ -44,6 +44,11 @@ namespace System.Windows.Browser
 
     public abstract class HtmlObject : ScriptObject { }
 
+    public class HtmlEventArgs : EventArgs
+    {
+        public ScriptObject EventObject { get; internal set; }
+    }
+
     public sealed class HtmlElement : HtmlObject
     {
         internal readonly Dictionary<string, string> Style = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);

@@ -46,6 +46,8 @@ namespace System.Windows.Controls
         public Thickness BorderThickness { get; set; }
         public Brush Background { get; set; }
         public Brush Foreground { get; set; }
+        public double FontSize { get; set; } = 11;
+        public FontWeight FontWeight { get; set; } = FontWeights.Normal;
     }
 
     [ContentProperty("Content")]
@@ -226,6 +228,14 @@ namespace System.Windows.Controls
         public ScrollBarVisibility HorizontalScrollBarVisibility { get; set; }
         public void ScrollToTop() { }
         public void ScrollToLeft() { }
+
+        /// <summary>Nothing is laid out, so no scroll bar is ever computed visible.</summary>
+        public Visibility ComputedVerticalScrollBarVisibility { get { return Visibility.Collapsed; } }
+        public Visibility ComputedHorizontalScrollBarVisibility { get { return Visibility.Collapsed; } }
+        public double VerticalOffset { get; private set; }
+        public double HorizontalOffset { get; private set; }
+        public void ScrollToVerticalOffset(double offset) { VerticalOffset = offset; }
+        public void ScrollToHorizontalOffset(double offset) { HorizontalOffset = offset; }
     }
 
     public enum ScrollBarVisibility { Disabled, Auto, Hidden, Visible }
@@ -236,7 +246,10 @@ namespace System.Windows.Controls
         public string TargetName { get; set; }
     }
 
-    public class ToolTip : ContentControl { }
+    public class ToolTip : ContentControl
+    {
+        public double HorizontalOffset { get; set; }
+    }
 
     /// <summary>SDK TabControl: its items are the TabItems.</summary>
     public class TabControl : ItemsControl { }
@@ -251,7 +264,7 @@ namespace System.Windows.Controls
     {
         public static readonly DependencyProperty LeftProperty = new DependencyProperty("Canvas.Left");
         public static readonly DependencyProperty TopProperty = new DependencyProperty("Canvas.Top");
-        static readonly DependencyProperty ZIndexProperty = new DependencyProperty("Canvas.ZIndex");
+        public static readonly DependencyProperty ZIndexProperty = new DependencyProperty("Canvas.ZIndex");
 
         public static void SetLeft(UIElement element, double length) { element.SetValue(LeftProperty, length); }
         public static double GetLeft(UIElement element) { return element.GetAttached<double>("Canvas.Left"); }
@@ -279,7 +292,14 @@ namespace System.Windows.Controls
         public TextWrapping TextWrapping { get; set; } = TextWrapping.NoWrap;
         public TextAlignment TextAlignment { get; set; }
         public Thickness Padding { get; set; }
+        public TextDecorationCollection TextDecorations { get; set; }
         public InlineCollection Inlines { get; private set; }
+
+        /// <summary>
+        /// Silverlight measures a TextBlock's text as soon as it is set, even outside the tree. The
+        /// stand-in has no fonts: the width set, else an estimate of 0.55 x FontSize per character.
+        /// </summary>
+        internal override double MeasuredWidth { get { return double.IsNaN(Width) ? Math.Round(Text.Length * FontSize * 0.55, 2) : Width; } }
 
         /// <summary>The text of the inlines; setting it replaces them with one Run.</summary>
         public string Text
@@ -436,6 +456,8 @@ namespace System.Windows.Controls.Primitives
                 handler(this, new SelectionChangedEventArgs(removed, index < 0 ? new object[0] : new[] { Items[index] }));
         }
     }
+
+    public class RepeatButton : ButtonBase { }
 
     public abstract class RangeBase : Control
     {

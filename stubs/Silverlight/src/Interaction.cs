@@ -147,6 +147,7 @@ namespace System.Windows.Threading
         System.Threading.Timer _timer;
 
         public TimeSpan Interval { get; set; }
+        public bool IsEnabled { get { return _timer != null; } }
         public event EventHandler Tick;
 
         public void Start()

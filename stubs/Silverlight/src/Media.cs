@@ -60,6 +60,39 @@ namespace System.Windows.Media
         public GradientStopCollection GradientStops { get; private set; }
     }
 
+    public sealed class RadialGradientBrush : Brush
+    {
+        public RadialGradientBrush() { GradientStops = new GradientStopCollection(); }
+        public Point Center { get; set; }
+        public Point GradientOrigin { get; set; }
+        public GradientStopCollection GradientStops { get; private set; }
+    }
+
+    public abstract class Projection : DependencyObject { }
+
+    /// <summary>Keeps its angles and centre; nothing is projected.</summary>
+    public sealed class PlaneProjection : Projection
+    {
+        public double RotationX { get; set; }
+        public double RotationY { get; set; }
+        public double RotationZ { get; set; }
+        public double CenterOfRotationX { get; set; } = 0.5;
+        public double CenterOfRotationY { get; set; } = 0.5;
+        public double CenterOfRotationZ { get; set; }
+    }
+
+    /// <summary>The identity (nothing is laid out).</summary>
+    public class GeneralTransform : DependencyObject
+    {
+        public Point Transform(Point point) { return point; }
+    }
+
+    /// <summary>The per-frame event; the stand-in renders no frames, so it is never raised.</summary>
+    public static class CompositionTarget
+    {
+        public static event EventHandler Rendering;
+    }
+
     public sealed class SolidColorBrush : Brush
     {
         public SolidColorBrush() { }
@@ -86,6 +119,7 @@ namespace System.Windows.Media.Effects
 
     public sealed class DropShadowEffect : Effect
     {
+        public double Opacity { get; set; } = 1.0;
         public double BlurRadius { get; set; }
         public Color Color { get; set; }
         public double Direction { get; set; }
@@ -132,6 +166,28 @@ namespace System.Windows.Media.Animation
     public abstract class Timeline : DependencyObject
     {
         public TimeSpan? BeginTime { get; set; }
+        public Duration Duration { get; set; }
+
+        public event EventHandler Completed;
+
+        internal void RaiseCompleted()
+        {
+            var handler = Completed;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+        }
+    }
+
+    public sealed class DoubleAnimation : Timeline
+    {
+        public double? From { get; set; }
+        public double? To { get; set; }
+    }
+
+    public sealed class ColorAnimation : Timeline
+    {
+        public Color? From { get; set; }
+        public Color? To { get; set; }
     }
 
     public sealed class TimelineCollection : Collection<Timeline> { }
@@ -146,17 +202,17 @@ namespace System.Windows.Media.Animation
         public Storyboard() { Children = new TimelineCollection(); }
         public TimelineCollection Children { get; private set; }
 
-        public event EventHandler Completed;
-
         public void Begin()
         {
             Dispatcher.BeginInvoke(() =>
             {
-                var handler = Completed;
-                if (handler != null)
-                    handler(this, EventArgs.Empty);
+                foreach (var child in Children)
+                    child.RaiseCompleted();
+                RaiseCompleted();
             });
         }
+
+        public static void SetTargetProperty(Timeline element, PropertyPath path) { element.AttachedValues["Storyboard.TargetProperty"] = path; }
 
         public void Stop() { }
     }

@@ -113,6 +113,7 @@ namespace System.Windows
         public Media.Effects.Effect Effect { get; set; }
 
         public Media.Transform RenderTransform { get; set; }
+        public Media.Projection Projection { get; set; }
 
         public event Input.MouseButtonEventHandler MouseLeftButtonDown;
         public event Input.MouseButtonEventHandler MouseLeftButtonUp;
@@ -183,6 +184,8 @@ namespace System.Windows
         public double Width { get; set; } = double.NaN;
         public double Height { get; set; } = double.NaN;
         public double MinHeight { get; set; }
+        public double MinWidth { get; set; }
+        public Style Style { get; set; }
         public double MaxWidth { get; set; } = double.PositiveInfinity;
         public object Tag { get; set; }
         public Thickness Margin { get; set; }
@@ -202,7 +205,11 @@ namespace System.Windows
         public event SizeChangedEventHandler SizeChanged;
 
         /// <summary>Nothing is laid out: the size set, else 0.</summary>
-        public double ActualWidth { get { return double.IsNaN(Width) ? 0 : Width; } }
+        public double ActualWidth { get { return MeasuredWidth; } }
+        internal virtual double MeasuredWidth { get { return double.IsNaN(Width) ? 0 : Width; } }
+
+        /// <summary>Nothing is laid out: the identity transform.</summary>
+        public Media.GeneralTransform TransformToVisual(UIElement visual) { return new Media.GeneralTransform(); }
         public double ActualHeight { get { return double.IsNaN(Height) ? 0 : Height; } }
 
         /// <summary>No template is applied: a control's override runs only when its code calls it.</summary>
@@ -302,6 +309,21 @@ namespace System.Windows
                     RefreshBindings(element);
             }
         }
+    }
+
+    /// <summary>Holds its target type; the stand-in applies no style (setters are skipped).</summary>
+    public sealed class Style : DependencyObject
+    {
+        public Type TargetType { get; set; }
+    }
+
+    /// <summary>A XAML visual state group; the stand-in runs no states.</summary>
+    public sealed class VisualStateGroup : DependencyObject { }
+
+    public struct Duration
+    {
+        public Duration(TimeSpan timeSpan) : this() { TimeSpan = timeSpan; }
+        public TimeSpan TimeSpan { get; private set; }
     }
 
     public class ResourceDictionary : Dictionary<object, object>

@@ -283,7 +283,7 @@ namespace System.Windows
                 string key = equals < 0 ? "Path" : part.Substring(0, equals).Trim();
                 string value = equals < 0 ? part : part.Substring(equals + 1).Trim();
                 if (key == "Path")
-                    binding.Path = new Data.PropertyPath(value);
+                    binding.Path = new PropertyPath(value);
                 else if (key == "Mode")
                     binding.Mode = (Data.BindingMode)Enum.Parse(typeof(Data.BindingMode), value);
                 else if (key == "ConverterParameter")
