@@ -198,7 +198,11 @@ namespace SilverlightHost
         {
             var lines = new List<KeyValuePair<object, string>>();
             Print(app, lines);
-            object target = lines.Where(l => l.Value.Contains(text)).Select(l => l.Key).FirstOrDefault(k => k is UIElement);
+            // A text (a check box's or button's content) stands for the element it is printed under.
+            int index = lines.FindIndex(l => l.Value.Contains(text) && (l.Key is UIElement || l.Key is string));
+            while (index >= 0 && !(lines[index].Key is UIElement))
+                index--;
+            object target = index < 0 ? null : lines[index].Key;
             if (target is System.Windows.Controls.Primitives.ButtonBase)
                 PluginHost.Click((System.Windows.Controls.Primitives.ButtonBase)target);
             else if (target != null)
@@ -445,6 +449,8 @@ namespace SilverlightHost
                 return ((SMFPlayer)element).Playlist;
             if (element is RichTextBox)
                 return ((RichTextBox)element).Blocks;
+            if (element is HeaderedContentControl)
+                return new[] { ((HeaderedContentControl)element).Header, ((HeaderedContentControl)element).Content }.Where(c => c != null);
             if (element is System.Windows.Documents.Paragraph)
                 return ((System.Windows.Documents.Paragraph)element).Inlines;
             if (element is System.Windows.Documents.Span)
