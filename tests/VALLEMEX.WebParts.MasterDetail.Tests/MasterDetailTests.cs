@@ -164,5 +164,42 @@ namespace VALLEMEX.WebParts.MasterDetail.Tests
             Assert.Contains("LabelText=\"Green (1)\"", last);
             Assert.Contains("TextBlock Text=\"Total:1\"", last);
         }
+
+        private const string Filter = "VALLEMEX.WebParts.FilterWebPart.dll";
+        private static readonly string[] Filters = { "List=Deliverables", "ListView=All Items", "FilterCategories=Category;Regions;Owner" };
+
+        private static string[] Published(string printed)
+        {
+            return PageCalls(printed).Select(c => Regex.Match(c, "Items=\\\"([^\"]*)\\\"").Groups[1].Value).ToArray();
+        }
+
+        [Fact]
+        public void FilterListsEachColumnsValuesAndPublishesTheIdsLeftVisible()
+        {
+            string printed = Start("FilterWebPart", Filter, Filters,
+                "--click", "String \"Build\"", "--click", "String \"North\"", "--click", "String \"(Select All)\"", "--click", "String \"Clear All Filters\"");
+            Assert.Contains("AccordionItem\n            TextBlock Text=\"Regions\"\n            StackPanel\n              CheckBox IsChecked=True\n                String \"(Select All)\"\n              ItemsControl\n"
+                + "                ContentPresenter\n                  CheckBox IsChecked=True\n                    String \"East\"\n"
+                + "                ContentPresenter\n                  CheckBox IsChecked=True\n                    String \"North\"\n", printed);
+            Assert.Contains("CheckBox IsChecked=True\n                    String \"Alice Moreno\"", printed);
+            // Unchecking Build hides 2 and 3; North hides 1 and 6, whose other regions are not
+            // checked either (2 keeps South); "(Select All)" checks Category again (publishing
+            // twice), and "Clear All Filters" every column (once per column).
+            Assert.Equal(new[] { "5,2,3,1,4,6", "5,2,3,1,4,6", "5,2,3,1,4,6", "5,1,4,6", "5,4", "5,2,3,4", "5,2,3,4", "5,2,3,4", "5,2,3,1,4,6", "5,2,3,1,4,6" }, Published(printed));
+            Assert.Contains("Button #ClearAllFiltersButton\n", After(printed, "=== click String \"North\""));
+            Assert.Contains("Button #ClearAllFiltersButton Visibility=Collapsed", After(printed, "=== click String \"Clear All Filters\""));
+        }
+
+        [Fact]
+        public void FilterKeepsTheCheckedValuesForTheNextStart()
+        {
+            string[] persisted = Filters.Concat(new[] { "PersistStateID=deliverables" }).ToArray();
+            Assert.Equal("5,1,4,6", Published(Start("FilterWebPart", Filter, persisted, "--click", "String \"Build\"")).Last());
+            string printed = Start("FilterWebPart", Filter, persisted);
+            Assert.Contains("CheckBox IsChecked=False\n                    String \"Build\"", printed);
+            Assert.Contains("CheckBox IsChecked=True\n                    String \"Design\"", printed);
+            Assert.Contains("CheckBox IsChecked=True\n                    String \"North\"", printed);
+            Assert.Equal(new[] { "5,1,4,6", "5,1,4,6", "5,1,4,6" }, Published(printed));
+        }
     }
 }
