@@ -249,6 +249,7 @@ namespace System.Windows.Controls
     public class ToolTip : ContentControl
     {
         public double HorizontalOffset { get; set; }
+        public double VerticalOffset { get; set; }
     }
 
     /// <summary>SDK TabControl: its items are the TabItems.</summary>
@@ -476,7 +477,23 @@ namespace System.Windows.Controls.Primitives
             get { return _child; }
             set { _child = value; FrameworkElement.Adopt(this, value); }
         }
-        public bool IsOpen { get; set; }
+        bool _isOpen;
+        /// <summary>Opening raises Opened.</summary>
+        public bool IsOpen
+        {
+            get { return _isOpen; }
+            set
+            {
+                bool opened = value && !_isOpen;
+                _isOpen = value;
+                var handler = Opened;
+                if (opened && handler != null)
+                    handler(this, EventArgs.Empty);
+            }
+        }
+        public double HorizontalOffset { get; set; }
+        public double VerticalOffset { get; set; }
+        public event EventHandler Opened;
     }
 
     /// <summary>Setting IsChecked raises Checked or Unchecked when the value changes, as a click does.</summary>

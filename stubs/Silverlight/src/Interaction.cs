@@ -113,6 +113,7 @@ namespace System.Windows.Controls
             set { _text = value ?? string.Empty; var handler = TextChanged; if (handler != null) handler(this, new TextChangedEventArgs()); }
         }
 
+        public TextAlignment TextAlignment { get; set; }
         public event TextChangedEventHandler TextChanged;
         public event Input.TextCompositionEventHandler TextInput;
     }

@@ -40,7 +40,10 @@ namespace System.Windows.Media
         public static Color Yellow { get { return Color.FromArgb(255, 255, 255, 0); } }
     }
 
-    public abstract class Brush : DependencyObject { }
+    public abstract class Brush : DependencyObject
+    {
+        public double Opacity { get; set; } = 1.0;
+    }
 
     public sealed class PointCollection : Collection<Point> { }
 
@@ -158,7 +161,10 @@ namespace System.Windows.Media.Imaging
         public BitmapImage() { }
         public BitmapImage(Uri uriSource) { UriSource = uriSource; }
         public Uri UriSource { get; set; }
+        public BitmapCreateOptions CreateOptions { get; set; } = BitmapCreateOptions.DelayCreation;
     }
+
+    public enum BitmapCreateOptions { None = 0, DelayCreation = 2, IgnoreImageCache = 8 }
 }
 
 namespace System.Windows.Media.Animation

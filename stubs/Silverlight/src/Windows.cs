@@ -122,6 +122,12 @@ namespace System.Windows
         public event Input.MouseWheelEventHandler MouseWheel;
         public event Input.KeyEventHandler KeyDown;
 
+        public bool IsHitTestVisible { get; set; } = true;
+
+        /// <summary>Nothing is laid out: Measure does nothing, and the desired size is the size set, else 0.</summary>
+        public void Measure(Size availableSize) { }
+        public Size DesiredSize { get { var element = this as FrameworkElement; return element == null ? new Size() : new Size(element.ActualWidth, element.ActualHeight); } }
+
         public bool CaptureMouse() { return true; }
         public void ReleaseMouseCapture() { }
 
