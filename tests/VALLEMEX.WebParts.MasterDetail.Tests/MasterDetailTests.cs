@@ -114,7 +114,8 @@ namespace VALLEMEX.WebParts.MasterDetail.Tests
             string[] expected =
             {
                 "TextBlock #DescriptionTextBlock Text=\"Record the customer's order\"",
-                "WrapPanel #InputTextWrapPanel\n          TextBlock Text=\"Customer request\"\n          HyperlinkButton NavigateUri=" + _server.Url + "/Shared Documents/prices.xlsx\n            String \"Price list\"",
+                "WrapPanel #InputTextWrapPanel\n          TextBlock Text=\"Customer request\"",
+                "\n          HyperlinkButton NavigateUri=" + _server.Url + "/Shared Documents/prices.xlsx\n            String \"Price list\"",
                 "HtmlRichTextBox #SummaryTextBox\n          Paragraph\n            Run Text=\"Check\" Bold\n            Run Text=\" the stock before confirming.\"",
                 "TextBlock #ResponsibleTextBlock Text=\"Sales\"\n          TextBlock #AccountableTextBlock Text=\"Sales Lead\"\n          TextBlock #ConsultTextBlock Text=\"Finance\"\n          TextBlock #InformTextBlock Text=\"Warehouse\"",
                 "WrapPanel #TemplatesGuidesWrapPanel\n          HyperlinkButton\n            String \"Order form\"",
