@@ -198,15 +198,23 @@ namespace SilverlightHost
         {
             var lines = new List<KeyValuePair<object, string>>();
             Print(app, lines);
-            // A text (a check box's or button's content) stands for the element it is printed under.
+            // A text (a check box's or button's content) stands for the element it is printed under
+            // (the nearest line above it that is less indented); an element inside a button also
+            // clicks the button.
             int index = lines.FindIndex(l => l.Value.Contains(text) && (l.Key is UIElement || l.Key is string));
-            while (index >= 0 && !(lines[index].Key is UIElement))
-                index--;
+            int indent = index < 0 ? 0 : lines[index].Value.Length - lines[index].Value.TrimStart().Length;
+            if (index >= 0 && lines[index].Key is string)
+                do index--;
+                while (index >= 0 && !(lines[index].Key is UIElement && lines[index].Value.Length - lines[index].Value.TrimStart().Length < indent));
             object target = index < 0 ? null : lines[index].Key;
-            if (target is System.Windows.Controls.Primitives.ButtonBase)
-                PluginHost.Click((System.Windows.Controls.Primitives.ButtonBase)target);
-            else if (target != null)
+            if (target != null && !(target is System.Windows.Controls.Primitives.ButtonBase))
                 PluginHost.RaiseMouseLeftButtonDown((UIElement)target);
+            for (object element = target; element is FrameworkElement; element = ((FrameworkElement)element).Parent)
+                if (element is System.Windows.Controls.Primitives.ButtonBase)
+                {
+                    PluginHost.Click((System.Windows.Controls.Primitives.ButtonBase)element);
+                    break;
+                }
             return target != null;
         }
 
@@ -379,6 +387,13 @@ namespace SilverlightHost
                 text.AppendFormat(" Text=\"{0}\"{1}", ((System.Windows.Documents.Run)element).Text, ((System.Windows.Documents.Run)element).FontWeight.Equals(FontWeights.Bold) ? " Bold" : string.Empty);
             else if (element is TabItem)
                 text.AppendFormat(" Header=\"{0}\"", ((TabItem)element).Header);
+            else if (element is TextBlock && ((TextBlock)element).Parent is WrapPanel && ((TextBlock)element).Foreground != null)
+            {
+                // A tag cloud's tags: size, colour and the underline of the selected one.
+                text.AppendFormat(CultureInfo.InvariantCulture, " FontSize={0} Foreground={1}", ((TextBlock)element).FontSize, ((TextBlock)element).Foreground);
+                if (((TextBlock)element).TextDecorations != null)
+                    text.Append(" TextDecorations=").Append(((TextBlock)element).TextDecorations);
+            }
             else if (element is Image && ((Image)element).Source is BitmapImage)
                 text.AppendFormat(" Source={0}", ((BitmapImage)((Image)element).Source).UriSource);
             if (element is DataPoint && ((DataPoint)element).XValue is DateTime)
