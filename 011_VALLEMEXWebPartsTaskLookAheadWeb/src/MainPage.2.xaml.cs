@@ -4,18 +4,15 @@ using System.Windows.Documents;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using System.Collections.Generic;
-using System.Windows.Printing;
 using System.Windows.Threading;
 using System.ServiceModel;
 using System;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Security;
 using System.ServiceModel.Dispatcher;
-using Authentication;
 using System.Xml.Linq;
 using System.Linq;
 using System.Security;
-using DateTimeSample;
 
 namespace VALLEMEX.WebParts.TaskLookAheadWebPart
 {

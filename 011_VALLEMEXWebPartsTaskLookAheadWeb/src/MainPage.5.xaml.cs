@@ -9,7 +9,6 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Windows.Browser;
 using VALLEMEX.WebParts.Common;
-using System.Windows.Printing;
 
 namespace VALLEMEX.WebParts.TaskLookAheadWebPart
 {

@@ -106,6 +106,7 @@ namespace VALLEMEX.WebParts.TaskLookAheadWebPart
                     {
                         
                         Margin = new Thickness(2, 0, 0, 0),
+                        Width = (double.Parse(LayoutRoot.columnWidth) - 10),
                         TextAlignment = TextAlignment.Left                        
                     };
                     // Truncation estimates an average character width, keeps as many characters as
@@ -296,6 +297,7 @@ namespace VALLEMEX.WebParts.TaskLookAheadWebPart
                     TextBlock textBlock = new TextBlock()
                     {
                         Margin = new Thickness(2, 0, 0, 0),
+                        Width = (double.Parse(LayoutRoot.columnWidth) - 10),
                         TextAlignment = TextAlignment.Left
                     };
                     // The title is a TextBlock rather than a plain string so that the hover

@@ -26,6 +26,7 @@ namespace VALLEMEX.WebParts.TaskLookAheadWebPart
 
         public void InitializeComponent()
         {
+            System.Windows.Application.LoadComponent(this, new System.Uri("/VALLEMEX.WebParts.TaskLookAheadWebPart;component/MainPage.xaml", System.UriKind.Relative));
             scrollV = new ScrollViewer();
             _grid = new Grid();
             _border = new Border();
