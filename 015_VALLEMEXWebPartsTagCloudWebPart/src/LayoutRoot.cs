@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
+using System.Windows.Browser;
 using System.Windows.Controls;
 using System.Xml.Linq;
 using VALLEMEX.WebParts.Common;
@@ -10,12 +11,15 @@ namespace VALLEMEX.WebParts.TagCloudWebPart
     /// <summary>
     /// Hosts MainPage and feeds it the list view items fetched through the inherited client.
     /// </summary>
+    [ScriptableType]
     public class LayoutRoot : DataWebPartControl
     {
         private MainPage _mainPage;
         public LayoutRoot(IDictionary<string, string> properties)
             : base("TagCloud", properties)
         {
+            HtmlPage.RegisterScriptableObject("LayoutRoot", this);
+
             // Subscribed in the constructor, before Loaded issues the request, so the completion
             // cannot be missed.
             _client.GetListItemsCompleted += new Action<XElement>(_client_GetListItemsCompleted);

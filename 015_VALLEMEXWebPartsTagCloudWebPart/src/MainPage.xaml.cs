@@ -402,10 +402,11 @@ namespace VALLEMEX.WebParts.TagCloudWebPart
 
                     if (colorRange <= 2)
                     {
-                        // The hue is minCol.Hue plus one fifth of (minCol.Hue - maxCol.Hue) times
-                        // the band multiplier. Saturation and lightness are taken from the min
-                        // colour.
-                        double hueRatio = ((minCol.Hue - maxCol.Hue) / 5) * 5;
+                        // The hue is minCol.Hue plus a quarter of (maxCol.Hue - minCol.Hue) times
+                        // 5 minus the band multiplier, so the rarest band has the min colour's hue
+                        // and the most frequent the max colour's. Saturation and lightness are
+                        // taken from the min colour.
+                        double hueRatio = ((maxCol.Hue - minCol.Hue) / 4) * 0;
                         double resultHue = hueRatio + minCol.Hue;
 
                         HslColor result = minCol;
@@ -415,7 +416,7 @@ namespace VALLEMEX.WebParts.TagCloudWebPart
                     }
                     else if (colorRange > 2 && colorRange <= 4)
                     {
-                        double hueRatio = ((minCol.Hue - maxCol.Hue) / 5) * 4;
+                        double hueRatio = ((maxCol.Hue - minCol.Hue) / 4) * 1;
                         double resultHue = hueRatio + minCol.Hue;
 
                         HslColor result = minCol;
@@ -425,7 +426,7 @@ namespace VALLEMEX.WebParts.TagCloudWebPart
                     }
                     else if (colorRange > 4 && colorRange <= 6)
                     {
-                        double hueRatio = ((minCol.Hue - maxCol.Hue) / 5) * 3;
+                        double hueRatio = ((maxCol.Hue - minCol.Hue) / 4) * 2;
                         double resultHue = hueRatio + minCol.Hue;
 
                         HslColor result = minCol;
@@ -435,7 +436,7 @@ namespace VALLEMEX.WebParts.TagCloudWebPart
                     }
                     else if (colorRange > 6 && colorRange <= 8)
                     {
-                        double hueRatio = ((minCol.Hue - maxCol.Hue) / 5) * 2;
+                        double hueRatio = ((maxCol.Hue - minCol.Hue) / 4) * 3;
                         double resultHue = hueRatio + minCol.Hue;
 
                         HslColor result = minCol;
@@ -445,7 +446,7 @@ namespace VALLEMEX.WebParts.TagCloudWebPart
                     }
                     else
                     {
-                        double hueRatio = ((minCol.Hue - maxCol.Hue) / 5) * 1;
+                        double hueRatio = ((maxCol.Hue - minCol.Hue) / 4) * 4;
                         double resultHue = hueRatio + minCol.Hue;
 
                         HslColor result = minCol;
@@ -569,8 +570,8 @@ namespace VALLEMEX.WebParts.TagCloudWebPart
             // When the page has no selectedItemChanged function, the lookup in the constructor
             // yields nothing and clicks send no event.
             if (function != null)
-                // Call the function we found and pass its arguments.
-                function.InvokeSelf(x.ToString(SaveOptions.DisableFormatting));
+                // The LayoutRoot's SendEvent stamps the part's title as webPartSender.
+                ((TagCloudWebPart.LayoutRoot)Parent).SendEvent(x);
         }
 
         private void tB_MouseLeave(object sender, MouseEventArgs e)
