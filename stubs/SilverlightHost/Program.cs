@@ -155,7 +155,8 @@ namespace SilverlightHost
                 PluginHost.AddElement(initParams["webPartId"]);
             // The page functions the server parts register: selectedItemChanged and requestMasterState
             // call every plug-in's LayoutRoot; Selector's keep a value in the page's local store under
-            // its persistStateId, and popitSelector shows an alert. Each call is printed.
+            // its persistStateId, popitSelector shows an alert, and TreeList's localStore keeps its
+            // argument under 'ClickThrough'. Each call is printed.
             string storeKey;
             initParams.TryGetValue("persistStateId", out storeKey);
             storeKey = storeKey ?? string.Empty;
@@ -167,9 +168,10 @@ namespace SilverlightHost
                 DefinePageFunction(output, "localStoreSetValue", a => localStore[storeKey] = a.Length > 0 ? a[0] : null);
                 DefinePageFunction(output, "localStoreGetValue", a => localStore.ContainsKey(storeKey) ? localStore[storeKey] : null);
                 DefinePageFunction(output, "popitSelector", a => null);
+                DefinePageFunction(output, "localStore", a => localStore["ClickThrough"] = a.Length > 0 ? a[0] : null);
             }
             else
-                foreach (string name in new[] { "selectedItemChanged", "requestMasterState", "localStoreSetValue", "localStoreGetValue", "popitSelector" })
+                foreach (string name in new[] { "selectedItemChanged", "requestMasterState", "localStoreSetValue", "localStoreGetValue", "popitSelector", "localStore" })
                 {
                     string function = name;
                     PluginHost.DefineFunction(function, a => page.Call(function, storeKey, a.Select(v => v == null ? null : v.ToString()).ToArray()));
@@ -572,6 +574,10 @@ namespace SilverlightHost
                 case "localStoreGetValue":
                     lock (_localStore)
                         return _localStore.TryGetValue(storeKey, out value) ? value : null;
+                case "localStore":
+                    lock (_localStore)
+                        _localStore["ClickThrough"] = args.Length > 0 ? args[0] : null;
+                    return null;
                 default:
                     return null;
             }
