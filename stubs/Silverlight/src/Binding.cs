@@ -22,6 +22,7 @@ namespace System.Windows.Data
         public BindingMode Mode { get; set; }
         public IValueConverter Converter { get; set; }
         public object ConverterParameter { get; set; }
+        public string ElementName { get; set; }
 
         // The key of a Converter={StaticResource key}, looked up from the element when evaluated.
         internal string ConverterKey;
@@ -53,14 +54,19 @@ namespace System.Windows
     internal sealed class BindingExpression
     {
         readonly FrameworkElement _target;
+        readonly object _object;
         readonly PropertyInfo _property;
         readonly Binding _binding;
         INotifyPropertyChanged _observed;
         bool _updating;
 
-        internal BindingExpression(FrameworkElement target, PropertyInfo property, Binding binding)
+        internal BindingExpression(FrameworkElement target, PropertyInfo property, Binding binding) : this(target, target, property, binding) { }
+
+        /// <summary>A binding of a property of an object the element holds (a brush's colour), evaluated from the element.</summary>
+        internal BindingExpression(FrameworkElement target, object owner, PropertyInfo property, Binding binding)
         {
             _target = target;
+            _object = owner;
             _property = property;
             _binding = binding;
         }
@@ -72,7 +78,7 @@ namespace System.Windows
         /// <summary>Sets the target from the source (the DataContext followed along the path).</summary>
         internal void Update()
         {
-            object source = _target.DataContext;
+            object source = _binding.ElementName != null ? _target.FindName(_binding.ElementName) : _target.DataContext;
             Observe(source);
             if (source == null)
                 return;
@@ -90,7 +96,9 @@ namespace System.Windows
             _updating = true;
             try
             {
-                _property.SetValue(_target, value, null);
+                object converted = value;
+                if (value == null || _property.PropertyType.IsInstanceOfType(value) || XamlLoader.TryConvert(value.ToString(), _property.PropertyType, out converted))
+                    _property.SetValue(_object, converted, null);
             }
             finally
             {
@@ -139,7 +147,8 @@ namespace System.Windows
         void SourceChanged(object sender, PropertyChangedEventArgs e)
         {
             string[] steps = Steps;
-            if (string.IsNullOrEmpty(e.PropertyName) || (steps.Length > 0 && steps[0] == e.PropertyName))
+            // A binding to the source itself (no path) follows any change of it.
+            if (string.IsNullOrEmpty(e.PropertyName) || steps.Length == 0 || steps[0] == e.PropertyName)
                 Update();
         }
     }

@@ -43,9 +43,15 @@ namespace System.Windows.Controls
         /// <summary>No template is applied, so it has no parts.</summary>
         protected DependencyObject GetTemplateChild(string childName) { return null; }
 
+        /// <summary>What the control's template shows (a grid's rows and cells); null for none.</summary>
+        protected internal virtual IEnumerable<object> TemplateChildren() { return null; }
+
         public Thickness BorderThickness { get; set; }
+        public Brush BorderBrush { get; set; }
         public Brush Background { get; set; }
         public Brush Foreground { get; set; }
+        public bool IsEnabled { get; set; } = true;
+        public Thickness Padding { get; set; }
         public double FontSize { get; set; } = 11;
         public FontWeight FontWeight { get; set; } = FontWeights.Normal;
     }
@@ -285,6 +291,9 @@ namespace System.Windows.Controls
     {
         public TextBlock() { Inlines = new InlineCollection { Owner = this }; }
 
+        public static readonly DependencyProperty TextAlignmentProperty = new DependencyProperty("TextBlock.TextAlignment");
+        public static readonly DependencyProperty TextWrappingProperty = new DependencyProperty("TextBlock.TextWrapping");
+
         public double FontSize { get; set; } = 11;
         public FontWeight FontWeight { get; set; } = FontWeights.Normal;
         public FontFamily FontFamily { get; set; }
@@ -403,6 +412,7 @@ namespace System.Windows.Controls
         public bool IsReadOnly { get; set; }
         public TextSelection Selection { get; private set; }
         public TextPointer ContentStart { get { return new TextPointer(this, 0); } }
+        public event ContentChangedEventHandler ContentChanged;
     }
 }
 

@@ -16,6 +16,8 @@ namespace System.Windows.Media
         public static Color FromArgb(byte a, byte r, byte g, byte b) { return new Color { A = a, R = r, G = g, B = b }; }
 
         public override bool Equals(object obj) { return obj is Color && ((Color)obj).ToString() == ToString(); }
+        public static bool operator ==(Color color1, Color color2) { return color1.Equals(color2); }
+        public static bool operator !=(Color color1, Color color2) { return !color1.Equals(color2); }
         public override int GetHashCode() { return (A << 24) | (R << 16) | (G << 8) | B; }
         public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "#{0:X2}{1:X2}{2:X2}{3:X2}", A, R, G, B); }
     }
@@ -43,6 +45,11 @@ namespace System.Windows.Media
     public abstract class Brush : DependencyObject
     {
         public double Opacity { get; set; } = 1.0;
+    }
+
+    public sealed class ImageBrush : Brush
+    {
+        public ImageSource ImageSource { get; set; }
     }
 
     public sealed class PointCollection : Collection<Point> { }

@@ -39,6 +39,9 @@ namespace Silverlight.Stub
         public static void Reset()
         {
             Deployment.CurrentDeployment = new Deployment(new Dispatcher(Thread.CurrentThread));
+            // Mono's WCF client blocks a pool thread for each call in flight: room for the many
+            // calls a part makes at once (one per record), as the browser's plug-in has.
+            ThreadPool.SetMinThreads(64, 64);
             SynchronizationContext.SetSynchronizationContext(new DispatcherSynchronizationContext(Deployment.CurrentDeployment.Dispatcher));
             HtmlPage.CurrentDocument = new HtmlDocument();
             HtmlPage.CurrentWindow = new HtmlWindow();
@@ -94,7 +97,10 @@ namespace Silverlight.Stub
         /// <summary>The visual children of an element: panel children, content, border child, items.</summary>
         public static IEnumerable<object> Children(object element)
         {
-            if (element is Panel)
+            if (element is Control && ((Control)element).TemplateChildren() != null)
+                foreach (var child in ((Control)element).TemplateChildren())
+                    yield return child;
+            else if (element is Panel)
                 foreach (var child in ((Panel)element).Children)
                     yield return child;
             else if (element is UserControl && ((UserControl)element).Content != null)
@@ -108,8 +114,21 @@ namespace Silverlight.Stub
             else if (element is System.Windows.Controls.Primitives.Popup && ((System.Windows.Controls.Primitives.Popup)element).IsOpen)
                 yield return ((System.Windows.Controls.Primitives.Popup)element).Child;
             else if (element is ItemsControl)
+            {
+                if (element is HeaderedItemsControl && ((HeaderedItemsControl)element).HeaderElement() != null)
+                    yield return ((HeaderedItemsControl)element).HeaderElement();
                 foreach (var item in ((ItemsControl)element).Presented())
                     yield return item;
+            }
+            else if (element is RichTextBox)
+                foreach (var block in ((RichTextBox)element).Blocks)
+                    yield return block;
+            else if (element is System.Windows.Documents.Paragraph)
+                foreach (var inline in ((System.Windows.Documents.Paragraph)element).Inlines)
+                    yield return inline;
+            else if (element is System.Windows.Documents.Span)
+                foreach (var inline in ((System.Windows.Documents.Span)element).Inlines)
+                    yield return inline;
             else if (element is ContentPresenter && ((ContentPresenter)element).Content != null)
                 yield return ((ContentPresenter)element).Content;
         }

@@ -66,6 +66,7 @@ namespace System.Windows
     {
         public PropertyMetadata(object defaultValue) { DefaultValue = defaultValue; }
         public PropertyMetadata(PropertyChangedCallback propertyChangedCallback) { PropertyChangedCallback = propertyChangedCallback; }
+        public PropertyMetadata(object defaultValue, PropertyChangedCallback propertyChangedCallback) { DefaultValue = defaultValue; PropertyChangedCallback = propertyChangedCallback; }
         public object DefaultValue { get; private set; }
         public PropertyChangedCallback PropertyChangedCallback { get; private set; }
     }
@@ -101,7 +102,7 @@ namespace System.Windows
 
     public enum HorizontalAlignment { Left, Center, Right, Stretch }
     public enum VerticalAlignment { Top, Center, Bottom, Stretch }
-    public enum TextWrapping { Wrap = 1, NoWrap = 2 }
+    public enum TextWrapping { Wrap = 1, NoWrap = 2, WrapWithOverflow = 3 }
     public enum TextAlignment { Center, Left, Right, Justify }
 
     public enum Visibility { Visible, Collapsed }
@@ -191,6 +192,8 @@ namespace System.Windows
         public double Height { get; set; } = double.NaN;
         public double MinHeight { get; set; }
         public double MinWidth { get; set; }
+        public double MaxHeight { get; set; } = double.PositiveInfinity;
+        public static readonly DependencyProperty WidthProperty = new DependencyProperty("FrameworkElement.Width");
         public Style Style { get; set; }
         public double MaxWidth { get; set; } = double.PositiveInfinity;
         public object Tag { get; set; }
@@ -320,7 +323,10 @@ namespace System.Windows
     /// <summary>Holds its target type; the stand-in applies no style (setters are skipped).</summary>
     public sealed class Style : DependencyObject
     {
+        public Style() { Setters = new SetterBaseCollection(); }
+        public Style(Type targetType) : this() { TargetType = targetType; }
         public Type TargetType { get; set; }
+        public SetterBaseCollection Setters { get; private set; }
     }
 
     /// <summary>A XAML visual state group; the stand-in runs no states.</summary>

@@ -136,8 +136,20 @@ namespace System.Windows
             var frameworkElement = value as FrameworkElement;
             if (frameworkElement != null)
                 frameworkElement.NameScope = scope;
-            Fill(value, element, component, scope);
+            var outer = _filling;
+            _filling = frameworkElement ?? outer;
+            try { Fill(value, element, component, scope); }
+            finally { _filling = outer; }
             return value;
+        }
+
+        // The element being filled: a binding on an object it holds (a brush, a gradient stop) is kept by it.
+        [ThreadStatic] static FrameworkElement _filling;
+
+        /// <summary>XamlReader.Load: the object the XAML text describes, its types found among the loaded assemblies.</summary>
+        internal static object Load(string xaml)
+        {
+            return Create(XElement.Parse(xaml), new object(), new Dictionary<string, object>());
         }
 
         static Type ResolveType(XName name, object component)
@@ -217,11 +229,9 @@ namespace System.Windows
             if (text.StartsWith("{Binding", StringComparison.Ordinal))
             {
                 var bound = target.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
-                if (bound != null && bound.GetSetMethod() != null && target is FrameworkElement)
-                {
-                    var element = (FrameworkElement)target;
-                    (element.Bindings ?? (element.Bindings = new List<BindingExpression>())).Add(new BindingExpression(element, bound, ParseBinding(text)));
-                }
+                var element = target as FrameworkElement ?? _filling;
+                if (bound != null && bound.GetSetMethod() != null && element != null)
+                    (element.Bindings ?? (element.Bindings = new List<BindingExpression>())).Add(new BindingExpression(element, target, bound, ParseBinding(text)));
                 return;
             }
             if (text.StartsWith("{", StringComparison.Ordinal))
@@ -286,6 +296,8 @@ namespace System.Windows
                     binding.Path = new PropertyPath(value);
                 else if (key == "Mode")
                     binding.Mode = (Data.BindingMode)Enum.Parse(typeof(Data.BindingMode), value);
+                else if (key == "ElementName")
+                    binding.ElementName = value;
                 else if (key == "ConverterParameter")
                     binding.ConverterParameter = value;
                 else if (key == "Converter" && value.StartsWith("{StaticResource", StringComparison.Ordinal))
@@ -346,7 +358,7 @@ namespace System.Windows
             catch (Exception) { }
         }
 
-        static bool TryConvert(string text, Type type, out object value)
+        internal static bool TryConvert(string text, Type type, out object value)
         {
             value = null;
             try
