@@ -1,4 +1,4 @@
-// Stand-in for SharePoint's /_vti_bin/Lists.asmx: a SOAP 1.1 server on 127.0.0.1 over the site data
+// Stand-in for SharePoint's /_vti_bin/Lists.asmx: a SOAP 1.1 (and 1.2) server on 127.0.0.1 over the site data
 // of the SharePoint stand-in, for GetListAndView, GetListItems, GetAttachmentCollection and
 // UpdateListItems. Usage: ListsAsmx.exe [port] (default 8080); set VALLEMEX_SITE_URL to the same
 // http://127.0.0.1:port so that the webs' URLs point here.
@@ -17,6 +17,7 @@ namespace ListsAsmx
     public class ListsService : IDisposable
     {
         private static readonly XNamespace Soap = "http://schemas.xmlsoap.org/soap/envelope/";
+        private static readonly XNamespace Soap12 = "http://www.w3.org/2003/05/soap-envelope";
         private static readonly XNamespace Sp = "http://schemas.microsoft.com/sharepoint/soap/";
         private static readonly XNamespace Rs = "urn:schemas-microsoft-com:rowset";
         private static readonly XNamespace Z = "#RowsetSchema";
@@ -64,12 +65,14 @@ namespace ListsAsmx
         {
             int status = 200;
             XElement body;
+            // SOAP 1.1, or 1.2 (posted by hand as application/soap+xml): answered in the same version.
+            XNamespace soap = (context.Request.ContentType ?? string.Empty).StartsWith("application/soap+xml") ? Soap12 : Soap;
             try
             {
                 string path = context.Request.Url.AbsolutePath;
                 if (!path.EndsWith("/_vti_bin/Lists.asmx", StringComparison.OrdinalIgnoreCase))
                     throw new FileNotFoundException("No service at " + path);
-                XElement request = XDocument.Load(context.Request.InputStream).Root.Element(Soap + "Body").Elements().First();
+                XElement request = XDocument.Load(context.Request.InputStream).Root.Element(soap + "Body").Elements().First();
                 using (var site = new SPSite(path.Substring(0, path.Length - "/_vti_bin/Lists.asmx".Length)))
                 using (SPWeb web = site.OpenWeb())
                 {
@@ -80,14 +83,14 @@ namespace ListsAsmx
             catch (Exception ex)
             {
                 status = 500;
-                body = new XElement(Soap + "Fault",
+                body = new XElement(soap + "Fault",
                     new XElement("faultcode", "soap:Server"),
                     new XElement("faultstring", ex.Message));
             }
-            byte[] bytes = Encoding.UTF8.GetBytes(new XDocument(new XElement(Soap + "Envelope",
-                new XAttribute(XNamespace.Xmlns + "soap", Soap), new XElement(Soap + "Body", body))).ToString(SaveOptions.DisableFormatting));
+            byte[] bytes = Encoding.UTF8.GetBytes(new XDocument(new XElement(soap + "Envelope",
+                new XAttribute(XNamespace.Xmlns + "soap", soap), new XElement(soap + "Body", body))).ToString(SaveOptions.DisableFormatting));
             context.Response.StatusCode = status;
-            context.Response.ContentType = "text/xml; charset=utf-8";
+            context.Response.ContentType = soap == Soap12 ? "application/soap+xml; charset=utf-8" : "text/xml; charset=utf-8";
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();
@@ -165,7 +168,8 @@ namespace ListsAsmx
             XElement viewFields = request.Element(Sp + "viewFields") == null ? null : request.Element(Sp + "viewFields").Elements().FirstOrDefault();
             var fields = (viewFields != null && viewFields.Elements().Any() ? viewFields : view).Elements()
                 .Where(f => f.Name.LocalName == "FieldRef").Select(f => (string)f.Attribute("Name")).ToList();
-            int rowLimit = int.Parse(Arg(request, "rowLimit"));
+            string limit = Arg(request, "rowLimit");
+            int rowLimit = limit.Length == 0 ? int.MaxValue : int.Parse(limit);
             var rows = Caml.Apply(list, string.Concat(query.Elements().Select(e => e.ToString())))
                 .Take(rowLimit).Select(i => Row(list, i, fields)).ToList();
             return new XElement("listitems",
