@@ -181,6 +181,7 @@ namespace VALLEMEX.UserControls.ListRecordViewerControl
         if(Associations.Length == 0)
         {
           listItem.Documents.Add(new KeyValuePair<string,Uri>("None",null));
+          listItem.DocumentsClientCompleted = true;
         }
         string docLibName, viewName, assoc;
         for (int i = 0; i < Associations.Length; i+=3)
