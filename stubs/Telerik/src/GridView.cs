@@ -10,6 +10,9 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using Telerik.Windows.Controls.GridView;
 
+[assembly: System.Windows.Markup.XmlnsDefinition("http://schemas.telerik.com/2008/xaml/presentation", "Telerik.Windows.Controls")]
+[assembly: System.Windows.Markup.XmlnsDefinition("http://schemas.telerik.com/2008/xaml/presentation", "Telerik.Windows.Controls.GridView")]
+
 namespace Telerik.Windows.Controls
 {
     public class RadGridView : Control
@@ -27,6 +30,8 @@ namespace Telerik.Windows.Controls
         public bool AutoGenerateColumns { get; set; }
         public bool IsReadOnly { get; set; }
         public GridViewColumn CurrentColumn { get; set; }
+        public event System.EventHandler<GridViewCurrentCellChangedEventArgs> CurrentCellChanged;
+        public event System.EventHandler<SelectionChangeEventArgs> SelectionChanged;
 
         /// <summary>The rows made from ItemsSource (what the grid shows).</summary>
         public List<GridViewRow> Rows { get; private set; }
@@ -45,7 +50,7 @@ namespace Telerik.Windows.Controls
                     var row = new GridViewRow { Item = item, DataContext = item };
                     foreach (var column in Columns)
                     {
-                        var cell = new GridViewCell { Column = column };
+                        var cell = new GridViewCell { Column = column, DataContext = item };
                         row.Cells.Add(cell);
                         cell.Value = column is GridViewBoundColumnBase ? Read(item, ((GridViewBoundColumnBase)column).DataMemberBinding) : null;
                         cell.Content = column.CellTemplate != null ? column.CellTemplate.LoadContent() : new TextBlock { Text = cell.Value == null ? null : cell.Value.ToString() };
@@ -73,6 +78,9 @@ namespace Telerik.Windows.Controls
     {
         public object Header { get; set; }
         public DataTemplate CellTemplate { get; set; }
+        public Style HeaderCellStyle { get; set; }
+        public double MinWidth { get; set; }
+        public GridViewLength Width { get; set; }
         public TextWrapping TextWrapping { get; set; }
         public double MaxWidth { get; set; } = double.PositiveInfinity;
     }
@@ -85,6 +93,17 @@ namespace Telerik.Windows.Controls
     public class GridViewDataColumn : GridViewBoundColumnBase { }
 
     public class GridViewCheckBoxColumn : GridViewBoundColumnBase { }
+
+    /// <summary>A column's width: pixels, or sized to its cells.</summary>
+    public struct GridViewLength
+    {
+        public double Value { get; private set; }
+        public bool IsSizeToCells { get; private set; }
+        public static GridViewLength SizeToCells { get { return new GridViewLength { IsSizeToCells = true }; } }
+        public static implicit operator GridViewLength(double value) { return new GridViewLength { Value = value }; }
+    }
+
+    public class SelectionChangeEventArgs : System.EventArgs { }
 }
 
 namespace Telerik.Windows.Controls.GridView
@@ -97,6 +116,10 @@ namespace Telerik.Windows.Controls.GridView
         public List<GridViewCell> Cells { get; private set; }
         protected override IEnumerable<object> TemplateChildren() { return Cells; }
     }
+
+    public class GridViewHeaderCell : ContentControl { }
+
+    public class GridViewCurrentCellChangedEventArgs : System.EventArgs { }
 
     public class GridViewCell : ContentControl
     {
