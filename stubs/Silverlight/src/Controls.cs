@@ -38,6 +38,7 @@ namespace System.Windows.Controls
 
     public class Control : FrameworkElement
     {
+        public bool IsTabStop { get; set; } = true;
         protected object DefaultStyleKey { get; set; }
 
         /// <summary>No template is applied, so it has no parts.</summary>

@@ -116,6 +116,13 @@ namespace System.Windows.Controls
         public TextAlignment TextAlignment { get; set; }
         public event TextChangedEventHandler TextChanged;
         public event Input.TextCompositionEventHandler TextInput;
+
+        internal void RaiseTextInput(string text)
+        {
+            var handler = TextInput;
+            if (handler != null)
+                handler(this, new Input.TextCompositionEventArgs { Text = text, OriginalSource = this });
+        }
     }
 
     public class TextChangedEventArgs : RoutedEventArgs { }

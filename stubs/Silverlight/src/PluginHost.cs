@@ -87,6 +87,12 @@ namespace Silverlight.Stub
         /// <summary>Raises MouseLeftButtonDown on the element, as a click on it does.</summary>
         public static void RaiseMouseLeftButtonDown(UIElement element) { element.RaiseMouseLeftButtonDown(); }
 
+        /// <summary>Raises a mouse event on the element ("down", "up", "move", "enter", "leave"), as the user's mouse does.</summary>
+        public static void RaiseMouse(UIElement element, string kind) { element.RaiseMouse(kind, new Point()); }
+
+        /// <summary>Types into a text box, as the user does: the text is set, then TextInput is raised with it.</summary>
+        public static void Type(TextBox box, string text) { box.Text = text; box.RaiseTextInput(text); }
+
         /// <summary>An attached value set on the element ("Canvas.Left"), or null.</summary>
         public static object Attached(DependencyObject element, string name)
         {

@@ -127,6 +127,7 @@ namespace System.Windows
 
         /// <summary>Nothing is laid out: Measure does nothing, and the desired size is the size set, else 0.</summary>
         public void Measure(Size availableSize) { }
+        public void UpdateLayout() { }
         public Size DesiredSize { get { var element = this as FrameworkElement; return element == null ? new Size() : new Size(element.ActualWidth, element.ActualHeight); } }
 
         public bool CaptureMouse() { return true; }
