@@ -23,7 +23,12 @@ namespace Telerik.Windows.Controls
         {
             Columns = new GridViewColumnCollection();
             Rows = new List<GridViewRow>();
+            SelectedItems = new ObservableCollection<object>();
+            // A selection (made by the user; here by a test or the host) raises SelectionChanged.
+            SelectedItems.CollectionChanged += (sender, e) => { if (SelectionChanged != null) SelectionChanged(this, new SelectionChangeEventArgs()); };
         }
+
+        public ObservableCollection<object> SelectedItems { get; private set; }
 
         public GridViewColumnCollection Columns { get; private set; }
         public bool IsBusy { get; set; }
@@ -50,7 +55,7 @@ namespace Telerik.Windows.Controls
                     var row = new GridViewRow { Item = item, DataContext = item };
                     foreach (var column in Columns)
                     {
-                        var cell = new GridViewCell { Column = column, DataContext = item };
+                        var cell = new GridViewCell { Column = column, DataContext = item, ParentRow = row };
                         row.Cells.Add(cell);
                         cell.Value = column is GridViewBoundColumnBase ? Read(item, ((GridViewBoundColumnBase)column).DataMemberBinding) : null;
                         cell.Content = column.CellTemplate != null ? column.CellTemplate.LoadContent() : new TextBlock { Text = cell.Value == null ? null : cell.Value.ToString() };
@@ -104,6 +109,16 @@ namespace Telerik.Windows.Controls
     }
 
     public class SelectionChangeEventArgs : System.EventArgs { }
+
+    public static class ParentOfTypeExtensions
+    {
+        /// <summary>The element's parents, nearest first (a cell's content reaches its GridViewCell).</summary>
+        public static IEnumerable<DependencyObject> GetParents(this DependencyObject element)
+        {
+            for (var parent = element is FrameworkElement ? ((FrameworkElement)element).Parent : null; parent != null; parent = parent is FrameworkElement ? ((FrameworkElement)parent).Parent : null)
+                yield return parent;
+        }
+    }
 }
 
 namespace Telerik.Windows.Controls.GridView
@@ -124,6 +139,8 @@ namespace Telerik.Windows.Controls.GridView
     public class GridViewCell : ContentControl
     {
         public GridViewColumn Column { get; internal set; }
+        public GridViewColumn DataColumn { get { return Column; } }
+        public GridViewRow ParentRow { get; internal set; }
         public object Value { get; internal set; }
     }
 }
