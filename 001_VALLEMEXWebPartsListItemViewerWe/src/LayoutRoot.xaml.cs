@@ -8,7 +8,6 @@ using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using System.Windows.Controls.Data;
 using System.Windows.Browser;
 using System.Xml.Linq;
 using VALLEMEX.UserControls.ListRecordViewerControl;
