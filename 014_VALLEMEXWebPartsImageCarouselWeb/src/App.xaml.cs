@@ -8,7 +8,6 @@ using System.Windows.Threading;
 using System.Windows.Browser;
 using VALLEMEX.WebParts;
 using System.Diagnostics;
-using System.Windows.Resources;
 
 namespace VALLEMEX.WebParts.ImageCarouselWebPart
 {

@@ -5,7 +5,6 @@ namespace VALLEMEX.WebParts.ImageCarouselWebPart
     using System.Linq;
     using System.Text;
     using System.Windows;
-    using System.Windows.Automation;
     using System.Windows.Controls;
     using System.Windows.Documents;
     using System.Windows.Ink;
@@ -612,11 +611,11 @@ namespace VALLEMEX.WebParts.ImageCarouselWebPart
                     
                 {
                     // List service rows sit in the "#RowsetSchema" namespace with "ows_"-prefixed
-                    // field attributes. The image ID comes from the Title field.
+                    // field attributes. The image ID comes from the parent field, as in the view data.
                     this._widgets = dataXML.Descendants(XName.Get("row", "#RowsetSchema"))
                     .Select(item => new ListItem
                     {
-                        ID = (string)item.Attribute("ows_Title"),
+                        ID = (string)item.Attribute("ows_" + WebPartProperties.ImageParentField),
                         ImageURL = (string)item.Attribute("ows_" + WebPartProperties.ImageColumnName)
                     })
                                     .ToList();
@@ -625,7 +624,7 @@ namespace VALLEMEX.WebParts.ImageCarouselWebPart
                 {this._widgets = dataXML.Descendants(XName.Get("row", "#RowsetSchema"))
                 .Select(item => new ListItem
                 {
-                    ID = (string)item.Attribute("ows_Title"),
+                    ID = (string)item.Attribute("ows_" + WebPartProperties.ImageParentField),
                     ImageURL = (string)item.Attribute("ows_" + WebPartProperties.ImageColumnName)
                 })
                                 .ToList();

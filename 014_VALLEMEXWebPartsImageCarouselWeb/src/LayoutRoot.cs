@@ -84,11 +84,11 @@ namespace VALLEMEX.WebParts.ImageCarouselWebPart
                         StringBuilder sb = new StringBuilder();
                         sb.AppendLine("<Or>");
                         sb.AppendLine("<Eq>");
-                        sb.AppendLine("<FieldRef Name=\"Title\" />");
+                        sb.AppendLine("<FieldRef Name=\"" + EncodeForCAML(WebPartProperties.ImageParentField) + "\" />");
                         sb.AppendLine("<Value Type=\"Text\">" + EncodeForCAML(_filterIds[0]) + "</Value>");
                         sb.AppendLine("</Eq>");
                         sb.AppendLine("<Eq>");
-                        sb.AppendLine("<FieldRef Name=\"Title\" />");
+                        sb.AppendLine("<FieldRef Name=\"" + EncodeForCAML(WebPartProperties.ImageParentField) + "\" />");
                         sb.AppendLine("<Value Type=\"Text\">" + EncodeForCAML(_filterIds[1]) + "</Value>");
                         sb.AppendLine("</Eq>");
                         sb.AppendLine("</Or>");
@@ -98,7 +98,7 @@ namespace VALLEMEX.WebParts.ImageCarouselWebPart
                             // the new Eq.
                             sb.Insert(0,"<Or>");
                             sb.AppendLine("<Eq>");
-                            sb.AppendLine("<FieldRef Name=\"Title\" />");
+                            sb.AppendLine("<FieldRef Name=\"" + EncodeForCAML(WebPartProperties.ImageParentField) + "\" />");
                             sb.AppendLine("<Value Type=\"Text\">" + EncodeForCAML(_filterIds[i]) + "</Value>");
                             sb.AppendLine("</Eq>");
                             sb.AppendLine("</Or>");

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Controls;
 using System.Windows.Ink;
-using System.Windows.Resources;
 using System.Windows.Threading;
  
 namespace VALLEMEX.WebParts.ImageCarouselWebPart
