@@ -3,7 +3,7 @@
 // (Silverlight.targets links it, internal), because the desktop mscorlib has public types of the
 // same names, whose stores need a ClickOnce identity. The folder is
 // $SILVERLIGHT_ISOLATED_STORAGE (else the temp folder's SilverlightIsolatedStorage), then the
-// app's assembly name, then "application" or "site".
+// app's assembly name and "application", or "site" (one store for all the site's apps).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -18,7 +18,8 @@ namespace System.IO.IsolatedStorage
             string root = Environment.GetEnvironmentVariable("SILVERLIGHT_ISOLATED_STORAGE");
             if (string.IsNullOrEmpty(root))
                 root = Path.Combine(Path.GetTempPath(), "SilverlightIsolatedStorage");
-            _root = Path.Combine(root, typeof(IsolatedStorageFile).Assembly.GetName().Name, scope);
+            // The site's store is shared by every app of the site; the application's is the app's own.
+            _root = scope == "site" ? Path.Combine(root, scope) : Path.Combine(root, typeof(IsolatedStorageFile).Assembly.GetName().Name, scope);
             Directory.CreateDirectory(_root);
         }
 

@@ -102,6 +102,16 @@ namespace System.Windows.Browser
 
         public void Navigate(Uri navigateToUri) { Navigate(navigateToUri, "_self"); }
 
+        /// <summary>The window's features change nothing here.</summary>
+        public void Navigate(Uri navigateToUri, string target, string targetFeatures) { Navigate(navigateToUri, target); }
+
+        /// <summary>Runs the page function as a constructor (script's "new name(args)"); the object made holds nothing here.</summary>
+        public ScriptObject CreateInstance(string typeName, params object[] args)
+        {
+            Invoke(typeName, args);
+            return new ScriptObject();
+        }
+
         /// <summary>No browser: the navigation is printed.</summary>
         public void Navigate(Uri navigateToUri, string target)
         {

@@ -53,6 +53,7 @@ namespace System.Windows.Controls
         public Brush Foreground { get; set; }
         public bool IsEnabled { get; set; } = true;
         public Thickness Padding { get; set; }
+        public VerticalAlignment VerticalContentAlignment { get; set; }
         public double FontSize { get; set; } = 11;
         public FontWeight FontWeight { get; set; } = FontWeights.Normal;
     }

@@ -67,6 +67,7 @@ namespace System.Windows.Controls
 
     public struct DataGridLength
     {
+        public DataGridLength(double value) : this(value, DataGridLengthUnitType.Pixel) { }
         public DataGridLength(double value, DataGridLengthUnitType type) : this() { Value = value; UnitType = type; }
         public double Value { get; private set; }
         public DataGridLengthUnitType UnitType { get; private set; }
@@ -144,6 +145,7 @@ namespace System.Windows.Controls
 
         public ObservableCollection<DataGridColumn> Columns { get; private set; }
         public bool AutoGenerateColumns { get; set; }
+        public bool CanUserSortColumns { get; set; }
         public DataGridColumn CurrentColumn { get; set; }
         public IList SelectedItems { get; private set; }
         public event SelectionChangedEventHandler SelectionChanged;
