@@ -55,6 +55,12 @@ namespace SilverlightHost
                     rest.Add(args[i]);
             }
             string pageUrl = rest.Count > 0 ? rest[0] : "http://127.0.0.1/default.aspx";
+            // An app's ServiceReferences.ClientConfig (its WCF endpoints) is the configuration of
+            // the domain it runs in.
+            string clientConfig = Path.Combine(Path.GetDirectoryName(parts[0][0]), "ServiceReferences.ClientConfig");
+            if (File.Exists(clientConfig) && AppDomain.CurrentDomain.SetupInformation.ConfigurationFile != clientConfig)
+                return AppDomain.CreateDomain("plug-in", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = clientConfig })
+                                .ExecuteAssembly(typeof(Program).Assembly.Location, args);
             if (parts.Count == 1)
                 Run(parts[0][0], ParseInitParams(parts[0][1]), pageUrl, events, Console.Out);
             else
@@ -305,6 +311,12 @@ namespace SilverlightHost
                 lines.Add(new KeyValuePair<object, string>(null, "(built, not shown)"));
                 Print(component, 1, lines, shown);
             }
+            // The view a control's XAML built, whose place the licence message has taken.
+            foreach (UIElement built in PluginHost.BuiltContents.Values.Where(c => c != null && !shown.Contains(c)).ToList())
+            {
+                lines.Add(new KeyValuePair<object, string>(null, "(built, not shown)"));
+                Print(built, 1, lines, shown);
+            }
             // The view a part built in code at startup, whose place the licence message has taken.
             if (_startContent != null && !shown.Contains(_startContent))
             {
@@ -346,6 +358,7 @@ namespace SilverlightHost
         /// <summary>The values of third-party controls that show the app's result.</summary>
         private static void PrintValues(object element, StringBuilder text)
         {
+            PrintMapValues(element, text);
             // A place on a canvas (a flow chart's cell), and a line's ends.
             if (element is DependencyObject && PluginHost.Attached((DependencyObject)element, "Canvas.Left") != null)
                 text.AppendFormat(CultureInfo.InvariantCulture, " Left={0} Top={1}", PluginHost.Attached((DependencyObject)element, "Canvas.Left"), PluginHost.Attached((DependencyObject)element, "Canvas.Top"));
@@ -447,6 +460,32 @@ namespace SilverlightHost
             }
             if (element is System.Windows.Controls.Primitives.ToggleButton && ((FrameworkElement)element).Tag is string)
                 text.AppendFormat(" Tag=\"{0}\"", ((FrameworkElement)element).Tag);
+        }
+
+        /// <summary>A Bing map's view, the location of what a map layer holds, map shapes' locations; shapes' colours and sizes, polygon and line points; an ImageTools image's source.</summary>
+        private static void PrintMapValues(object element, StringBuilder text)
+        {
+            var map = element as Microsoft.Maps.MapControl.Core.MapBase;
+            if (map != null)
+                text.AppendFormat(CultureInfo.InvariantCulture, " Center={0} ZoomLevel={1} Mode={2}", map.Center, map.ZoomLevel, map.Mode == null ? null : map.Mode.GetType().Name);
+            var location = element is DependencyObject ? Microsoft.Maps.MapControl.MapLayer.GetPosition((DependencyObject)element) : null;
+            if (location != null)
+                text.Append(" Location=").Append(location);
+            var mapShape = element as Microsoft.Maps.MapControl.MapShapeBase;
+            if (mapShape != null && mapShape.Locations != null)
+                text.Append(" Locations=").Append(string.Join(" ", mapShape.Locations));
+            var points = element is System.Windows.Shapes.Polygon ? ((System.Windows.Shapes.Polygon)element).Points : element is System.Windows.Shapes.Polyline ? ((System.Windows.Shapes.Polyline)element).Points : null;
+            if (points != null)
+                text.Append(" Points=").Append(string.Join(" ", points.Select(p => string.Format(CultureInfo.InvariantCulture, "{0:0.##},{1:0.##}", p.X, p.Y))));
+            var shape = element as System.Windows.Shapes.Shape;
+            if (shape != null)
+                text.AppendFormat(CultureInfo.InvariantCulture, " Fill={0} Stroke={1} StrokeThickness={2} Size={3:0.##}x{4:0.##}", shape.Fill, shape.Stroke, shape.StrokeThickness, shape.Width, shape.Height);
+            var picture = element is Image ? ((Image)element).Source as BitmapSource : null;
+            if (picture != null && picture.PixelWidth > 0)
+                text.AppendFormat(" Pixels={0}x{1}", picture.PixelWidth, picture.PixelHeight);
+            var image = element as ImageTools.Controls.AnimatedImage;
+            if (image != null && image.Source != null)
+                text.Append(" Source=").Append(image.Source.UriSource);
         }
 
         private static string FormatList(IEnumerable list)
