@@ -28,6 +28,9 @@ namespace Silverlight.Stub
         /// <summary>Objects the app registered with HtmlPage.RegisterScriptableObject, by script key.</summary>
         public static readonly Dictionary<string, object> ScriptableObjects = new Dictionary<string, object>();
 
+        /// <summary>Network calls begun on the UI thread whose completion has not come yet (OperationStarted/OperationCompleted).</summary>
+        public static int PendingOperations { get { return Volatile.Read(ref Dispatcher.PendingOperations); } }
+
         /// <summary>The UI dispatcher.</summary>
         public static Dispatcher Dispatcher { get { return Deployment.Current.Dispatcher; } }
 

@@ -17,6 +17,9 @@ namespace System.Windows.Threading
 
         internal Dispatcher(Thread thread) { Thread = thread; }
 
+        // Operations begun on the UI thread's SynchronizationContext whose completion has not come yet.
+        internal int PendingOperations;
+
         public bool CheckAccess() { return Thread.CurrentThread == Thread; }
 
         public DispatcherOperation BeginInvoke(Action a) { return Enqueue(a); }
@@ -79,5 +82,10 @@ namespace System.Windows.Threading
         }
 
         public override SynchronizationContext CreateCopy() { return new DispatcherSynchronizationContext(_dispatcher); }
+
+        /// <summary>Counts an asynchronous operation (a network call) until its completion is posted.</summary>
+        public override void OperationStarted() { Interlocked.Increment(ref _dispatcher.PendingOperations); }
+
+        public override void OperationCompleted() { Interlocked.Decrement(ref _dispatcher.PendingOperations); }
     }
 }
