@@ -40,14 +40,16 @@ namespace VALLEMEX.WebParts.Common.SharepointLists {
         
         /// <summary>
         /// Raises the completion on the caller's SynchronizationContext (the UI thread), as
-        /// ClientBase does in Silverlight; Mono's ClientBase raises it on the network thread.
+        /// ClientBase does in Silverlight; Mono's ClientBase raises it on the network thread. The
+        /// context is told the operation started, and completed when its completion runs.
         /// </summary>
         private static System.Threading.SendOrPostCallback OnCallerContext(System.Threading.SendOrPostCallback callback) {
             System.Threading.SynchronizationContext context = System.Threading.SynchronizationContext.Current;
             if ((context == null)) {
                 return callback;
             }
-            return state => context.Post(callback, state);
+            context.OperationStarted();
+            return state => context.Post(s => { context.OperationCompleted(); callback(s); }, state);
         }
         
         /// <remarks/>
