@@ -1186,7 +1186,7 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
         /// </summary>
         protected override T MakeBasicHotSpot<T>(XElement row, bool unique)
         {
-            MapLayer hotSpot = FindHotSpot(row.Attribute("ID").Value) as MapLayer;
+            MapLayer hotSpot = FindHotSpot(row.Attribute(CurrentApplication.IDColumnName).Value) as MapLayer;
 
             if (hotSpot == null) // hotspot was not found
             {
@@ -1206,7 +1206,7 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
             // Tag stores the row as unformatted XML text. Handlers read it back with
             // XElement.Parse.
             hotSpot.Tag = row.ToString(SaveOptions.DisableFormatting);
-            hotSpot.Name = row.Attribute("ID").Value;
+            hotSpot.Name = row.Attribute(CurrentApplication.IDColumnName).Value;
 
             return hotSpot as T;
         }

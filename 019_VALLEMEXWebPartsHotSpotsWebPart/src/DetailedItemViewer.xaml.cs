@@ -26,16 +26,16 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
         /// These pass-throughs read LayoutRoot, so they only work after InitializeComponent has
         /// run.
         /// </summary>
-        public Int32 AttachmentImageSize { get { return this.LayoutRoot.AttachmentImageSize; } }
-        public System.Windows.Media.Color TitleBarGradientStop0 { get { return this.LayoutRoot.TitleBarGradientStop0; } }
-        public System.Windows.Media.Color TitleBarGradientStop1 { get { return this.LayoutRoot.TitleBarGradientStop1; } }
-        public System.Windows.Media.Color TitleBarFontColor { get { return this.LayoutRoot.TitleBarFontColor; } }
-        public double viewerHeight { get { return this.LayoutRoot.ViewerHeight; } }
-        public double viewerWidth { get { return this.LayoutRoot.ViewerWidth; } }
+        public Int32 AttachmentImageSize { get { return LayoutRoot.AttachmentImageSize; } }
+        public System.Windows.Media.Color TitleBarGradientStop0 { get { return LayoutRoot.TitleBarGradientStop0; } }
+        public System.Windows.Media.Color TitleBarGradientStop1 { get { return LayoutRoot.TitleBarGradientStop1; } }
+        public System.Windows.Media.Color TitleBarFontColor { get { return LayoutRoot.TitleBarFontColor; } }
+        public double viewerHeight { get { return LayoutRoot.ViewerHeight; } }
+        public double viewerWidth { get { return LayoutRoot.ViewerWidth; } }
         /// <summary>
         /// Exposed as Visibility rather than bool so it can bind directly to a Visibility property.
         /// </summary>
-        public Visibility IsDataPagerVisible { get { if (this.LayoutRoot.IsDataPagerVisible) return Visibility.Visible; else return Visibility.Collapsed; } }
+        public Visibility IsDataPagerVisible { get { if (LayoutRoot.IsDataPagerVisible) return Visibility.Visible; else return Visibility.Collapsed; } }
 
         #endregion
 

@@ -17,7 +17,6 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
     using System.Windows.Resources;
     using ImageTools.Controls;
     using VALLEMEX.WebParts.ExtensionMethods;
-    using VALLEMEX.UserControls.CoreDataUtility;
 
 
     /// <summary>
@@ -567,7 +566,7 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
                 hotSpotImage = this.FindHotSpot("Cluster_" + row.Attribute(this.CurrentApplication.IDColumnName).Value);
                 if (hotSpotImage == null)
                 {
-                    hotSpotImage = this.CreateStatusPinImage(resultSet.First()) as FrameworkElement;
+                    hotSpotImage = this.CreateStatusPinImage(row) as FrameworkElement;
                     hotSpotImage.Name = "Cluster_" + row.Attribute(this.CurrentApplication.IDColumnName).Value;
                     this.TransformCanvas.Children.Add(hotSpotImage);
                 }
@@ -666,7 +665,7 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
                 hotSpot.Children.Add(hotSpotDrawableRegion);
 
                 //and now add the label - if any - centered at its middle point
-                if (string.IsNullOrEmpty(this.CurrentApplication.MapHotSpotLabelColumnName))
+                if (!string.IsNullOrEmpty(this.CurrentApplication.MapHotSpotLabelColumnName))
                 {
                     var hotSpotLabel = this.CreateHotSpotLabel(row) as TextBlock;
                     if (hotSpotLabel != null)
@@ -682,11 +681,11 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
             else
             {
                 string hotSpotKey = string.Empty;
-                // The ID used as the element name comes from the literal "ID" attribute. Labels
+                // The ID used as the element name comes from the id column. Labels
                 // are named "Label" plus that ID, and HideDataPoints and ShowDataPoints rely on
                 // this pairing.
                 var r = XElement.Parse(Convert.ToString(row.ToString()));
-                if (r.Attribute("ID") != null) hotSpotKey = r.Attribute("ID").Value;
+                if (r.Attribute(this.CurrentApplication.IDColumnName) != null) hotSpotKey = r.Attribute(this.CurrentApplication.IDColumnName).Value;
                 // An existing panel is reused and emptied, so rebuilding after an edit replaces
                 // the shape instead of duplicating it.
                 StackPanel hotSpot = (StackPanel)this.TransformCanvas.FindName(hotSpotKey);
@@ -815,7 +814,7 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
             Canvas c = (Canvas)sp.Parent; //the main holder containing this label
             string hotSpotKey = string.Empty;
             var r = XElement.Parse(Convert.ToString(sp.Tag));
-            if (r.Attribute("ID") != null) hotSpotKey = r.Attribute("ID").Value;
+            if (r.Attribute(this.CurrentApplication.IDColumnName) != null) hotSpotKey = r.Attribute(this.CurrentApplication.IDColumnName).Value;
             StackPanel hotSpot = (StackPanel)c.FindName(hotSpotKey);
             //call the appropriate event
             if (this.CurrentApplication.RenderMode == HotSpotRenderMode.DrawableRegion)
@@ -830,7 +829,7 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
             Canvas c = (Canvas)sp.Parent; //the main holder containing this label
             string hotSpotKey = string.Empty;
             var r = XElement.Parse(Convert.ToString(sp.Tag));
-            if (r.Attribute("ID") != null) hotSpotKey = r.Attribute("ID").Value;
+            if (r.Attribute(this.CurrentApplication.IDColumnName) != null) hotSpotKey = r.Attribute(this.CurrentApplication.IDColumnName).Value;
             StackPanel hotSpot = (StackPanel)c.FindName(hotSpotKey);
             HotSpot_NavigateToUrl(hotSpot, e);
         }
@@ -844,7 +843,7 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
         {
             string hotSpotKey = string.Empty;
             var r = XElement.Parse(Convert.ToString(row.ToString()));
-            if (r.Attribute("ID") != null) hotSpotKey = r.Attribute("ID").Value;
+            if (r.Attribute(this.CurrentApplication.IDColumnName) != null) hotSpotKey = r.Attribute(this.CurrentApplication.IDColumnName).Value;
             StackPanel hotSpot = (StackPanel)this.TransformCanvas.FindName(hotSpotKey);
             if (hotSpot == null)
             {
@@ -968,9 +967,9 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
             double y;
             if (!double.TryParse(row.Attribute(this.CurrentApplication.MapHotSpotYColumnName).Value, NumberStyles.Any, Thread.CurrentThread.CurrentUICulture, out y)) y = 0.0;
 
-            // Found by the row's "ID" attribute, so an existing element is cleared and reused
+            // Found by the row's id column, so an existing element is cleared and reused
             // rather than added again.
-            StackPanel hotSpot = this.FindHotSpot(row.Attribute("ID").Value) as StackPanel;
+            StackPanel hotSpot = this.FindHotSpot(row.Attribute(this.CurrentApplication.IDColumnName).Value) as StackPanel;
             if (hotSpot == null)
             {
                 hotSpot = Activator.CreateInstance<T>() as StackPanel;
@@ -985,7 +984,7 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
             }
 
             hotSpot.Orientation = Orientation.Horizontal;
-            hotSpot.Name = row.Attribute("ID").Value;
+            hotSpot.Name = row.Attribute(this.CurrentApplication.IDColumnName).Value;
             hotSpot.Tag = row.ToString();
 
             // Placed at the raw record coordinate. Pin callers then shift it so the pin is centred

@@ -793,7 +793,9 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
                                     {
                                     };
 
-                                    image.UriSource = new Uri(CurrentApplication.StatusDefinitions[category]);
+                                    // A relative image is under the web, as the check above reads it.
+                                    string statusImage = CurrentApplication.StatusDefinitions[category];
+                                    image.UriSource = new Uri(statusImage.ToUpper().StartsWith("HTT") ? statusImage : CurrentApplication.WebPartWebUrl + statusImage);
 
                                     return animatedImg;
                                 }
@@ -984,7 +986,7 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
                                     return m * yValue;
                             }
                             else
-                                return m * _maxPinSize;
+                                return m * yValue;
                         }
                     }
                 }
@@ -1046,7 +1048,7 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
                                     return m * yValue;
                             }
                             else
-                                return m * _maxLineSize;
+                                return m * yValue;
                         }
                     }
                 }
@@ -1174,26 +1176,26 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
 
             _detailsWindow._listRecViewer.detailID = row.Attribute(CurrentApplication.IDColumnName).Value;
             _detailsWindow._listRecViewer.IDColumnName = CurrentApplication.IDColumnName;
-            _detailsWindow._listRecViewer.Columns = this.LayoutRoot.Columns;
-            _detailsWindow._listRecViewer.MultiUrlColumns = this.LayoutRoot.MultiUrlColumns;
-            _detailsWindow._listRecViewer.ListName = this.LayoutRoot.ListName;
+            _detailsWindow._listRecViewer.Columns = LayoutRoot.Columns;
+            _detailsWindow._listRecViewer.MultiUrlColumns = LayoutRoot.MultiUrlColumns;
+            _detailsWindow._listRecViewer.ListName = LayoutRoot.ListName;
             _detailsWindow._listRecViewer.IsDataPagerVisible = System.Windows.Visibility.Collapsed;
             _detailsWindow._listRecViewer.IsTitleVisible = System.Windows.Visibility.Collapsed;
-            _detailsWindow._listRecViewer.ShowListDataOnInit = this.LayoutRoot.ShowListDataOnInit;
+            _detailsWindow._listRecViewer.ShowListDataOnInit = LayoutRoot.ShowListDataOnInit;
             _detailsWindow._listRecViewer.AttachmentImageSize = LayoutRoot.AttachmentImageSize; 
 
             _detailsWindow._listRecViewer.viewerWidth = LayoutRoot.ViewerWidth;
             _detailsWindow._listRecViewer.Height = LayoutRoot.ViewerHeight - 75;
 
-            _detailsWindow._listRecViewer.IsItemizedView = CurrentApplication.HotSpotDetailsDataViewSource == HotSpotDetailsDataViewType.ListView ? false : true;
+            _detailsWindow._listRecViewer.IsItemizedView = CurrentApplication.HotSpotDetailsDataViewSource == HotSpotDetailsDataViewType.Tabular ? false : true;
 
-            _detailsWindow._listRecViewer.WebUrl = this.LayoutRoot.WebUrl;
-            _detailsWindow._listRecViewer.WebPartWebUrl = this.LayoutRoot.WebPartWebUrl;
-            _detailsWindow._listRecViewer.EmbeddedListString = this.LayoutRoot.EmbeddedListString;
-            _detailsWindow._listRecViewer.DocLibNameViewTag = this.LayoutRoot.DocLibNameViewTag;
-            _detailsWindow._listRecViewer.EmbeddedUrlColumn = this.LayoutRoot.EmbeddedListURLString;
-            _detailsWindow._listRecViewer.EmbeddedListHeight = this.LayoutRoot.EmbeddedListHeight;
-            _detailsWindow._listRecViewer.EmbeddedListColumnWidth = this.LayoutRoot.EmbeddedListColumnWidth;
+            _detailsWindow._listRecViewer.WebUrl = LayoutRoot.WebUrl;
+            _detailsWindow._listRecViewer.WebPartWebUrl = LayoutRoot.WebPartWebUrl;
+            _detailsWindow._listRecViewer.EmbeddedListString = LayoutRoot.EmbeddedListString;
+            _detailsWindow._listRecViewer.DocLibNameViewTag = LayoutRoot.DocLibNameViewTag;
+            _detailsWindow._listRecViewer.EmbeddedUrlColumn = LayoutRoot.EmbeddedListURLString;
+            _detailsWindow._listRecViewer.EmbeddedListHeight = LayoutRoot.EmbeddedListHeight;
+            _detailsWindow._listRecViewer.EmbeddedListColumnWidth = LayoutRoot.EmbeddedListColumnWidth;
 
             _detailsWindow.Height = LayoutRoot.ViewerHeight;
             _detailsWindow.Width = LayoutRoot.ViewerWidth; 
@@ -1270,26 +1272,26 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
 
             _detailsWindow._listRecViewer.detailID = hotSpotData.Attribute(CurrentApplication.IDColumnName).Value;
             _detailsWindow._listRecViewer.IDColumnName = CurrentApplication.IDColumnName;
-            _detailsWindow._listRecViewer.Columns = this.LayoutRoot.Columns;
-            _detailsWindow._listRecViewer.MultiUrlColumns = this.LayoutRoot.MultiUrlColumns;
-            _detailsWindow._listRecViewer.ListName = this.LayoutRoot.ListName;
+            _detailsWindow._listRecViewer.Columns = LayoutRoot.Columns;
+            _detailsWindow._listRecViewer.MultiUrlColumns = LayoutRoot.MultiUrlColumns;
+            _detailsWindow._listRecViewer.ListName = LayoutRoot.ListName;
             _detailsWindow._listRecViewer.IsDataPagerVisible = System.Windows.Visibility.Collapsed;
             _detailsWindow._listRecViewer.IsTitleVisible = System.Windows.Visibility.Collapsed;
-            _detailsWindow._listRecViewer.ShowListDataOnInit = this.LayoutRoot.ShowListDataOnInit;
+            _detailsWindow._listRecViewer.ShowListDataOnInit = LayoutRoot.ShowListDataOnInit;
             _detailsWindow._listRecViewer.AttachmentImageSize = LayoutRoot.AttachmentImageSize;
 
             _detailsWindow._listRecViewer.viewerWidth = LayoutRoot.ViewerWidth;
             _detailsWindow._listRecViewer.Height = LayoutRoot.ViewerHeight - 75;
 
-            _detailsWindow._listRecViewer.IsItemizedView = CurrentApplication.HotSpotDetailsDataViewSource == HotSpotDetailsDataViewType.ListView ? false : true;
+            _detailsWindow._listRecViewer.IsItemizedView = CurrentApplication.HotSpotDetailsDataViewSource == HotSpotDetailsDataViewType.Tabular ? false : true;
 
-            _detailsWindow._listRecViewer.WebUrl = this.LayoutRoot.WebUrl;
-            _detailsWindow._listRecViewer.WebPartWebUrl = this.LayoutRoot.WebPartWebUrl;
-            _detailsWindow._listRecViewer.EmbeddedListString = this.LayoutRoot.EmbeddedListString;
-            _detailsWindow._listRecViewer.DocLibNameViewTag = this.LayoutRoot.DocLibNameViewTag;
-            _detailsWindow._listRecViewer.EmbeddedUrlColumn = this.LayoutRoot.EmbeddedListURLString;
-            _detailsWindow._listRecViewer.EmbeddedListHeight = this.LayoutRoot.EmbeddedListHeight;
-            _detailsWindow._listRecViewer.EmbeddedListColumnWidth = this.LayoutRoot.EmbeddedListColumnWidth;
+            _detailsWindow._listRecViewer.WebUrl = LayoutRoot.WebUrl;
+            _detailsWindow._listRecViewer.WebPartWebUrl = LayoutRoot.WebPartWebUrl;
+            _detailsWindow._listRecViewer.EmbeddedListString = LayoutRoot.EmbeddedListString;
+            _detailsWindow._listRecViewer.DocLibNameViewTag = LayoutRoot.DocLibNameViewTag;
+            _detailsWindow._listRecViewer.EmbeddedUrlColumn = LayoutRoot.EmbeddedListURLString;
+            _detailsWindow._listRecViewer.EmbeddedListHeight = LayoutRoot.EmbeddedListHeight;
+            _detailsWindow._listRecViewer.EmbeddedListColumnWidth = LayoutRoot.EmbeddedListColumnWidth;
 
             _detailsWindow.Height = LayoutRoot.ViewerHeight;
             _detailsWindow.Width = LayoutRoot.ViewerWidth; 

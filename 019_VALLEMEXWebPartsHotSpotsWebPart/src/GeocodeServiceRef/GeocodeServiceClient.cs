@@ -109,7 +109,9 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart.GeocodeServiceRef {
                 this.onEndGeocodeDelegate = new System.ServiceModel.ClientBase<IGeocodeService>.EndOperationDelegate(this.OnEndGeocode);
             }
             if ((this.onGeocodeCompletedDelegate == null)) {
-                this.onGeocodeCompletedDelegate = new System.Threading.SendOrPostCallback(this.OnGeocodeCompleted);
+                // Raised on the caller's SynchronizationContext (the UI thread), as Silverlight's ClientBase does.
+                System.Threading.SynchronizationContext context = System.Threading.SynchronizationContext.Current;
+                this.onGeocodeCompletedDelegate = state => context.Post(this.OnGeocodeCompleted, state);
             }
             base.InvokeAsync(this.onBeginGeocodeDelegate, new object[] {
                         request}, this.onEndGeocodeDelegate, this.onGeocodeCompletedDelegate, userState);
@@ -155,7 +157,9 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart.GeocodeServiceRef {
                 this.onEndReverseGeocodeDelegate = new System.ServiceModel.ClientBase<IGeocodeService>.EndOperationDelegate(this.OnEndReverseGeocode);
             }
             if ((this.onReverseGeocodeCompletedDelegate == null)) {
-                this.onReverseGeocodeCompletedDelegate = new System.Threading.SendOrPostCallback(this.OnReverseGeocodeCompleted);
+                // Raised on the caller's SynchronizationContext (the UI thread), as Silverlight's ClientBase does.
+                System.Threading.SynchronizationContext context = System.Threading.SynchronizationContext.Current;
+                this.onReverseGeocodeCompletedDelegate = state => context.Post(this.OnReverseGeocodeCompleted, state);
             }
             base.InvokeAsync(this.onBeginReverseGeocodeDelegate, new object[] {
                         request}, this.onEndReverseGeocodeDelegate, this.onReverseGeocodeCompletedDelegate, userState);
