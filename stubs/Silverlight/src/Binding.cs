@@ -1,5 +1,5 @@
 // Stand-in for Silverlight's data binding (System.Windows.Data.Binding, DataTemplate, DataContext):
-// a {Binding Path, Mode, Converter={StaticResource k}, ConverterParameter=p} in XAML is evaluated
+// a {Binding Path, Mode, Converter={StaticResource k}, ConverterParameter=p, StringFormat=f} in XAML is evaluated
 // against the element's DataContext (its own or its parent's) whenever that changes or the source
 // notifies a change; TwoWay bindings write IsChecked back to the source.
 using System.Collections.Generic;
@@ -22,10 +22,14 @@ namespace System.Windows.Data
         public BindingMode Mode { get; set; }
         public IValueConverter Converter { get; set; }
         public object ConverterParameter { get; set; }
+        public string StringFormat { get; set; }
+        public object Source { get; set; }
         public string ElementName { get; set; }
 
         // The key of a Converter={StaticResource key}, looked up from the element when evaluated.
         internal string ConverterKey;
+        // The element whose XAML holds the binding (a template's page), where its StaticResource is also looked up.
+        internal FrameworkElement ResourceOwner;
     }
 
 }
@@ -93,6 +97,8 @@ namespace System.Windows
             IValueConverter converter = Converter();
             if (converter != null)
                 value = converter.Convert(value, _property.PropertyType, _binding.ConverterParameter, CultureInfo.CurrentCulture);
+            if (_binding.StringFormat != null && value != null)
+                value = string.Format(CultureInfo.CurrentCulture, "{0:" + _binding.StringFormat + "}", value);
             _updating = true;
             try
             {
@@ -129,7 +135,8 @@ namespace System.Windows
 
         IValueConverter Converter()
         {
-            return _binding.Converter ?? (_binding.ConverterKey == null ? null : _target.FindResource(_binding.ConverterKey) as IValueConverter);
+            return _binding.Converter ?? (_binding.ConverterKey == null ? null
+                : (_target.FindResource(_binding.ConverterKey) ?? (_binding.ResourceOwner == null ? null : _binding.ResourceOwner.FindResource(_binding.ConverterKey))) as IValueConverter);
         }
 
         /// <summary>Follows the source's change notifications (of the path's first property).</summary>

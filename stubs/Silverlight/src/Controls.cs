@@ -56,6 +56,7 @@ namespace System.Windows.Controls
         public VerticalAlignment VerticalContentAlignment { get; set; }
         public double FontSize { get; set; } = 11;
         public FontWeight FontWeight { get; set; } = FontWeights.Normal;
+        public FontFamily FontFamily { get; set; } = new FontFamily("Portable User Interface");
     }
 
     [ContentProperty("Content")]
@@ -166,6 +167,7 @@ namespace System.Windows.Controls
 
         /// <summary>Each item shown by the template: a container built once per item when ItemTemplate is set.</summary>
         public DataTemplate ItemTemplate { get; set; }
+        public string DisplayMemberPath { get; set; }
 
         readonly List<KeyValuePair<object, DependencyObject>> _containers = new List<KeyValuePair<object, DependencyObject>>();
 

@@ -250,6 +250,12 @@ namespace System.Windows
             }
         }
 
+        /// <summary>Sets the property from the binding's source once (the source is not followed afterwards).</summary>
+        public void SetBinding(DependencyProperty dp, Data.Binding binding)
+        {
+            SetValue(dp, binding.Source.GetType().GetProperty(binding.Path.Path).GetValue(binding.Source, null));
+        }
+
         /// <summary>Evaluates the bindings of the element and of everything below it that inherits its data context.</summary>
         internal static void RefreshBindings(object element)
         {

@@ -200,6 +200,9 @@ namespace System.Windows
                 {
                     foreach (var value in values.Where(v => v.Key != null))
                         ((IDictionary)current)[value.Key] = value.Value;
+                    foreach (var dictionary in values.Select(v => v.Value).OfType<IDictionary>())
+                        foreach (var key in dictionary.Keys)
+                            ((IDictionary)current)[key] = dictionary[key];
                     return;
                 }
                 if (current is IList && !(property.GetSetMethod() != null))
@@ -220,6 +223,14 @@ namespace System.Windows
             }
 
             var owner = ResolveType(XName.Get(element.Name.LocalName.Substring(0, dot), element.Name.NamespaceName), component);
+            // An attached collection (Interaction.Behaviors) has only a getter: its items are added.
+            var getter = owner == null || owner.GetMethod("Set" + propertyName, BindingFlags.Public | BindingFlags.Static) != null ? null : owner.GetMethod("Get" + propertyName, BindingFlags.Public | BindingFlags.Static);
+            if (getter != null && typeof(IList).IsAssignableFrom(getter.ReturnType) && getter.GetParameters()[0].ParameterType.IsInstanceOfType(target))
+            {
+                foreach (var value in values)
+                    AddTo((IList)getter.Invoke(null, new[] { target }), value.Value);
+                return;
+            }
             if (owner != null && values.Count > 0)
                 SetAttached(owner, propertyName, target, values[0].Value, null);
         }
@@ -231,7 +242,7 @@ namespace System.Windows
                 var bound = target.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
                 var element = target as FrameworkElement ?? _filling;
                 if (bound != null && bound.GetSetMethod() != null && element != null)
-                    (element.Bindings ?? (element.Bindings = new List<BindingExpression>())).Add(new BindingExpression(element, target, bound, ParseBinding(text)));
+                    (element.Bindings ?? (element.Bindings = new List<BindingExpression>())).Add(new BindingExpression(element, target, bound, ParseBinding(text, component as FrameworkElement)));
                 return;
             }
             if (text.StartsWith("{", StringComparison.Ordinal))
@@ -269,16 +280,19 @@ namespace System.Windows
             }
         }
 
-        /// <summary>{Binding Path, Path=.., Mode=.., Converter={StaticResource key}, ConverterParameter=..}.</summary>
-        static Data.Binding ParseBinding(string text)
+        /// <summary>{Binding Path, Path=.., Mode=.., Converter={StaticResource key}, ConverterParameter=.., StringFormat=..}; a value may be in '...'.</summary>
+        static Data.Binding ParseBinding(string text, FrameworkElement component)
         {
-            var binding = new Data.Binding();
+            var binding = new Data.Binding { ResourceOwner = component };
             var body = text.Substring("{Binding".Length, text.Length - "{Binding".Length - 1);
             var parts = new List<string>();
             int depth = 0, start = 0;
+            bool quoted = false;
             for (int i = 0; i < body.Length; i++)
             {
-                if (body[i] == '{') depth++;
+                if (body[i] == '\'') quoted = !quoted;
+                else if (quoted) continue;
+                else if (body[i] == '{') depth++;
                 else if (body[i] == '}') depth--;
                 else if (body[i] == ',' && depth == 0)
                 {
@@ -292,12 +306,16 @@ namespace System.Windows
                 int equals = part.IndexOf('=');
                 string key = equals < 0 ? "Path" : part.Substring(0, equals).Trim();
                 string value = equals < 0 ? part : part.Substring(equals + 1).Trim();
+                if (value.Length > 1 && value[0] == '\'' && value[value.Length - 1] == '\'')
+                    value = value.Substring(1, value.Length - 2);
                 if (key == "Path")
                     binding.Path = new PropertyPath(value);
                 else if (key == "Mode")
                     binding.Mode = (Data.BindingMode)Enum.Parse(typeof(Data.BindingMode), value);
                 else if (key == "ElementName")
                     binding.ElementName = value;
+                else if (key == "StringFormat")
+                    binding.StringFormat = value;
                 else if (key == "ConverterParameter")
                     binding.ConverterParameter = value;
                 else if (key == "Converter" && value.StartsWith("{StaticResource", StringComparison.Ordinal))
