@@ -9,9 +9,9 @@ namespace VALLEMEX.WebParts.DocumentDashboardWebPart
             object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             // "~~apos;" in the parameter stands for an apostrophe. FileIDs loses its first
-            // character and splits on ";|". The first entry that starts with the tag but not tag +
-            // "/" gives its text after the first ';' plus ";". So "|Docs;1;2;|Docs/Sub;3" with tag
-            // "Docs" gives "1;2;". With no match the result is empty.
+            // character and splits on ";|". The entry whose key (text before the first ';') is the
+            // tag gives its text after that ';' plus ";". So "|Docs;1;2;|Docs/Sub;3" with tag
+            // "Docs" gives "1;2;" (and tag "Doc" nothing). With no match the result is empty.
             string TagText = ((string)parameter).Replace("~~apos;", "'");
             FilterGroupItem m = (FilterGroupItem)value;
             string fileIDs = m.FileIDs;
@@ -22,7 +22,7 @@ namespace VALLEMEX.WebParts.DocumentDashboardWebPart
             string[] test = temp.Split(new string[] { ";|" }, System.StringSplitOptions.None);
             for (int i = 0; i < test.Length; i++)
             {
-                if (test[i].StartsWith(TagText) && !test[i].StartsWith(TagText + "/"))
+                if (test[i].StartsWith(TagText + ";"))
                 {
                     result = test[i].Substring((test[i].IndexOf(';') + 1), test[i].Length - test[i].IndexOf(';') - 1) + ";";
                     break;

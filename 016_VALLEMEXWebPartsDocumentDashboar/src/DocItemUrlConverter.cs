@@ -9,6 +9,7 @@ namespace VALLEMEX.WebParts.DocumentDashboardWebPart
             object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             DashBoardDoc m = (DashBoardDoc)value;
+            // FileRef starts with '/' (MainPage keeps it from its first '/'), so it is joined as is.
             // A RelativePath of one character or less gives SiteUrl/ListName/FileRef. Otherwise
             // the first segment is dropped, so "/sites/rt" becomes "/rt". When FileRef starts with
             // that (ignoring case), the rest of FileRef follows SiteUrl. A single-segment path
@@ -23,16 +24,16 @@ namespace VALLEMEX.WebParts.DocumentDashboardWebPart
                     {
                         relativePath=m.FileRef.Remove(0, relativePath.Length);
                     }
-                    return string.Format("{0}/" + relativePath, WebPartProperties.SiteUrl);
+                    return string.Format("{0}" + relativePath, WebPartProperties.SiteUrl);
                 }
                 else
                 {
-                    return string.Format("{0}/" + m.FileRef, WebPartProperties.SiteUrl);
+                    return string.Format("{0}" + m.FileRef, WebPartProperties.SiteUrl);
                 }
 
             }
             else
-                return string.Format("{0}/{1}/" + m.FileRef, WebPartProperties.SiteUrl, WebPartProperties.ListName);
+                return string.Format("{0}/{1}" + m.FileRef, WebPartProperties.SiteUrl, WebPartProperties.ListName);
 
         }
 

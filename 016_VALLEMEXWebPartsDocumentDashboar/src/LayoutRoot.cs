@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using System.Windows.Browser;
 using System.Xml.Linq;
 using VALLEMEX.WebParts.Common;
 using VALLEMEX.WebParts.ExtensionMethods;
@@ -14,6 +15,7 @@ namespace VALLEMEX.WebParts.DocumentDashboardWebPart
     /// Root control of the dashboard. It wraps MainPage in a border and drives three chained list
     /// requests: folders, then the view schema, then the documents.
     /// </summary>
+    [ScriptableType]
     public class LayoutRoot : DataWebPartControl
     {
 
@@ -60,6 +62,8 @@ namespace VALLEMEX.WebParts.DocumentDashboardWebPart
             _mainPage = new MainPage();
             border.Child = _mainPage;
             this.Content = border;
+            // Registered as the other parts are, so a master's message reaches OnSelectedItemChanged.
+            HtmlPage.RegisterScriptableObject("LayoutRoot", this);
             // RecursiveAll with FSObjType = 1 returns folders at every depth, not only the top
             // level.
             var vq = new XElement("QueryOptions", new XElement("ViewAttributes", new XAttribute("Scope", "RecursiveAll")));

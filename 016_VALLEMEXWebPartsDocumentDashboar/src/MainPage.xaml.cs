@@ -1040,7 +1040,7 @@ namespace VALLEMEX.WebParts.DocumentDashboardWebPart
         void CmbRowFilter_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             WebPartControl.CloseLoadingDialog();
-            WebPartControl.CloseLoadingDialog();
+            WebPartControl.ShowLoadingDialog();
             if (popup.IsOpen) popup.IsOpen = false;
 
             CreateDocumentsList();
@@ -1049,7 +1049,7 @@ namespace VALLEMEX.WebParts.DocumentDashboardWebPart
         private void CmbDateFilter_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             WebPartControl.CloseLoadingDialog();
-            WebPartControl.CloseLoadingDialog();
+            WebPartControl.ShowLoadingDialog();
             if (popup.IsOpen) popup.IsOpen = false;
 
             CreateDocumentsList();
@@ -1058,7 +1058,7 @@ namespace VALLEMEX.WebParts.DocumentDashboardWebPart
         void CmbDisplayFilter_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             WebPartControl.CloseLoadingDialog();
-            WebPartControl.CloseLoadingDialog();
+            WebPartControl.ShowLoadingDialog();
             if (popup.IsOpen) popup.IsOpen = false;
 
             CreateDocumentsList();

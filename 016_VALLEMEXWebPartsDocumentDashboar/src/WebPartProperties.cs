@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using VALLEMEX.WebParts.DocumentDashboardWebPart.Resources;
 using System.Windows.Browser;
 
 namespace VALLEMEX.WebParts.DocumentDashboardWebPart
