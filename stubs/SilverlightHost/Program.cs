@@ -259,7 +259,8 @@ namespace SilverlightHost
 
         /// <summary>
         /// Runs the queue in short slices and prints the tree whenever it changed, until it has stayed
-        /// the same for three seconds (network completions arrive on other threads).
+        /// the same for three seconds with no Lists.asmx call pending (network completions arrive on
+        /// other threads).
         /// </summary>
         private static string RunUntilSettled(Application app, string last, TextWriter output, Stopwatch watch)
         {
@@ -275,6 +276,8 @@ namespace SilverlightHost
                     last = tree;
                     quiet.Restart();
                 }
+                else if (PluginHost.PendingOperations > 0)
+                    quiet.Restart();
             }
             return last;
         }
