@@ -228,17 +228,8 @@ namespace VALLEMEX.WebParts.TreeListWebPart
                 listIdValues.Add(id);
             }
 
-            string items = GetDelimitedString(listIdValues.ToArray());
-
-            //send data to other webparts using XML format
-            XElement selectedItem = new XElement("TreeListChanged", new XAttribute("Items", items));
-            // The page receives one line such as <TreeListChanged Items="7,12" webPartSender="List
-            // Viewer" />.
-            selectedItem.SetAttributeValue("webPartSender", "List Viewer");
-
-            //invoke function if it exists
-            if (_function != null)
-                _function.InvokeSelf(selectedItem.ToString(SaveOptions.DisableFormatting));
+            //send data to other webparts through the part's publisher (TreeListChanged, sent with the part's title)
+            ((LayoutRoot)Application.Current.RootVisual).dataGridSendEvent(listIdValues);
         }
 
         string GetDelimitedString(string[] array)

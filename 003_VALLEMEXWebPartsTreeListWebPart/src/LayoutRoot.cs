@@ -1,6 +1,4 @@
 using VALLEMEX.UserControls;
-using VALLEMEX.UserControls.Custombusy;
-using VALLEMEX.WebParts.Clients;
 using VALLEMEX.WebParts.Common;
 using System;
 using System.Collections.Generic;
