@@ -319,13 +319,13 @@ namespace VALLEMEX.UserControls.TabRecordViewerControl
 
                     else if (field.Type == ListItemDetailFieldType.Html)
                     {
-                        var value = field.Value;
+                        var htmlValue = field.Value;
                         // Spaces right after opening and closing div tags are dropped before
                         // loading.
-                        value = value.Replace("<div> ", "<div>").Replace("</div> ", "</div>").Trim();
+                        htmlValue = htmlValue.Replace("<div> ", "<div>").Replace("</div> ", "</div>").Trim();
                         HtmlRichTextBox html = new HtmlRichTextBox();
                         html.Background = new SolidColorBrush(Colors.Transparent);
-                        html.Load(value);
+                        html.Load(htmlValue);
                         html.IsReadOnly = true;
                         html.BorderThickness = new Thickness(0);
                         html.Padding = new Thickness(0);

@@ -45,7 +45,8 @@ namespace VALLEMEX.UserControls.TabRecordViewerControl
         public string EmbeddedListString { get; set; }
         public double EmbeddedListHeight { get; set; }
         public string WebUrl { get; set; }
-        public string WebPartWebUrl { get; set; }
+        // The converter prefixes relative document paths with the static WebPartWebURL.
+        public string WebPartWebUrl { get { return WebPartWebURL; } set { WebPartWebURL = value; } }
         internal Grid LayoutRoot;
         internal TabControl tabC;
 

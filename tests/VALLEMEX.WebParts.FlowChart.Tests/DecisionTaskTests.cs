@@ -1,14 +1,17 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Imaging;
+using System.Windows.Shapes;
 using Silverlight.Stub;
 using VALLEMEX.WebParts.Tests.Shared;
 using Xunit;
+
+// The apps run in this process on the plug-in host's one UI thread: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace VALLEMEX.WebParts.FlowChart.Tests
 {
@@ -20,14 +23,16 @@ namespace VALLEMEX.WebParts.FlowChart.Tests
         {
         }
 
-        /// <summary>The part's view in the last printed tree: each line, each decision's cell and title.</summary>
-        private static string Chart(string printed)
+        /// <summary>
+        /// The chart shown last (whether or not the licence message has since taken its place):
+        /// each line, each decision's cell and title.
+        /// </summary>
+        private static string Chart()
         {
-            string last = printed.Substring(Math.Max(0, printed.LastIndexOf("--- ", StringComparison.Ordinal)));
-            last = last.Split(new[] { "(built, not shown)" }, StringSplitOptions.None)[0];
-            return string.Join("|", Regex.Matches(last, "DecisionControl Left=(\\S+) Top=(\\S+)|TitleTextBlock Text=\"([^\"]*)\"|Line X1=(\\S+) Y1=(\\S+) X2=(\\S+) Y2=(\\S+)").Cast<Match>()
-                .Select(m => m.Value.StartsWith("Line") ? "line " + m.Groups[4] + "," + m.Groups[5] + "-" + m.Groups[6] + "," + m.Groups[7]
-                           : m.Value.StartsWith("Decision") ? m.Groups[1] + "," + m.Groups[2] : m.Groups[3].Value));
+            var chart = (Canvas)PluginHost.Components.Last(c => c.GetType().Name == "DecisionControl").Parent;
+            return string.Join("|", chart.Children.Select(c => c is Line
+                ? string.Format("line {0},{1}-{2},{3}", ((Line)c).X1, ((Line)c).Y1, ((Line)c).X2, ((Line)c).Y2)
+                : PluginHost.Attached(c, "Canvas.Left") + "," + PluginHost.Attached(c, "Canvas.Top") + "|" + ((TextBlock)((FrameworkElement)c).FindName("TitleTextBlock")).Text));
         }
 
         private static Button Button(FrameworkElement control, string name)
@@ -52,11 +57,10 @@ namespace VALLEMEX.WebParts.FlowChart.Tests
         {
             string initParams = AppRun.Render("DecisionTaskWebPart", "Width=700px", "Height=400px", "WebUrl=/", "List=Decisions", "IdField=ID", "TitleField=Title", "DescriptionField=Description");
             Assert.Contains("positionField=Position,precedingLinesField=PrecedingLines", initParams);
-            var output = new StringWriter();
-            SilverlightHost.Program.Run(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, App), SilverlightHost.Program.ParseInitParams(initParams), "http://127.0.0.1/default.aspx", new string[0], output);
+            SilverlightHost.Program.Run(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, App), SilverlightHost.Program.ParseInitParams(initParams), "http://127.0.0.1/default.aspx", new string[0], new StringWriter());
             // Cells are 220 by 130; lines join the cells' centres.
             Assert.Equal("line 110,65-330,65|line 110,65-330,195|line 330,65-550,65|line 330,195-550,65|0,0|Go or no-go|220,0|Build|220,130|Buy|440,0|Launch",
-                Chart(output.ToString()));
+                Chart());
 
             // Edit shows the state button, which cycles Unknown, Active, Inactive, Unknown.
             Click("Buy", "#EditButton");
@@ -72,11 +76,11 @@ namespace VALLEMEX.WebParts.FlowChart.Tests
             // Delete removes the item from the list; the chart is read again without it (the line
             // "Launch" names from its cell stays).
             Click("Buy", "#DeleteButton");
-            Assert.Equal("line 110,65-330,65|line 330,65-550,65|line 330,195-550,65|0,0|Go or no-go|220,0|Build|440,0|Launch", Chart(SilverlightHost.Program.Print(Application.Current)));
+            Assert.Equal("line 110,65-330,65|line 330,65-550,65|line 330,195-550,65|0,0|Go or no-go|220,0|Build|440,0|Launch", Chart());
 
             // Add below "Build": a new item in B2 with a line from B1.
             Click("Build", "#AddButton", "Below");
-            Assert.Equal("line 110,65-330,65|line 330,65-550,65|line 330,195-550,65|line 330,65-330,195|0,0|Go or no-go|220,0|Build|440,0|Launch|220,130|", Chart(SilverlightHost.Program.Print(Application.Current)));
+            Assert.Equal("line 110,65-330,65|line 330,65-550,65|line 330,195-550,65|line 330,65-330,195|0,0|Go or no-go|220,0|Build|440,0|Launch|220,130|", Chart());
         }
     }
 }

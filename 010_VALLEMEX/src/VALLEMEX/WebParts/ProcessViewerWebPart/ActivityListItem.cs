@@ -208,7 +208,7 @@ namespace VALLEMEX.WebParts.ProcessViewerWebPart
 
         public string Process { get; private set; }
 
-        public int Order { get; private set; }
+        public int Order { get; internal set; }
 
         public string URL { get; private set; }
 

@@ -222,6 +222,7 @@ namespace VALLEMEX.WebParts.ProcessViewerWebPart
             defaultProcessId = properties["defaultProcessId"];
             processField = properties["processField"];
             positionField = properties["positionField"];
+            orderField = properties["orderField"];
             precedingLinesField = properties["precedingLinesField"];
             typeField = properties["typeField"];
             urlField = properties["urlField"];
@@ -550,7 +551,7 @@ namespace VALLEMEX.WebParts.ProcessViewerWebPart
                 }
             }
             var connectingLines = FlowChartControl.GetConnectingLines(precedingLines);
-            return new ActivityListItem(item, process, position, connectingLines, type, url, activityImportance, backgroundImage, hotspotArea);
+            return new ActivityListItem(item, process, position, connectingLines, type, url, activityImportance, backgroundImage, hotspotArea) { Order = Convert.ToInt32(i.Attribute(orderField).Value) };
         }
 
         /// <summary>
@@ -694,9 +695,9 @@ namespace VALLEMEX.WebParts.ProcessViewerWebPart
         void NavigationControl_SubprocessSelected(ActivityListItem activity, string id, string process)
         {
             Clear();
-            // The control ID is the parent ID with the process name appended, so removing the name
-            // gives the parent. "12Design" with process "Design" gives "12".
-            var selectedID = id.Replace(process, "");
+            // The control ID is the parent ID with the process name appended; the parent is the
+            // activity passed in.
+            var selectedID = activity.ID;
             var children = activity.ChildItems
                 .Select(i => (ActivityListItem)i)
                 .Where(i => i.ParentID == selectedID && i.Process == process)

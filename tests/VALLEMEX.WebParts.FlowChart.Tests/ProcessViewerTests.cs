@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using System.Windows.Shapes;
+using Silverlight.Stub;
+using VALLEMEX.WebParts.Tests.Shared;
+using Xunit;
+
+namespace VALLEMEX.WebParts.FlowChart.Tests
+{
+    public class ProcessViewerTests : IClassFixture<ListsServer>
+    {
+        private const string App = "VALLEMEX.WebParts.ProcessViewerWebPart.dll";
+        private readonly StringWriter _output = new StringWriter();
+        private readonly string _site;
+
+        public ProcessViewerTests(ListsServer server)
+        {
+            _site = server.Url;
+        }
+
+        /// <summary>Renders the part from the Processes list and starts its app in the plug-in host, in this process.</summary>
+        private void Start(params string[] properties)
+        {
+            string initParams = AppRun.Render(new[] { "ProcessViewerWebPart", "Width=700px", "Height=400px", "WebUrl=/", "List=Processes", "IdField=Title",
+                "ActivityImportance=Activity Importance", "BackgroundImageUrlColumn=BackgroundImage", "ShowGrid=true", "ShowHotspots=true", "EnableZooming=true" }.Concat(properties).ToArray());
+            SilverlightHost.Program.Run(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, App), SilverlightHost.Program.ParseInitParams(initParams), "http://127.0.0.1/default.aspx", new string[0], _output);
+        }
+
+        private static void Idle()
+        {
+            PluginHost.RunUntilIdle(TimeSpan.FromMilliseconds(300), TimeSpan.FromSeconds(10));
+        }
+
+        /// <summary>
+        /// The part's view (built beside the licence check, whose message has taken its place): the
+        /// breadcrumb, the shown process chart (each control's cell, texts and image, each line),
+        /// the hotspots and the zoom box, as "|"-joined text.
+        /// </summary>
+        private static string Site = Environment.GetEnvironmentVariable("VALLEMEX_SITE_URL");
+
+        private static string View()
+        {
+            FrameworkElement root = PluginHost.Components.Last(c => c.GetType().Name == "NavigationControl");
+            while (root.Parent is FrameworkElement && !(root.Parent is UserControl))
+                root = (FrameworkElement)root.Parent;
+            var parts = new List<string>();
+            Walk(root, parts);
+            return string.Join("|", parts).Replace(Site, "");
+        }
+
+        private static void Walk(object element, List<string> parts)
+        {
+            object left = element is DependencyObject ? PluginHost.Attached((DependencyObject)element, "Canvas.Left") : null;
+            if (left != null && !(element is Rectangle))
+                parts.Add("@" + left + "," + PluginHost.Attached((DependencyObject)element, "Canvas.Top") + " " + ((FrameworkElement)element).Width + "x" + ((FrameworkElement)element).Height);
+            if (element is TextBlock && ((TextBlock)element).Text.Length > 0)
+                parts.Add(((TextBlock)element).Text);
+            if (element is TextBox)
+                parts.Add("zoom " + ((TextBox)element).Text);
+            if (element is ComboBox)
+                parts.Add("[" + string.Join(",", ((ComboBox)element).Items) + "] " + ((ComboBox)element).SelectedItem);
+            if (element is Image && ((Image)element).Source is BitmapImage)
+                parts.Add(((BitmapImage)((Image)element).Source).UriSource.ToString());
+            if (element is Line)
+                parts.Add(string.Format("line {0},{1}-{2},{3}", ((Line)element).X1, ((Line)element).Y1, ((Line)element).X2, ((Line)element).Y2));
+            if (element is Rectangle)
+                parts.Add("cell");
+            foreach (object child in PluginHost.Children(element))
+                if (!(child is string))
+                    Walk(child, parts);
+        }
+
+        /// <summary>The shown activity control whose text is that.</summary>
+        private static FrameworkElement Shown(string text)
+        {
+            FrameworkElement root = PluginHost.Components.Last(c => c.GetType().Name == "NavigationControl");
+            while (root.Parent is FrameworkElement && !(root.Parent is UserControl))
+                root = (FrameworkElement)root.Parent;
+            return Find(root, text);
+        }
+
+        private static FrameworkElement Find(object element, string text)
+        {
+            if (element.GetType().Name == "ActivityControl" && ((StackPanel)((FrameworkElement)element).FindName("StackPanel")).Children.OfType<TextBlock>().Any(t => t.Text == text))
+                return (FrameworkElement)element;
+            return PluginHost.Children(element).Where(c => !(c is string)).Select(c => Find(c, text)).FirstOrDefault(c => c != null);
+        }
+
+        private string LastPageCall()
+        {
+            return _output.ToString().Trim().Split('\n').Last();
+        }
+
+        [Fact]
+        public void ChartShowsTheProcessAndNavigatesIntoSubprocesses()
+        {
+            Start("DefaultProcessId=P1");
+            // Order to Cash's "Sales" subprocess on 150 by 90 cells (built-in shapes by type, the
+            // importance icons, the lines between cells); the hotspot is not on the grid.
+            Assert.Equal("Order to Cash|>|[Sales,Billing] Sales|/SiteAssets/order-desk.png|cell|cell|cell|line 75,45-225,45|line 225,45-375,45"
+                + "|@150,0 90x90|Images/gate.png|Approve|Credit|Images/optional.png|@300,0 120x60|Images/required.png|Ship"
+                + "|@0,0 120x60|Images/activity.png|Take Order|Images/mandatory.png|@20,200 120x60|Order desk|+|-|zoom 100%", View());
+
+            // The subprocess combo shows Billing.
+            var combo = (ComboBox)PluginHost.Components.Last(c => c.GetType().Name == "NavigationControl").FindName("ComboBox");
+            combo.SelectedItem = "Billing";
+            Idle();
+            Assert.Equal("Order to Cash|>|[Sales,Billing] Billing|cell|cell|line 75,45-75,135|@0,90 120x60|Images/consecutive.png|Collect|@0,0 120x60|Images/recurring.png|Send Invoice|+|-|zoom 100%", View());
+
+            // "Take Order" has a subprocess: a click on its preview navigates into it.
+            combo.SelectedItem = "Sales";
+            Idle();
+            var preview = ((System.Windows.Controls.Primitives.Popup)Shown("Take Order").FindName("Popup")).Child;
+            PluginHost.RaiseMouseLeftButtonDown(preview);
+            Idle();
+            Assert.Equal("Order to Cash|>|Take Order|>|[Entry] Entry|cell|cell|line 75,45-225,45|@150,0 120x60|Images/activity.png|Enter Order|@0,0 120x60|Images/activity.png|Check Stock|+|-|zoom 100%", View());
+        }
+    }
+}
