@@ -295,11 +295,15 @@ namespace System.Windows
                 if (scope != null && scope.TryGetValue(name, out found))
                     return found;
             }
-            // An element added in code is found by its Name in the tree it joined.
-            DependencyObject top = this;
-            while (top is FrameworkElement && ((FrameworkElement)top).Parent != null)
-                top = ((FrameworkElement)top).Parent;
-            return FindBelow(top, name);
+            // An element added in code is found by its Name in the tree it joined (below this
+            // element, else below each parent in turn).
+            for (DependencyObject element = this; element != null; element = element is FrameworkElement ? ((FrameworkElement)element).Parent : null)
+            {
+                found = FindBelow(element, name);
+                if (found != null)
+                    return found;
+            }
+            return null;
         }
 
         static object FindBelow(object element, string name)
