@@ -44,13 +44,28 @@ namespace VALLEMEX.WebParts.FlowChart.Tests
         /// </summary>
         private static string Site = Environment.GetEnvironmentVariable("VALLEMEX_SITE_URL");
 
-        private static string View()
+        private static FrameworkElement Root()
         {
             FrameworkElement root = PluginHost.Components.Last(c => c.GetType().Name == "NavigationControl");
             while (root.Parent is FrameworkElement && !(root.Parent is UserControl))
                 root = (FrameworkElement)root.Parent;
+            return root;
+        }
+
+        private static IEnumerable<object> All(object element)
+        {
+            return new[] { element }.Concat(PluginHost.Children(element).SelectMany(All));
+        }
+
+        private static string View()
+        {
+            return Text(Root());
+        }
+
+        private static string Text(object element)
+        {
             var parts = new List<string>();
-            Walk(root, parts);
+            Walk(element, parts);
             return string.Join("|", parts).Replace(Site, "");
         }
 
@@ -71,6 +86,8 @@ namespace VALLEMEX.WebParts.FlowChart.Tests
                 parts.Add(string.Format("line {0},{1}-{2},{3}", ((Line)element).X1, ((Line)element).Y1, ((Line)element).X2, ((Line)element).Y2));
             if (element is Rectangle)
                 parts.Add("cell");
+            if (element is TabItem)
+                parts.Add("tab " + ((TabItem)element).Header);
             foreach (object child in PluginHost.Children(element))
                 if (!(child is string))
                     Walk(child, parts);
@@ -79,17 +96,14 @@ namespace VALLEMEX.WebParts.FlowChart.Tests
         /// <summary>The shown activity control whose text is that.</summary>
         private static FrameworkElement Shown(string text)
         {
-            FrameworkElement root = PluginHost.Components.Last(c => c.GetType().Name == "NavigationControl");
-            while (root.Parent is FrameworkElement && !(root.Parent is UserControl))
-                root = (FrameworkElement)root.Parent;
-            return Find(root, text);
+            return All(Root()).OfType<FrameworkElement>().First(e => e.GetType().Name == "ActivityControl"
+                && ((StackPanel)e.FindName("StackPanel")).Children.OfType<TextBlock>().Any(t => t.Text == text));
         }
 
-        private static FrameworkElement Find(object element, string text)
+        private static void Click(string activity)
         {
-            if (element.GetType().Name == "ActivityControl" && ((StackPanel)((FrameworkElement)element).FindName("StackPanel")).Children.OfType<TextBlock>().Any(t => t.Text == text))
-                return (FrameworkElement)element;
-            return PluginHost.Children(element).Where(c => !(c is string)).Select(c => Find(c, text)).FirstOrDefault(c => c != null);
+            PluginHost.RaiseMouseLeftButtonDown((UIElement)Shown(activity).FindName("Grid"));
+            Idle();
         }
 
         private string LastPageCall()
@@ -120,6 +134,71 @@ namespace VALLEMEX.WebParts.FlowChart.Tests
             PluginHost.RaiseMouseLeftButtonDown(preview);
             Idle();
             Assert.Equal("Order to Cash|>|Take Order|>|[Entry] Entry|cell|cell|line 75,45-225,45|@150,0 120x60|Images/activity.png|Enter Order|@0,0 120x60|Images/activity.png|Check Stock|+|-|zoom 100%", View());
+        }
+
+        [Fact]
+        public void ActivityClickPublishesItOrShowsItsDetails()
+        {
+            Start("DefaultProcessId=P1");
+            Click("Take Order");
+            Assert.Equal(">>> page call selectedItemChanged(\"<ProcessViewerItemChanged Items=\"P1.1\" webPartSender=\"Untitled\" />\")", LastPageCall());
+
+            // In PopUp mode the click opens the details window: one tab per checked column.
+            Start("DefaultProcessId=P1", "ProcessViewerDetailsViewSource=PopUp", "ProcessViewerDetailsTitleColumn=Title", "myEditorPartListCheck=True", "myEditorPartCalenderCheck=True",
+                "myEditorPartCompleteCheck=True", "myEditorPartAvgCheck=True", "myEditorPartRACICheck=True");
+            Click("Take Order");
+            ChildWindow window = PluginHost.OpenWindows.Single();
+            Assert.Equal("tab Inputs|Customer request|tab Summary|tab Documents|Order form|tab Outputs|Sales order"
+                + "|tab RACI|Responsible|Sales|Accountable|Sales Lead|Consult|Finance|Inform|Warehouse", Text(window));
+        }
+
+        [Fact]
+        public void HotspotsLieOverTheBackgroundAtTheirAreas()
+        {
+            Start("DefaultProcessId=P1");
+            FrameworkElement hotspot = Shown("Order desk");
+            var inner = (Grid)hotspot.FindName("innerGrid");
+            Assert.Equal("HotspotControl 20,200 120x60 #FFFFA500 0.3", hotspot.Parent is Canvas && ((FrameworkElement)hotspot.Parent).Parent.GetType().Name == "HotspotControl"
+                ? "HotspotControl " + PluginHost.Attached(hotspot, "Canvas.Left") + "," + PluginHost.Attached(hotspot, "Canvas.Top") + " " + hotspot.Width + "x" + hotspot.Height + " " + ((SolidColorBrush)inner.Background).Color + " " + inner.Opacity
+                : "elsewhere");
+            Click("Order desk");
+            Assert.Contains("Items=\"P1.H\"", LastPageCall());
+        }
+
+        [Fact]
+        public void ZoomStaysBetweenFiveAndFourHundredPercent()
+        {
+            Start("DefaultProcessId=P1");
+            var plus = All(Root()).OfType<TextBlock>().Single(t => t.Text == "+");
+            var minus = All(Root()).OfType<TextBlock>().Single(t => t.Text == "-");
+            var box = All(Root()).OfType<TextBox>().Single();
+            var scale = (ScaleTransform)((TransformGroup)All(Root()).OfType<Canvas>().Single(c => c.RenderTransform is TransformGroup).RenderTransform).Children[0];
+            Func<string> zoom = () => box.Text + " " + scale.ScaleX;
+
+            PluginHost.RaiseMouseLeftButtonDown(plus);
+            PluginHost.RaiseMouse(plus, "up");
+            Assert.Equal("110% 1.1", zoom());
+            PluginHost.RaiseMouseLeftButtonDown(minus);
+            PluginHost.RaiseMouse(minus, "up");
+            PluginHost.RaiseMouseLeftButtonDown(minus);
+            PluginHost.RaiseMouse(minus, "up");
+            Assert.Equal("90% 0.9", zoom());
+
+            PluginHost.Type(box, "250%");
+            Assert.Equal("250% 2.5", zoom());
+            PluginHost.Type(box, "5%");
+            Assert.Equal("5% 0.05", zoom());
+            // Outside 5%-400% the scale stays.
+            PluginHost.Type(box, "500%");
+            Assert.Equal("500% 0.05", zoom());
+
+            // Held for the timer's two seconds, + steps up to the largest level within 400%.
+            PluginHost.Type(box, "100%");
+            PluginHost.RaiseMouseLeftButtonDown(plus);
+            System.Threading.Thread.Sleep(2500);
+            Idle();
+            PluginHost.RaiseMouse(plus, "up");
+            Assert.Equal("400% 4", zoom());
         }
     }
 }
