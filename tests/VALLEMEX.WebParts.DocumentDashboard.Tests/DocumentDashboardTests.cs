@@ -58,14 +58,12 @@ namespace VALLEMEX.WebParts.DocumentDashboard.Tests
 
         private static string D(int month, int day) { return DashboardSite.Day(month, day); }
 
-        /// <summary>Renders a part over Shared Documents, starts its app and gives what it printed.</summary>
-        private static string Start(params string[] properties)
+        /// <summary>Renders a part over Shared Documents and starts its app, then sends it the messages.</summary>
+        private static void Start(params string[] events)
         {
-            string initParams = AppRun.Render(new[] { "DocumentDashboardWebPart", "Width=800px", "Height=500px", "WebUrl=/", "List=Shared Documents", "IdField=ID",
-                "FilterList=Document Type;Department;Owner;Reviewers;Topics" }.Concat(properties).ToArray());
-            var output = new StringWriter();
-            SilverlightHost.Program.Run(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, App), SilverlightHost.Program.ParseInitParams(initParams), "http://127.0.0.1/default.aspx", new string[0], output);
-            return output.ToString();
+            string initParams = AppRun.Render("DocumentDashboardWebPart", "Width=800px", "Height=500px", "WebUrl=/", "List=Shared Documents", "IdField=ID",
+                "FilterList=Document Type;Department;Owner;Reviewers;Topics");
+            SilverlightHost.Program.Run(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, App), SilverlightHost.Program.ParseInitParams(initParams), "http://127.0.0.1/default.aspx", events, new StringWriter());
         }
 
         private static FrameworkElement Page
@@ -157,6 +155,17 @@ namespace VALLEMEX.WebParts.DocumentDashboard.Tests
             Assert.Contains("Shared Documents/Plans|" + D(12, 10) + " (2)|", Grid());
             Choose("CmbDateFilter", i => (string)i == "Last Year");
             Assert.Contains("Shared Documents/Reports||" + D(12, 12) + " (2)", Grid());
+        }
+
+        [Fact]
+        public void AMastersMessageKeepsItsDocumentsFromTheNextRebuild()
+        {
+            Start("<selectedItemChanged Items='6,7'/>");
+            Choose("CmbDateFilter", i => (string)i == "Last Year");
+            Assert.Equal("Plan\n"
+                + "Shared Documents/Plans|" + D(12, 10) + " (2)\n"
+                + "Shared Documents/Reports|\n"
+                + "Shared Documents/Reports/Archive|", Grid());
         }
 
         [Fact]
