@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
 using System.Xml.Linq;
 using VALLEMEX.WebParts.Common;
 
@@ -14,6 +15,8 @@ namespace VALLEMEX.WebParts.DecisionTaskWebPart
 						positionField,
 						precedingLinesField;
 		FlowChartControl flowChartControl;
+		// The chart's place, shown from the start, so that the licence check's message can take it.
+		readonly Border chartBorder = new Border();
 		List<FlowChartListItem> items;
 		// The view's fields with their types, which an update of the list needs.
 		XElement viewFields;
@@ -29,6 +32,7 @@ namespace VALLEMEX.WebParts.DecisionTaskWebPart
 			descriptionField = properties["descriptionField"];
 			positionField = properties["positionField"];
 			precedingLinesField = properties["precedingLinesField"];
+			Content = chartBorder;
 
 			// The handler is attached before the request starts, so the completion cannot arrive
 			// before anything listens for it.
@@ -58,7 +62,7 @@ namespace VALLEMEX.WebParts.DecisionTaskWebPart
 			// The chart is built from the full item list and shown first. Each item then gets its
 			// own DecisionControl, wired to the three handlers.
 			flowChartControl = new FlowChartControl(items, cellWidth, cellHeight, false);
-			Content = flowChartControl;
+			chartBorder.Child = flowChartControl;
 			foreach (var item in items)
 			{
 				var control = new DecisionControl(item.ID, item.Title, item.Description);

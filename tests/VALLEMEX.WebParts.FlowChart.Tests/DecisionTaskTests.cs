@@ -57,7 +57,11 @@ namespace VALLEMEX.WebParts.FlowChart.Tests
         {
             string initParams = AppRun.Render("DecisionTaskWebPart", "Width=700px", "Height=400px", "WebUrl=/", "List=Decisions", "IdField=ID", "TitleField=Title", "DescriptionField=Description");
             Assert.Contains("positionField=Position,precedingLinesField=PrecedingLines", initParams);
-            SilverlightHost.Program.Run(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, App), SilverlightHost.Program.ParseInitParams(initParams), "http://127.0.0.1/default.aspx", new string[0], new StringWriter());
+            var printed = new StringWriter();
+            SilverlightHost.Program.Run(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, App), SilverlightHost.Program.ParseInitParams(initParams), "http://127.0.0.1/default.aspx", new string[0], printed);
+            // The licence message keeps the part's place when the items arrive after it.
+            string last = printed.ToString().Substring(printed.ToString().LastIndexOf("--- ", StringComparison.Ordinal));
+            Assert.Contains("\nLayoutRoot\n  TextBlock Text=\"The web part \"DecisionTask\" is not authorized", last);
             // Cells are 220 by 130; lines join the cells' centres.
             Assert.Equal("line 110,65-330,65|line 110,65-330,195|line 330,65-550,65|line 330,195-550,65|0,0|Go or no-go|220,0|Build|220,130|Buy|440,0|Launch",
                 Chart());
