@@ -27,6 +27,7 @@ using System.Windows.Pivot;
 using Microsoft.SilverlightMediaFramework.Core;
 using Microsoft.SilverlightMediaFramework.Core.Media;
 using Visifire.Charts;
+using Telerik.Windows.Controls;
 
 namespace SilverlightHost
 {
@@ -234,7 +235,11 @@ namespace SilverlightHost
             var selector = lines.Select(l => l.Key).OfType<System.Windows.Controls.Primitives.Selector>().FirstOrDefault(c => c.Items.Cast<object>().Any(i => Convert.ToString(i) == item));
             if (selector != null)
                 selector.SelectedItem = selector.Items.Cast<object>().First(i => Convert.ToString(i) == item);
-            return selector != null;
+            // Else a row of a printed grid that shows the item in a cell is added to the grid's selection.
+            var grid = selector != null ? null : lines.Select(l => l.Key).OfType<RadGridView>().FirstOrDefault(g => g.Rows.Any(r => r.Cells.Any(c => Convert.ToString(c.Value) == item)));
+            if (grid != null)
+                grid.SelectedItems.Add(grid.Rows.First(r => r.Cells.Any(c => Convert.ToString(c.Value) == item)).Item);
+            return selector != null || grid != null;
         }
 
         /// <summary>Raises LinkClicked on each printed PivotViewer, as a click on an item's link does.</summary>
@@ -420,6 +425,8 @@ namespace SilverlightHost
             if (element is FrameworkElement && ((FrameworkElement)element).Tag is IEnumerable && !(((FrameworkElement)element).Tag is string))
                 text.Append(" Tag=").Append(FormatList((IEnumerable)((FrameworkElement)element).Tag));
             PrintChartSettings(element, text);
+            if (element is Telerik.Windows.Controls.GridView.GridViewHeaderCell && !double.IsPositiveInfinity(((FrameworkElement)element).MaxWidth))
+                text.AppendFormat(CultureInfo.InvariantCulture, " MaxWidth={0}", ((FrameworkElement)element).MaxWidth);
         }
 
         /// <summary>

@@ -61,7 +61,7 @@ namespace VALLEMEX.WebParts.TreeList.Tests
             var grid = Grid();
             Assert.Equal(new[] { "", "Title", "Owner", "Status", "Site", "Related Links", "Summary" },
                 grid.Columns.Select(c => c.Header as string ?? ((System.Windows.Controls.TextBlock)c.Header).Text).ToArray());
-            Assert.Equal(125, grid.Columns[1].MaxWidth);
+            Assert.Matches("GridViewHeaderCell MaxWidth=125\\s+TextBlock Text=\"Title\"", printed);
             Assert.Equal(TextWrapping.Wrap, grid.Columns[1].TextWrapping);
             Assert.Equal(new[] { "1", "2", "3", "4" }, Ids(grid));
             Assert.Contains("HyperlinkButton #btnLinkToList NavigateUri=" + _server.Url + "/Lists/Initiatives/DispForm.aspx?ID=1", printed);

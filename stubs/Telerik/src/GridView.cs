@@ -5,6 +5,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -50,6 +51,10 @@ namespace Telerik.Windows.Controls
                 Rows.Clear();
                 if (value == null)
                     return;
+                // The header row: a header cell per column, with the column's header and width cap.
+                HeaderRow = new GridViewHeaderRow();
+                foreach (var column in Columns)
+                    HeaderRow.Cells.Add(new GridViewHeaderCell { Content = column.Header, MaxWidth = column.MaxWidth });
                 foreach (var item in value)
                 {
                     var row = new GridViewRow { Item = item, DataContext = item };
@@ -74,7 +79,10 @@ namespace Telerik.Windows.Controls
             return property == null ? null : property.GetValue(item, null);
         }
 
-        protected override System.Collections.Generic.IEnumerable<object> TemplateChildren() { return Rows; }
+        public GridViewHeaderRow HeaderRow { get; private set; }
+
+        /// <summary>The header row, then the rows; an empty grid shows neither.</summary>
+        protected override System.Collections.Generic.IEnumerable<object> TemplateChildren() { return Rows.Count == 0 ? Rows.Cast<object>() : new object[] { HeaderRow }.Concat(Rows); }
     }
 
     public class GridViewColumnCollection : ObservableCollection<GridViewColumn> { }
@@ -133,6 +141,14 @@ namespace Telerik.Windows.Controls.GridView
     }
 
     public class GridViewHeaderCell : ContentControl { }
+
+    /// <summary>The grid's header row: a header cell per column.</summary>
+    public class GridViewHeaderRow : Control
+    {
+        public GridViewHeaderRow() { Cells = new List<GridViewHeaderCell>(); }
+        public List<GridViewHeaderCell> Cells { get; private set; }
+        protected override IEnumerable<object> TemplateChildren() { return Cells; }
+    }
 
     public class GridViewCurrentCellChangedEventArgs : System.EventArgs { }
 
