@@ -160,8 +160,8 @@ namespace VALLEMEX.WebParts.TreeListWebPart
         {
             InitializeComponent();
 
-            // This is null when the page defines no such global. The selection handler only
-            // invokes it when it is not null.
+            // This is null when the page defines no such global. The selection goes out through
+            // LayoutRoot.dataGridSendEvent, which holds its own reference.
             _function = (ScriptObject)HtmlPage.Window.GetProperty("selectedItemChanged");
             //set selection changed event
             this.DataGrid.SelectionChanged += new EventHandler<Telerik.Windows.Controls.SelectionChangeEventArgs>(DataGrid_SelectionChanged);
