@@ -250,12 +250,16 @@ namespace VALLEMEX.WebParts.Common.SharepointLists {
             inValue.Body = new GetAttachmentCollectionRequestBody();
             inValue.Body.listName = listName;
             inValue.Body.listItemID = listItemID;
-            return base.Channel.BeginGetAttachmentCollection(inValue, callback, asyncState);
+            // Under Mono, calls in flight at once on one channel can wait on each other's
+            // results for ever: each attachment request (a part asks one per record, at once)
+            // gets its own channel, which its End uses.
+            ListsSoap channel = base.ChannelFactory.CreateChannel();
+            return channel.BeginGetAttachmentCollection(inValue, callback, channel);
         }
         
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
         private System.Xml.Linq.XElement EndGetAttachmentCollection(System.IAsyncResult result) {
-            GetAttachmentCollectionResponse retVal = base.Channel.EndGetAttachmentCollection(result);
+            GetAttachmentCollectionResponse retVal = ((ListsSoap)result.AsyncState).EndGetAttachmentCollection(result);
             return retVal.Body.GetAttachmentCollectionResult;
         }
         
