@@ -93,6 +93,14 @@ namespace Silverlight.Stub
         /// <summary>Raises a mouse event on the element ("down", "up", "move", "enter", "leave"), as the user's mouse does.</summary>
         public static void RaiseMouse(UIElement element, string kind) { element.RaiseMouse(kind, new Point()); }
 
+        /// <summary>Presses a key on the element: KeyDown is raised on it and then on each parent until one handles it, as Silverlight routes it.</summary>
+        public static void RaiseKeyDown(UIElement element, System.Windows.Input.Key key)
+        {
+            var args = new System.Windows.Input.KeyEventArgs { OriginalSource = element, Key = key };
+            for (var target = element; target != null && !args.Handled; target = target is FrameworkElement ? ((FrameworkElement)target).Parent as UIElement : null)
+                target.RaiseKeyDown(args);
+        }
+
         /// <summary>Types into a text box, as the user does: the text is set, then TextInput is raised with it.</summary>
         public static void Type(TextBox box, string text) { box.Text = text; box.RaiseTextInput(text); }
 

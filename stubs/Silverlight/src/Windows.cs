@@ -144,11 +144,11 @@ namespace System.Windows
         }
 
         /// <summary>Raises KeyDown (the plug-in host calls it for user input).</summary>
-        internal void RaiseKeyDown(Input.Key key)
+        internal void RaiseKeyDown(Input.KeyEventArgs args)
         {
             var handler = KeyDown;
             if (handler != null)
-                handler(this, new Input.KeyEventArgs { OriginalSource = this, Key = key });
+                handler(this, args);
         }
         public event Input.MouseEventHandler MouseLeave;
 
