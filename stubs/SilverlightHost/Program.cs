@@ -3,11 +3,12 @@
 // dispatcher queue and the network completions until the page is idle, and prints the visual tree
 // each time it has changed. Usage:
 //   SilverlightHost.exe <app assembly> "<initParams>" [page URL] [--part <app assembly> "<initParams>"]...
-//       [--event "<selectedItemChanged xml>"] [--click "<text>"] [--link "<uri>"] [--select "<item>"]...
+//       [--event "<selectedItemChanged xml>"] [--click "<text>"] [--link "<uri>"] [--select "<item>"] [--key "<key> <text>"]...
 // Each call the part makes to a page function is printed with its arguments. --click raises a
 // click on the first element whose printed line holds the text (a data point, a button). --link
 // raises a click on that link of an item of each PivotViewer. --select chooses that item in the
-// first selector (combo box) that holds it. Each --part adds another part to the page: each part
+// first selector (combo box) that holds it. --key presses a key (Escape) on the first element whose
+// printed line holds the text. Each --part adds another part to the page: each part
 // runs in its own application domain (its own plug-in), the page functions reach every part, and
 // each tree is printed under its part's number.
 using System;
@@ -50,8 +51,8 @@ namespace SilverlightHost
                     parts.Add(new[] { Path.GetFullPath(args[i + 1]), args[i + 2] });
                     i += 2;
                 }
-                else if ((args[i] == "--event" || args[i] == "--click" || args[i] == "--link" || args[i] == "--select") && i + 1 < args.Length)
-                    events.Add(args[i] == "--click" ? ClickPrefix + args[++i] : args[i] == "--link" ? LinkPrefix + args[++i] : args[i] == "--select" ? SelectPrefix + args[++i] : args[++i]);
+                else if ((args[i] == "--event" || args[i] == "--click" || args[i] == "--link" || args[i] == "--select" || args[i] == "--key") && i + 1 < args.Length)
+                    events.Add(args[i] == "--click" ? ClickPrefix + args[++i] : args[i] == "--key" ? KeyPrefix + args[++i] : args[i] == "--link" ? LinkPrefix + args[++i] : args[i] == "--select" ? SelectPrefix + args[++i] : args[++i]);
                 else
                     rest.Add(args[i]);
             }
@@ -76,6 +77,7 @@ namespace SilverlightHost
         private const string ClickPrefix = "\u0001click:";
         private const string LinkPrefix = "\u0001link:";
         private const string SelectPrefix = "\u0001select:";
+        private const string KeyPrefix = "\u0001key:";
 
         public static IDictionary<string, string> ParseInitParams(string initParams)
         {
@@ -111,7 +113,7 @@ namespace SilverlightHost
         /// <summary>An action on a page of several parts: an event goes to every part, the others to the first part they act on.</summary>
         internal static void SendAction(List<PartRunner> parts, string e)
         {
-            bool toAll = !(e.StartsWith(ClickPrefix) || e.StartsWith(SelectPrefix));
+            bool toAll = !(e.StartsWith(ClickPrefix) || e.StartsWith(SelectPrefix) || e.StartsWith(KeyPrefix));
             foreach (PartRunner part in parts)
                 if (part.Act(e) && !toAll)
                     return;
@@ -125,6 +127,8 @@ namespace SilverlightHost
                 return "=== link " + new Uri(e.Substring(LinkPrefix.Length));
             if (e.StartsWith(SelectPrefix))
                 return "=== select " + e.Substring(SelectPrefix.Length);
+            if (e.StartsWith(KeyPrefix))
+                return "=== key " + e.Substring(KeyPrefix.Length);
             return "=== selectedItemChanged " + e;
         }
 
@@ -137,6 +141,8 @@ namespace SilverlightHost
                 ClickLink(app, new Uri(e.Substring(LinkPrefix.Length)));
             else if (e.StartsWith(SelectPrefix))
                 return Select(app, e.Substring(SelectPrefix.Length));
+            else if (e.StartsWith(KeyPrefix))
+                return Key(app, e.Substring(KeyPrefix.Length));
             else
                 CallScriptable("OnSelectedItemChanged", new object[] { e });
             return true;
@@ -224,6 +230,18 @@ namespace SilverlightHost
                     PluginHost.Click((System.Windows.Controls.Primitives.ButtonBase)element);
                     break;
                 }
+            return target != null;
+        }
+
+        /// <summary>Presses the key ("Escape StackPanel #2 ") on the first printed element whose line holds the text after it.</summary>
+        private static bool Key(Application app, string keyAndText)
+        {
+            int space = keyAndText.IndexOf(' ');
+            var lines = new List<KeyValuePair<object, string>>();
+            Print(app, lines);
+            var target = lines.Where(l => l.Value.Contains(keyAndText.Substring(space + 1))).Select(l => l.Key).OfType<UIElement>().FirstOrDefault();
+            if (target != null)
+                PluginHost.RaiseKeyDown(target, (System.Windows.Input.Key)Enum.Parse(typeof(System.Windows.Input.Key), keyAndText.Substring(0, space)));
             return target != null;
         }
 
