@@ -93,6 +93,9 @@ namespace Silverlight.Stub
         /// <summary>Raises a mouse event on the element ("down", "up", "move", "enter", "leave"), as the user's mouse does.</summary>
         public static void RaiseMouse(UIElement element, string kind) { element.RaiseMouse(kind, new Point()); }
 
+        /// <summary>Raises a mouse event on the element at a point.</summary>
+        public static void RaiseMouse(UIElement element, string kind, Point position) { element.RaiseMouse(kind, position); }
+
         /// <summary>Presses a key on the element: KeyDown is raised on it and then on each parent until one handles it, as Silverlight routes it.</summary>
         public static void RaiseKeyDown(UIElement element, System.Windows.Input.Key key)
         {
