@@ -5,8 +5,9 @@
 //   SilverlightHost.exe <app assembly> "<initParams>" [page URL] [--part <app assembly> "<initParams>"]...
 //       [--event "<selectedItemChanged xml>"] [--click "<text>"] [--link "<uri>"] [--select "<item>"] [--key "<key> <text>"]...
 // Each call the part makes to a page function is printed with its arguments. --click raises a
-// click on the first element whose printed line holds the text (a data point, a button). --link
-// raises a click on that link of an item of each PivotViewer. --select chooses that item in the
+// click on the first element whose printed line holds the text (a data point, a button);
+// "<text>@x,y" clicks at that point (else at 0,0). --link raises a click on that link of an item
+// of each PivotViewer. --select chooses that item in the
 // first selector (combo box) that holds it. --key presses a key (Escape) on the first element whose
 // printed line holds the text. Each --part adds another part to the page: each part
 // runs in its own application domain (its own plug-in), the page functions reach every part, and
@@ -208,9 +209,12 @@ namespace SilverlightHost
             });
         }
 
-        /// <summary>Raises a click on the first printed element whose line holds the text: a button is clicked, another element gets MouseLeftButtonDown.</summary>
+        /// <summary>Raises a click on the first printed element whose line holds the text: a button is clicked, another element gets MouseLeftButtonDown (at x,y after an '@').</summary>
         private static bool Click(Application app, string text)
         {
+            var point = System.Text.RegularExpressions.Regex.Match(text, @"@(-?[\d.]+),(-?[\d.]+)$");
+            if (point.Success)
+                text = text.Substring(0, point.Index);
             var lines = new List<KeyValuePair<object, string>>();
             Print(app, lines);
             // A text (a check box's or button's content) stands for the element it is printed under
@@ -222,7 +226,9 @@ namespace SilverlightHost
                 do index--;
                 while (index >= 0 && !(lines[index].Key is UIElement && lines[index].Value.Length - lines[index].Value.TrimStart().Length < indent));
             object target = index < 0 ? null : lines[index].Key;
-            if (target != null && !(target is System.Windows.Controls.Primitives.ButtonBase))
+            if (target != null && !(target is System.Windows.Controls.Primitives.ButtonBase) && point.Success)
+                PluginHost.RaiseMouse((UIElement)target, "down", new Point(double.Parse(point.Groups[1].Value, CultureInfo.InvariantCulture), double.Parse(point.Groups[2].Value, CultureInfo.InvariantCulture)));
+            else if (target != null && !(target is System.Windows.Controls.Primitives.ButtonBase))
                 PluginHost.RaiseMouseLeftButtonDown((UIElement)target);
             for (object element = target; element is FrameworkElement; element = ((FrameworkElement)element).Parent)
                 if (element is System.Windows.Controls.Primitives.ButtonBase)
