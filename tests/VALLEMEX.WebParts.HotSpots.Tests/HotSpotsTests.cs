@@ -157,7 +157,7 @@ namespace VALLEMEX.WebParts.HotSpots.Tests
         }
 
         [Fact]
-        public void Editing_MovedPinSavedAndReadBack()
+        public void Editing_MovedPinAndRedrawnRegionSavedAndReadBack_EscapeCancelsADrawing()
         {
             string moved = Run(ImageMap("EnableHotSpotAndRegionEditing=true"), "--click", "StackPanel #3 ", "--click", "Button #ButtonAction", "--click", "StackPanel #3 ");
             Assert.Contains("Button #ButtonAction | String \"Move Hot Spot\"", string.Join(" | ", moved.Split('\n').Select(l => l.Trim())));
@@ -166,6 +166,15 @@ namespace VALLEMEX.WebParts.HotSpots.Tests
 
             string next = Run(ImageMap());
             Assert.StartsWith("StackPanel #3 Left=-19.8 Top=-7.5", After(Map(next), "StackPanel #3 "));
+
+            // A rectangle redrawn: Escape after its origin click puts it back; an origin and a size click save it.
+            string[] regions = ImageMap("EnableHotSpotAndRegionEditing=true", "MapHotSpotRenderMode=DrawableRegion", "ImageMapDrawMode=Rectangle", "HotSpotDrawableRegionColumn=Size");
+            string[] redraw = { "--click", "StackPanel #3 ", "--click", "Button #ButtonAction", "--click", "Canvas #TransformCanvas@30,40" };
+            string redrawn = Run(regions, redraw.Concat(new[] { "--key", "Escape StackPanel #3 " }).Concat(redraw).Concat(new[] { "--click", "Canvas #TransformCanvas@90,70" }).ToArray());
+            string before = After(Map(redrawn), "StackPanel #3 ");
+            Assert.Equal("StackPanel #3 Left=30 Top=40", After(Map(redrawn, "=== key"), "StackPanel #3 ", 0));
+            Assert.Equal(before, After(Map(redrawn.Substring(redrawn.IndexOf("=== key", StringComparison.Ordinal)), "=== click"), "StackPanel #3 "));
+            Assert.Equal("StackPanel #3 Left=30 Top=40", After(Map(Run(regions)), "StackPanel #3 ", 0));
         }
     }
 }
