@@ -46,14 +46,6 @@ namespace System.Windows.Controls
         public IEnumerable Source { get { return _source; } set { _source = value; Page(); } }
         public int PageSize { get { return _pageSize; } set { _pageSize = value; Page(); } }
 
-        public int PageIndex
-        {
-            get { return View == null ? -1 : View.PageIndex; }
-            set { if (View != null) View.MoveToPage(value); }
-        }
-
-        public int PageCount { get { return View == null ? 0 : _pageSize <= 0 ? 1 : Math.Max(1, (View.ItemCount + _pageSize - 1) / _pageSize); } }
-
         PagedCollectionView View { get { return _source as PagedCollectionView; } }
 
         void Page()
@@ -229,23 +221,13 @@ namespace System.Windows.Data
 
         public event System.Collections.Specialized.NotifyCollectionChangedEventHandler CollectionChanged;
 
-        public int ItemCount { get { return _source.Count; } }
-        public int PageIndex { get; private set; }
+        int PageIndex { get; set; }
         public object CurrentItem { get { return this.Cast<object>().FirstOrDefault(); } }
 
         public int PageSize
         {
             get { return _pageSize; }
             set { _pageSize = value; PageIndex = 0; Changed(); }
-        }
-
-        public bool MoveToPage(int pageIndex)
-        {
-            if (pageIndex < 0 || (_pageSize > 0 && pageIndex * _pageSize >= Math.Max(_source.Count, 1)))
-                return false;
-            PageIndex = pageIndex;
-            Changed();
-            return true;
         }
 
         public IEnumerator GetEnumerator()
