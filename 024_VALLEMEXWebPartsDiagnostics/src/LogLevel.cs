@@ -14,11 +14,6 @@ namespace VALLEMEX.WebParts.Diagnostics
 		Warn = 4,
 		Infrastructure = 8,
 		Info = 16,
-		Debug = 32,
-		// Names the deployment tool logs with, one existing bit each so RunningLogLevel keeps them.
-		Informational = Info,
-		Critical = Fatal,
-		Warning = Warn,
-		Success = Debug
+		Debug = 32
 	}
 }

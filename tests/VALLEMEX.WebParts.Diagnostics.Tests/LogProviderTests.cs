@@ -33,17 +33,19 @@ namespace VALLEMEX.WebParts.Diagnostics.Tests
         {
             string folder = NewFolder();
             var writer = new TextFileLogWriter( new TextFileConfiguration( "Test", "text.log", folder ) );
-            using( var logger = new LogProvider( new LogDictionary( LogLevel.Info | LogLevel.Error, writer ) ) )
+            using( var logger = new LogProvider( new LogDictionary( LogLevel.Info | LogLevel.Error | LogLevel.Fatal, writer ) ) )
             {
                 logger.LogMessage( LogLevel.Info, "first" );
                 logger.LogMessage( LogLevel.Warn, "not registered" );
                 logger.LogMessage( LogLevel.Error | LogLevel.Warn, "source", "second" );
+                logger.LogMessage( LogLevel.Fatal, "third" );
             }
 
             string[] lines = Lines( Path.Combine( folder, "text.log" ) );
-            Assert.Equal( 2, lines.Length );
-            Assert.Matches( @"^\w{3} \d{4}/\d\d/\d\d \d\d:\d\d:\d\d\.\d{5} (Info|Informational) : VALLEMEX > first( - \[.*\])?$", lines[ 0 ] );
+            Assert.Equal( 3, lines.Length );
+            Assert.Matches( @"^\w{3} \d{4}/\d\d/\d\d \d\d:\d\d:\d\d\.\d{5} Info : VALLEMEX > first( - \[.*\])?$", lines[ 0 ] );
             Assert.Contains( " Error : source > second", lines[ 1 ] );
+            Assert.Contains( " Fatal : VALLEMEX > third", lines[ 2 ] );
         }
 
         [Fact]
@@ -60,12 +62,6 @@ namespace VALLEMEX.WebParts.Diagnostics.Tests
             logs[ LogLevel.Debug ].Add( second );
             Assert.Equal( new[] { LogLevel.Fatal, LogLevel.Debug }, logs.Keys.OrderBy( l => l ).ToArray() );
             Assert.Single( logs[ LogLevel.Debug ] );
-
-            // The deployment tool's level names are existing bits, so five distinct keys.
-            var tool = new LogDictionary();
-            foreach( var level in new[] { LogLevel.Informational, LogLevel.Critical, LogLevel.Error, LogLevel.Success, LogLevel.Warning } )
-                tool.Add( level, new LogWriterList() );
-            Assert.Equal( 5, tool.Count );
 
             // A mismatched conversion gives the default value.
             Assert.Equal( 0, ConvertType.FromObject<int>( "7" ) );

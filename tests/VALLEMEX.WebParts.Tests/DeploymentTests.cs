@@ -27,7 +27,7 @@ namespace VALLEMEX.WebParts.Tests
         {
             var run = Deploy("/help");
             Assert.StartsWith("Starts a new instance of the VALLEMEX Global WebParts Deployment Tool\nDEPLOYWEBPARTS [/viewrequestkey]\n", run.Out);
-            Assert.Contains("Success : VALLEMEX > Help message was displayed.", run.Log);
+            Assert.Contains("Debug : VALLEMEX > Help message was displayed.", run.Log);
         }
 
         [Fact]
@@ -36,7 +36,7 @@ namespace VALLEMEX.WebParts.Tests
             var run = Deploy("/VIEWREQUESTKEY");
             Assert.Matches("^[0-9A-F]{4}(-[0-9A-F]{4}){7}\n", run.Out);
             Assert.StartsWith(FingerPrint.Value() + "\n", run.Out);
-            Assert.Contains("Success : VALLEMEX > " + FingerPrint.Value(), run.Log);
+            Assert.Contains("Debug : VALLEMEX > " + FingerPrint.Value(), run.Log);
         }
 
         [Fact]
@@ -53,9 +53,9 @@ namespace VALLEMEX.WebParts.Tests
                 + "VALLEMEX.WebParts feature was not activated on http://127.0.0.1:8080/sites/archive. Skipping...\n"
                 + "Uninstalling feature on farm VALLEMEX-DEMO\n"
                 + "Deploying assembly...\n", run.Out);
-            Assert.Equal(3, Regex.Matches(run.Log, @"Informational : VALLEMEX > Deleting VALLEMEX Web Part (Selector|Tree List|Tree KPI) from the Web Part Gallery in http://127.0.0.1:8080\n").Count);
-            Assert.Contains("Critical : VALLEMEX > Attempting to deactivate feature in http://127.0.0.1:8080/sites/archive failed.", run.Log);
-            Assert.Contains("Success : VALLEMEX > Attempting to uninstall feature 78e89f24-a089-4ffd-bc63-47fc0dda464a on farm VALLEMEX-DEMO", run.Log);
+            Assert.Equal(3, Regex.Matches(run.Log, @"Info : VALLEMEX > Deleting VALLEMEX Web Part (Selector|Tree List|Tree KPI) from the Web Part Gallery in http://127.0.0.1:8080\n").Count);
+            Assert.Contains("Fatal : VALLEMEX > Attempting to deactivate feature in http://127.0.0.1:8080/sites/archive failed.", run.Log);
+            Assert.Contains("Debug : VALLEMEX > Attempting to uninstall feature 78e89f24-a089-4ffd-bc63-47fc0dda464a on farm VALLEMEX-DEMO", run.Log);
             Assert.Contains("Error : VALLEMEX > An uncaught exception occured during VALLEMEX.WebParts deployment.", run.Log);
             // Mono: the Windows path split of DeployAssembly fails before Publish.GacInstall.
             Assert.Contains("at VALLEMEX.WebParts.Deployment.Program.DeployAssembly ()", run.Log);

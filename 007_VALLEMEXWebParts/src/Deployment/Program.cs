@@ -53,11 +53,11 @@ namespace VALLEMEX.WebParts.Deployment
 
                     list.Add( log );
 
-                    configuration.Add( LogLevel.Informational, list );
-                    configuration.Add( LogLevel.Critical,      list );
-                    configuration.Add( LogLevel.Error,         list );
-                    configuration.Add( LogLevel.Success,       list );
-                    configuration.Add( LogLevel.Warning,       list );
+                    configuration.Add( LogLevel.Info,  list );
+                    configuration.Add( LogLevel.Fatal, list );
+                    configuration.Add( LogLevel.Error, list );
+                    configuration.Add( LogLevel.Debug, list );
+                    configuration.Add( LogLevel.Warn,  list );
 
                     _logger = new LogProvider( configuration );
                 }
@@ -109,7 +109,7 @@ namespace VALLEMEX.WebParts.Deployment
             catch( Exception ex )
             {
                 Logger.LogMessage( LogLevel.Error, "An uncaught exception occured during VALLEMEX.WebParts deployment." );
-                Logger.LogMessage( LogLevel.Informational, string.Format( "Exception Stack Trace: \r\n{0}", ex.ToString() ) );
+                Logger.LogMessage( LogLevel.Info, string.Format( "Exception Stack Trace: \r\n{0}", ex.ToString() ) );
             }
             finally
             {
@@ -128,14 +128,14 @@ namespace VALLEMEX.WebParts.Deployment
 
         private static void ViewRequestKey()
         {
-            Logger.LogMessage( LogLevel.Success, "VALLEMEX WebParts Request Key." );
-            Logger.LogMessage( LogLevel.Success, Common.Security.FingerPrint.Value() );
+            Logger.LogMessage( LogLevel.Debug, "VALLEMEX WebParts Request Key." );
+            Logger.LogMessage( LogLevel.Debug, Common.Security.FingerPrint.Value() );
             Console.WriteLine( Common.Security.FingerPrint.Value() );
         }
         
         private static void ShowHelp()
         {
-            Logger.LogMessage( LogLevel.Success, "Help message was displayed." );
+            Logger.LogMessage( LogLevel.Debug, "Help message was displayed." );
 
             Console.WriteLine( "Starts a new instance of the VALLEMEX Global WebParts Deployment Tool" );
             Console.WriteLine( "DEPLOYWEBPARTS [/viewrequestkey]" );
@@ -156,21 +156,21 @@ namespace VALLEMEX.WebParts.Deployment
         /// </summary>
         private static void DeployWebParts()
         {
-            Logger.LogMessage( LogLevel.Success, "Begin VALLEMEX.WebParts Deployment" );
+            Logger.LogMessage( LogLevel.Debug, "Begin VALLEMEX.WebParts Deployment" );
 
             var applications = SPWebService.ContentService.WebApplications;
 
-            Logger.LogMessage( LogLevel.Informational, string.Format( "Found {0} WebApplications", applications.Count ) );
+            Logger.LogMessage( LogLevel.Info, string.Format( "Found {0} WebApplications", applications.Count ) );
 
             var sites = new List<SPSite>();
 
-            Logger.LogMessage( LogLevel.Informational, string.Format( "Found {0} Web Applications", applications.Count ) );
+            Logger.LogMessage( LogLevel.Info, string.Format( "Found {0} Web Applications", applications.Count ) );
 
             foreach( var application in applications )
             {
                 var sitecollection = application.Sites;
 
-                Logger.LogMessage( LogLevel.Informational, 
+                Logger.LogMessage( LogLevel.Info, 
                                    string.Format( "Found {0} Sites in the current web application {1}.", 
                                                   sitecollection.Count, 
                                                   application.Name ) );                
@@ -200,7 +200,7 @@ namespace VALLEMEX.WebParts.Deployment
 
             ResetIIS();
 
-            Logger.LogMessage( LogLevel.Success, "Ending VALLEMEX.WebParts Deployment" );
+            Logger.LogMessage( LogLevel.Debug, "Ending VALLEMEX.WebParts Deployment" );
         }
 
         /// <summary>
@@ -212,17 +212,17 @@ namespace VALLEMEX.WebParts.Deployment
         {
             try
             {
-                Logger.LogMessage( LogLevel.Success,                                   
+                Logger.LogMessage( LogLevel.Debug,                                   
                                    string.Format( "Attempting to deactivate feature in {0}", site.Url ) );
                 
                 site.Features.Remove( _featureId, true );
             }
             catch( Exception ex )
             {
-                Logger.LogMessage( LogLevel.Critical, 
+                Logger.LogMessage( LogLevel.Fatal, 
                                    string.Format( "Attempting to deactivate feature in {0} failed.", site.Url ) );
                 
-                Logger.LogMessage( LogLevel.Informational, 
+                Logger.LogMessage( LogLevel.Info, 
                                    string.Format( "Exception Stack Trace: \r\n{0}", ex.ToString() ) );
 
                 Console.WriteLine( string.Format( "VALLEMEX.WebParts feature was not activated on {0}. Skipping...", site.Url ) );
@@ -230,7 +230,7 @@ namespace VALLEMEX.WebParts.Deployment
                 return false;
             }
 
-            Logger.LogMessage( LogLevel.Success, 
+            Logger.LogMessage( LogLevel.Debug, 
                                string.Format( "Deactivating feature on {0}", site.Url ) );
 
             Console.WriteLine( string.Format( "Deactivating feature on {0}.", site.Url ) );
@@ -249,7 +249,7 @@ namespace VALLEMEX.WebParts.Deployment
                     // Group value are skipped.
                     if( item[ "Group" ] != null && item[ "Group" ].ToString() == "VALLEMEX Web Parts" )
                     {
-                        Logger.LogMessage( LogLevel.Informational, 
+                        Logger.LogMessage( LogLevel.Info, 
                                            string.Format( "Deleting VALLEMEX Web Part {0} from the Web Part Gallery in {1}", item.Title, web.Url ) );
 
                         item.Delete();
@@ -272,17 +272,17 @@ namespace VALLEMEX.WebParts.Deployment
 
             try
             {
-                Logger.LogMessage( LogLevel.Success, 
+                Logger.LogMessage( LogLevel.Debug, 
                                    string.Format( "Attempting to uninstall feature {0} on farm {1}", _featureId, farm.Name ) );
 
                 farm.FeatureDefinitions.Remove( _featureId, true );
             }
             catch( Exception ex )
             {
-                Logger.LogMessage( LogLevel.Critical, 
+                Logger.LogMessage( LogLevel.Fatal, 
                                    string.Format( "Attempting to uninstall feature {0} on farm {1} failed.", _featureId, farm.Name ) );
 
-                Logger.LogMessage( LogLevel.Informational, 
+                Logger.LogMessage( LogLevel.Info, 
                                    string.Format( "Exception Stack Trace: \r\n{0}", ex.ToString() ) );
             }
         }
@@ -305,7 +305,7 @@ namespace VALLEMEX.WebParts.Deployment
 
             publish.GacInstall( source );
 
-            Logger.LogMessage( LogLevel.Success, 
+            Logger.LogMessage( LogLevel.Debug, 
                                string.Format( "Installed assembly {0} into the global assembly cache.", source ) );
         }
 
@@ -313,7 +313,7 @@ namespace VALLEMEX.WebParts.Deployment
         {
             Console.WriteLine( "Deploying feature files..." );
 
-            Logger.LogMessage( LogLevel.Success, "Deploying feature files..." );
+            Logger.LogMessage( LogLevel.Debug, "Deploying feature files..." );
 
             var directory = new DirectoryInfo( Directory.GetCurrentDirectory() );
             var source    = directory.Parent.Parent.Parent.FullName + "\\VALLEMEX.WebParts\\12";
@@ -328,7 +328,7 @@ namespace VALLEMEX.WebParts.Deployment
         {
             Console.WriteLine( "Deploying XAP files..." );
 
-            Logger.LogMessage( LogLevel.Success, "Deploying XAP files..." );
+            Logger.LogMessage( LogLevel.Debug, "Deploying XAP files..." );
 
             var version   = Directory.Exists( "C:\\Program Files\\Common Files\\Microsoft Shared\\web server extensions\\14\\TEMPLATE" ) ? "14" : "12";
             // CopyFiles does not create this folder, and File.Copy throws if it is missing.
@@ -369,7 +369,7 @@ namespace VALLEMEX.WebParts.Deployment
 
                     File.Copy( source, destination, true );
 
-                    Logger.LogMessage( LogLevel.Success, 
+                    Logger.LogMessage( LogLevel.Debug, 
                                    string.Format( "Copied file {0} to {1}", source, destination ) );
                 }
             }
@@ -398,7 +398,7 @@ namespace VALLEMEX.WebParts.Deployment
                 application.WebService.ApplyWebConfigModifications();
                 application.Update();
 
-                Logger.LogMessage( LogLevel.Success, 
+                Logger.LogMessage( LogLevel.Debug, 
                                    string.Format( "Modified web.config entry in SharePoint application {0} with {1}", 
                                                   application.Name, 
                                                   entry.Value ) );
@@ -407,7 +407,7 @@ namespace VALLEMEX.WebParts.Deployment
             {
                 Console.WriteLine( string.Format( "web.config entry in SharePoint application {0} did not need entry modification.", application.Name ) );
 
-                Logger.LogMessage( LogLevel.Success, 
+                Logger.LogMessage( LogLevel.Debug, 
                                    string.Format( "web.config entry in SharePoint application {0} already contained entry {1}",
                                                   application.Name, 
                                                   entry.Value ) );
@@ -421,21 +421,21 @@ namespace VALLEMEX.WebParts.Deployment
         {
             Console.WriteLine( "Resetting IIS..." );
 
-            Logger.LogMessage( LogLevel.Success, "Begin IIS Reset" );
+            Logger.LogMessage( LogLevel.Debug, "Begin IIS Reset" );
 
             var info   = new ProcessStartInfo();
             info.FileName    = @"C:\windows\system32\iisreset.exe";
             info.WindowStyle = ProcessWindowStyle.Hidden;
             Process.Start( info ).WaitForExit();
 
-            Logger.LogMessage( LogLevel.Success, "Completed IIS Reset" );
+            Logger.LogMessage( LogLevel.Debug, "Completed IIS Reset" );
         }
 
         private static void InstallFeature()
         {
             Console.WriteLine( "Installing feature..." );
 
-            Logger.LogMessage( LogLevel.Success, "Installing feature..." );
+            Logger.LogMessage( LogLevel.Debug, "Installing feature..." );
 
             var farm  = SPWebService.ContentService.Farm;
 
@@ -444,7 +444,7 @@ namespace VALLEMEX.WebParts.Deployment
             farm.FeatureDefinitions.Add( @"VALLEMEX-WebParts\feature.xml", _featureId, true );
             farm.Update();
 
-            Logger.LogMessage( LogLevel.Success, 
+            Logger.LogMessage( LogLevel.Debug, 
                                string.Format( "Installed feature {0} into farm {1}", _featureId, farm.Name ) );
         }
 
@@ -452,7 +452,7 @@ namespace VALLEMEX.WebParts.Deployment
         {
             Console.WriteLine( string.Format( "Activating feature on {0}", site.Url ) );
 
-            Logger.LogMessage( LogLevel.Success, 
+            Logger.LogMessage( LogLevel.Debug, 
                                string.Format( "Activating feature on {0}", site.Url ) );
                 
 
@@ -469,7 +469,7 @@ namespace VALLEMEX.WebParts.Deployment
             {
                 Directory.CreateDirectory( destinationPath );
 
-                Logger.LogMessage( LogLevel.Success, 
+                Logger.LogMessage( LogLevel.Debug, 
                                    string.Format( "Path did not exist. Created path {0}", destinationPath ) );
             }
 
@@ -486,7 +486,7 @@ namespace VALLEMEX.WebParts.Deployment
 
                 File.Copy( source, destination, true );
 
-                Logger.LogMessage( LogLevel.Success, 
+                Logger.LogMessage( LogLevel.Debug, 
                                    string.Format( "Copied file {0} to {1}", source, destination ) );
             }
 
