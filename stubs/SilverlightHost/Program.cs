@@ -169,8 +169,9 @@ namespace SilverlightHost
                 PluginHost.AddElement(initParams["webPartId"]);
             // The page functions the server parts register: selectedItemChanged and requestMasterState
             // call every plug-in's LayoutRoot; Selector's keep a value in the page's local store under
-            // its persistStateId, popitSelector shows an alert, and TreeList's localStore keeps its
-            // argument under 'ClickThrough'. Each call is printed.
+            // its persistStateId, popitSelector shows an alert, TreeList's localStore keeps its
+            // argument under 'ClickThrough', and SharePoint's createNewDocumentWithProgID opens a
+            // new document from a template. Each call is printed.
             string storeKey;
             initParams.TryGetValue("persistStateId", out storeKey);
             storeKey = storeKey ?? string.Empty;
@@ -182,10 +183,11 @@ namespace SilverlightHost
                 DefinePageFunction(output, "localStoreSetValue", a => localStore[storeKey] = a.Length > 0 ? a[0] : null);
                 DefinePageFunction(output, "localStoreGetValue", a => localStore.ContainsKey(storeKey) ? localStore[storeKey] : null);
                 DefinePageFunction(output, "popitSelector", a => null);
+                DefinePageFunction(output, "createNewDocumentWithProgID", a => null);
                 DefinePageFunction(output, "localStore", a => localStore["ClickThrough"] = a.Length > 0 ? a[0] : null);
             }
             else
-                foreach (string name in new[] { "selectedItemChanged", "requestMasterState", "localStoreSetValue", "localStoreGetValue", "popitSelector", "localStore" })
+                foreach (string name in new[] { "selectedItemChanged", "requestMasterState", "localStoreSetValue", "localStoreGetValue", "popitSelector", "localStore", "createNewDocumentWithProgID" })
                 {
                     string function = name;
                     PluginHost.DefineFunction(function, a => page.Call(function, storeKey, a.Select(v => v == null ? null : v.ToString()).ToArray()));

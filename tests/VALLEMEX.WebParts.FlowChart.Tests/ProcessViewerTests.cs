@@ -150,6 +150,12 @@ namespace VALLEMEX.WebParts.FlowChart.Tests
             ChildWindow window = PluginHost.OpenWindows.Single();
             Assert.Equal("tab Inputs|Customer request|tab Summary|tab Documents|Order form|tab Outputs|Sales order"
                 + "|tab RACI|Responsible|Sales|Accountable|Sales Lead|Consult|Finance|Inform|Warehouse", Text(window));
+
+            // A four-part templates entry is a button that asks the page for a new document from the library's template.
+            Click("Approve");
+            var template = All(PluginHost.OpenWindows.Last()).OfType<HyperlinkButton>().Single(b => b.Content as string == "Credit form");
+            PluginHost.Click(template);
+            Assert.Equal(">>> page call createNewDocumentWithProgID(\"" + _site + "/Shared Documents/Forms/Templates/credit.dotx\", \"" + _site + "/Shared Documents\", \"SharePoint.OpenDocuments\", \"false\")", LastPageCall());
         }
 
         [Fact]

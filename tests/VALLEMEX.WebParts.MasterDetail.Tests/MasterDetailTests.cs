@@ -109,7 +109,7 @@ namespace VALLEMEX.WebParts.MasterDetail.Tests
         public void ActivityViewerShowsTheSelectedActivity()
         {
             string printed = Start("ActivityViewerWebPart", "VALLEMEX.WebParts.ActivityViewerWebPart.dll", new[] { "List=Activities", "ListView=All Items", "DescriptionField=Description" },
-                "--event", "<selectedItemChanged webPartSender='Selector' Items='1'/>");
+                "--event", "<selectedItemChanged webPartSender='Selector' Items='1'/>", "--click", "String \"Order form\"");
             string shown = After(printed, "=== selectedItemChanged");
             string[] expected =
             {
@@ -123,6 +123,9 @@ namespace VALLEMEX.WebParts.MasterDetail.Tests
             };
             foreach (string part in expected)
                 Assert.Contains(part, shown);
+
+            // The template button asks the page for a new document in the library (the port aligned to the web's).
+            Assert.Equal("createNewDocumentWithProgID(\"" + _server.Url + "/Shared%20Documents/Forms/Templates/order.dotx\", \"" + _server.Url + "/Shared Documents\", \"SharePoint.OpenDocuments\", \"false\")", PageCalls(printed).Last());
         }
 
         private const string TreeKpi = "VALLEMEX.WebParts.TreeKpiWebPart.dll";
