@@ -30,7 +30,7 @@ namespace VALLEMEX.WebParts.ListItemViewer.Tests
         /// <summary>The last printed tree.</summary>
         private static string Last(string printed)
         {
-            return printed.Substring(printed.LastIndexOf("\n--- ", StringComparison.Ordinal));
+            return printed.Substring(Math.Max(0, printed.LastIndexOf("\n--- ", StringComparison.Ordinal)));
         }
 
         /// <summary>The records a view shows, each as its printed lines, by title.</summary>

@@ -17,7 +17,7 @@ namespace VALLEMEX.WebParts.TagCloud.Tests
         /// <summary>The tags of the last printed tree: text, font size and colour.</summary>
         private static string[] Tags(string printed)
         {
-            string last = printed.Substring(printed.LastIndexOf("\n--- ", StringComparison.Ordinal));
+            string last = printed.Substring(Math.Max(0, printed.LastIndexOf("\n--- ", StringComparison.Ordinal)));
             return Regex.Matches(last, "TextBlock #_txtBlock\\d+ Text=\"([^\"]*)\" FontSize=(\\S+) Foreground=#FF(\\w+)").Cast<Match>()
                 .Select(m => m.Groups[1].Value + " " + m.Groups[2].Value + " " + m.Groups[3].Value).ToArray();
         }

@@ -64,7 +64,7 @@ namespace VALLEMEX.WebParts.TaskLookAhead.Tests
         /// </summary>
         private static Dictionary<string, string> Grid(string printed, int columns)
         {
-            string[] lines = printed.Substring(printed.LastIndexOf("\n--- ", StringComparison.Ordinal)).Split('\n');
+            string[] lines = printed.Substring(Math.Max(0, printed.LastIndexOf("\n--- ", StringComparison.Ordinal))).Split('\n');
             int at = Array.IndexOf(lines, "      Grid");
             var cells = new List<List<string>>();
             int tip = int.MaxValue;
