@@ -170,8 +170,8 @@ namespace SilverlightHost
             // The page functions the server parts register: selectedItemChanged and requestMasterState
             // call every plug-in's LayoutRoot; Selector's keep a value in the page's local store under
             // its persistStateId, popitSelector shows an alert, TreeList's localStore keeps its
-            // argument under 'ClickThrough', and SharePoint's createNewDocumentWithProgID opens a
-            // new document from a template. Each call is printed.
+            // argument under 'ClickThrough', and SharePoint's createNewDocumentWithProgID (a new
+            // document from a template) only returns. Each call is printed.
             string storeKey;
             initParams.TryGetValue("persistStateId", out storeKey);
             storeKey = storeKey ?? string.Empty;
