@@ -246,32 +246,43 @@ namespace VALLEMEX.WebParts.TreeKpiWebPart
             // pass is ignored.
             if (comboBox.SelectedIndex == -1) return;
            
-            // The chosen entry is matched against the raw attribute text.
+            // The chosen entry is matched against the attribute text formatted as in the dropdown.
             if (comboBox.Items[comboBox.SelectedIndex].ToString() == "(All)")
                 comboKpiItems = kpiItems.Descendants("Item").Where(w => IncludeItem(w));
             else if (comboBox.Items[comboBox.SelectedIndex].ToString() == "(Empty)")
                 comboKpiItems = kpiItems.Descendants("Item").Where(y => IncludeItem(y) && y.Attribute(selectorColumnName).Value == "");
             else
-                comboKpiItems = kpiItems.Descendants("Item").Where(z => IncludeItem(z) && z.Attribute(selectorColumnName).Value == comboBox.Items[comboBox.SelectedIndex].ToString());
+                comboKpiItems = kpiItems.Descendants("Item").Where(z => IncludeItem(z) && FormatSelectorValue(z.Attribute(selectorColumnName).Value) == comboBox.Items[comboBox.SelectedIndex].ToString());
 
             // The pie always shows the whole dropdown selection. The extra filtering below only
             // changes which ids are published.
             showPie(comboKpiItems);
             var filteredKpiItems = comboKpiItems;
             
-            // With other values shown, published ids are limited to the received filter. Otherwise
-            // they are limited to items whose status is one of the three configured values.
+            // Published ids are limited to the received filter, if any. With other values hidden,
+            // they are also limited to items whose status is one of the three configured values.
             if (_filterIds != null)
-                if(showOtherValues == "True")
-                    filteredKpiItems = filteredKpiItems.Where(i => _filterIds.Contains(i.Attribute(_idField).Value));
-                else
-                    filteredKpiItems = filteredKpiItems.Where(i => !string.IsNullOrEmpty(i.Attribute(kpiField).Value) && ((i.Attribute(kpiField).Value == kpiValue1 || i.Attribute(kpiField).Value == kpiValue2) || (i.Attribute(kpiField).Value == kpiValue3)));
+                filteredKpiItems = filteredKpiItems.Where(i => _filterIds.Contains(i.Attribute(_idField).Value));
+            if (showOtherValues != "True")
+                filteredKpiItems = filteredKpiItems.Where(i => !string.IsNullOrEmpty(i.Attribute(kpiField).Value) && ((i.Attribute(kpiField).Value == kpiValue1 || i.Attribute(kpiField).Value == kpiValue2) || (i.Attribute(kpiField).Value == kpiValue3)));
             
             var items = filteredKpiItems.Select(i => i.Attribute(_idField).Value).ToArray();
             
             var se = new XElement("TreeChartChanged", new XAttribute("Items", GetDelimitedString(items)));
             SendEvent(se);
         }
+        private String FormatSelectorValue(String raw)
+        {
+            if (string.IsNullOrEmpty(raw))
+                return raw;
+            var type = kpiItems.Descendants("ViewFields").Descendants().Where(n => n.Attribute("Name").Value == selectorColumnName).ElementAt(0).Attribute("Type").Value;
+            if (type == "DateTime")
+                return DateTime.Parse(raw).ToShortDateString();
+            if (type == "Number")
+                return double.Parse(raw).ToString();
+            return raw;
+        }
+
         /// <summary>
         /// Every incoming event first clears slice selection.
         /// </summary>
