@@ -21,8 +21,8 @@ namespace VALLEMEX.WebParts.TreeListWebPart
         ListItemDetailField field;
         /// <summary>
         /// Returns a string for text kinds, a control for link, note and edit-icon kinds, and null
-        /// when the parameter names a different column kind than the field's type. Instance fields
-        /// colCount and field, and the static GridItemViewer.lastCount, carry over between calls,
+        /// when the parameter names a different column kind than the field's type. The instance field
+        /// colCount and the static GridItemViewer.lastCount carry over between calls,
         /// so results depend on call order.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
@@ -56,10 +56,10 @@ namespace VALLEMEX.WebParts.TreeListWebPart
                 try
                 {
                     // The value may be null or shorter than colCount in a grouped grid. The
-                    // exception is swallowed and field is not reassigned.
+                    // exception is swallowed and field is cleared.
                     field = des[colCount].Value; 
                 }
-                catch { }
+                catch { field = null; }
             }
             else if (parameter.ToString() == "RowHeader" || parameter.ToString() == "ID" || parameter.ToString() == "Attachments")
             {
