@@ -61,17 +61,17 @@ namespace VALLEMEX.WebParts.TreeListWebPart
                 case "URL":
                 case "HyperLink":
 
-                    int index = value.ToString().LastIndexOf(',');
+                    int index = value.ToString().IndexOf(',');
 
                     tbLink.Margin = new Thickness(5, 0, 5, 0);
-                    tbLink.Text = index == -1 ? string.Empty : value.ToString().Substring(value.ToString().LastIndexOf(',') + 1).Trim();
+                    tbLink.Text = index == -1 ? string.Empty : value.ToString().Substring(index + 1).Trim();
 
                     HyperlinkButton hl2 = new HyperlinkButton();
                     hl2.BorderThickness = new Thickness(0);
                     hl2.TargetName = "_blank";
                     hl2.Content = tbLink.Text;
                     if (index != -1)
-                        hl2.NavigateUri = new Uri(value.ToString().Remove(value.ToString().LastIndexOf(',')));
+                        hl2.NavigateUri = new Uri(value.ToString().Remove(index));
 
 
                     return hl2;
