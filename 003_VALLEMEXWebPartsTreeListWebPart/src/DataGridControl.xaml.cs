@@ -316,6 +316,9 @@ namespace VALLEMEX.WebParts.TreeListWebPart
                 });
             }
 
+            while (DataGrid.Columns.Count > 1)
+                DataGrid.Columns.RemoveAt(DataGrid.Columns.Count - 1);
+
             //check if 'Title' was in view to add it only once
             bool TitleAdded = false;
             List<string> BindingPropertyCheck = new List<string>();
@@ -834,10 +837,12 @@ namespace VALLEMEX.WebParts.TreeListWebPart
                 }
                 else
                 {
+                    SmartCollection<XElement> rows = new SmartCollection<XElement>();
                     if (!pagingCheck)
-                        DataGrid.ItemsSource = (IEnumerable)sortedCollection;
+                        rows.AddRange(sortedCollection);
                     else
-                        DataGrid.ItemsSource = (IEnumerable)_filteredCollection;
+                        rows.AddRange(_filteredCollection);
+                    SetUpDataGrid(_fields, rows);
 
                     DataGrid.Visibility = System.Windows.Visibility.Visible;
 
@@ -1055,6 +1060,8 @@ namespace VALLEMEX.WebParts.TreeListWebPart
                         id = value.ToString();
                     }
                     string[] tag = control.Tag.ToString().Split(new char[] { ';' });
+                    if (tag.Length > 3)
+                        tag = new string[] { tag[0], string.Join(";", tag, 1, tag.Length - 2), tag[tag.Length - 1] };
 
                     // Any failure while storing or calling the page script is discarded, so
                     // navigation below still happens.
