@@ -108,7 +108,7 @@ namespace VALLEMEX.WebParts.TreeListWebPart
             var Counter = 1;
             // Column order follows the attributes of the first direct Item child. Attributes with
             // no FieldRef of the same name add no column.
-            var fields = resultSet.Element("Item").Attributes().Select(a => a.Name.ToString());
+            var fields = resultSet.Elements("Item").Take(1).Attributes().Select(a => a.Name.ToString());
             foreach (var f in fields)
             {
                 // SingleOrDefault throws when two FieldRefs share a name.
@@ -320,7 +320,7 @@ namespace VALLEMEX.WebParts.TreeListWebPart
                                     // For names of 10 or more characters, the column divides the
                                     // spare width by columnCounter - 1 but the TextBlock divides
                                     // it by columnCounter. The column gets the larger share.
-                                    col.Width = new DataGridLength(value.Attribute("DisplayName").Value.Length + 49 + unusedspace / (columnCounter - 1));
+                                    col.Width = new DataGridLength(value.Attribute("DisplayName").Value.Length + 49 + unusedspace / Math.Max(columnCounter - 1, 1));
                                 }
                                 else
                                 {
@@ -357,10 +357,10 @@ namespace VALLEMEX.WebParts.TreeListWebPart
                 }
                 Counter++;
                 // Counter starts at 1, and columnCounter holds the field count AddItems left from
-                // the last item, so the loop stops after the field whose increment makes them
-                // equal. Skipped duplicate title fields also advance Counter, but they continue
+                // the last item, so the loop stops after the field numbered columnCounter.
+                // Skipped duplicate title fields also advance Counter, but they continue
                 // before this check.
-                if (Counter == columnCounter)
+                if (Counter > columnCounter)
                     break;
             }
             // tempWidth only sums widths derived from unusedspace. If they fit within sWidth, the
