@@ -66,8 +66,8 @@ namespace VALLEMEX.WebParts.TreeListWebPart
 
         public HtmlRichTextBox TextBox
         {
-            get { return this._textBox; }
-            set { this._textBox = value; }
+            get { return (HtmlRichTextBox)GetValue(TextBoxProperty); }
+            set { SetValue(TextBoxProperty, value); }
         }
 
         /// <summary>
@@ -374,7 +374,7 @@ namespace VALLEMEX.WebParts.TreeListWebPart
                                     break;
                                 case "div":
                                 case "p":
-                                    if (xmlTextReader.ReadInnerXml() != string.Empty || xmlTextReader.Value != string.Empty)
+                                    if (this.richTextBox.Blocks.Count > 0 && ((Paragraph)this.richTextBox.Blocks[this.richTextBox.Blocks.Count - 1]).Inlines.Count > 0)
                                         CreateParagraph(newStyleItem);
                                     break;
                                 case "li":
