@@ -190,8 +190,13 @@ namespace VALLEMEX.WebParts.TreeListWebPart
 			if (!String.IsNullOrEmpty(clientResults.Descendants("ViewFields").ToArray().ElementAt(0).Attribute("DefaultViewUrl").Value))
 			{
 				int x = clientResults.Descendants("ViewFields").ToArray().ElementAt(0).Attribute("DefaultViewUrl").Value.IndexOf("Lists/");
-				listName = clientResults.Descendants("ViewFields").ToArray().ElementAt(0).Attribute("DefaultViewUrl").Value.Substring(x + 6);
-				listName = listName.Substring(0, listName.LastIndexOf("/"));
+				if (x >= 0)
+				{
+					listName = clientResults.Descendants("ViewFields").ToArray().ElementAt(0).Attribute("DefaultViewUrl").Value.Substring(x + 6);
+					listName = listName.Substring(0, listName.LastIndexOf("/"));
+				}
+				else
+					listName = _list;
 			}
 			else
 				listName = _list;
