@@ -316,9 +316,11 @@ namespace VALLEMEX.WebParts.SelectorWebPart
                                     }
                                     else
                                     {
-                                        if (comboBox.Items.Contains(SelectorValue))
+                                        // The default is not in the list and nothing is stored
+                                        // under the persistence id, so "(Select All)" is chosen.
+                                        if (comboBox.Items.Count() > 0)
                                         {
-                                            comboBox.SelectedItem = SelectorValue;
+                                            comboBox.SelectedIndex = 0;
                                         }
                                     }
                                 }
@@ -342,11 +344,10 @@ namespace VALLEMEX.WebParts.SelectorWebPart
                                     else
                                     {
                                         // A default exists in the list, but nothing is stored
-                                        // under the persistence id, so "(Select All)" is chosen
-                                        // rather than the default.
-                                        if (comboBox.Items.Count() > 0)
+                                        // under the persistence id, so the default is chosen.
+                                        if (comboBox.Items.Contains(SelectorValue))
                                         {
-                                            comboBox.SelectedIndex = 0;
+                                            comboBox.SelectedItem = SelectorValue;
                                         }
                                     }
                                 }
