@@ -125,10 +125,14 @@ namespace VALLEMEX.WebParts.ActivityViewerWebPart
                 _activityControl.Inform = item.Attribute(_informField).Value;
                 _activityControl.SetOutputs(item.Attribute(_outputsField).Value);
                 // Templates/guides is the only optional field. When the attribute is absent, that
-                // panel is not touched.
+                // panel is cleared.
                 if (item.Attribute(_templatesGuidesField) != null)
                 {
                     _activityControl.SetTemplatesGuides(item.Attribute(_templatesGuidesField).Value);
+                }
+                else
+                {
+                    _activityControl.SetTemplatesGuides(string.Empty);
                 }
             }
             else
