@@ -253,7 +253,7 @@ namespace VALLEMEX.WebParts.FilterWebPart
                     var item = s;
                     if (String.IsNullOrEmpty(item))
                     {
-                        if (listOfPersistedNames.Contains("(Empty)"))
+                        if (listOfPersistedNames.Count == 0 || listOfPersistedNames.Contains("(Empty)"))
                         {
                             filterItems.Insert(0, new FilterItem(parent) { Name = item, DisplayName = "(Empty)",Checked=true});
                         }
@@ -489,11 +489,11 @@ namespace VALLEMEX.WebParts.FilterWebPart
             {
                 foreach (FilterItem filterItem in filterSet.Values)
                 {
-                    // Multi-value cells are matched by substring, so "Red" matches an item whose
+                    // Multi-value cells are split on commas and matched by part, so "Red" matches an item whose
                     // cell reads "Red, Blue". The empty value needs exact equality because every
                     // string contains "".
                     var filteredItems = from t in items
-                                        where  (String.IsNullOrEmpty(filterItem.Name) ? t.Attribute(filterView).Value == filterItem.Name : t.Attribute(filterView).Value.Contains(filterItem.Name))
+                                        where  (String.IsNullOrEmpty(filterItem.Name) ? t.Attribute(filterView).Value == filterItem.Name : t.Attribute(filterView).Value.Split(',').Select(v => v.TrimStart(' ')).Contains(filterItem.Name))
                                         select t;
 
                     foreach (var element in filteredItems)
@@ -680,6 +680,8 @@ namespace VALLEMEX.WebParts.FilterWebPart
 
                 int index = FilterAccordion.SelectedIndex;
 
+                try
+                {
                     using (IsolatedStorageFile isolatedStorageFile = IsolatedStorageFile.GetUserStoreForApplication())
                     {
 
@@ -731,6 +733,8 @@ namespace VALLEMEX.WebParts.FilterWebPart
                             }
                         }
                     }
+                }
+                catch (IsolatedStorageException) { }
 
             }
         }
