@@ -210,10 +210,13 @@ namespace VALLEMEX.WebParts
             // "field absent", never a validation error.
             try
             {
-                SPField field = SPContext.Current.Site
-                    .OpenWeb(this.WebUrl)
-                    .Lists[this.List]
-                    .Fields.GetField(this.TemplateGuidesField);
+                SPField field;
+                using (SPWeb web = SPContext.Current.Site.OpenWeb(this.WebUrl))
+                {
+                    field = web
+                        .Lists[this.List]
+                        .Fields.GetField(this.TemplateGuidesField);
+                }
 
                 if (field != null)
                 {
