@@ -175,16 +175,20 @@ namespace VALLEMEX.WebParts
             {
                 SPViewFieldCollection viewFields = null;
                 SPFieldCollection allFields = null;
+                SPWeb web = null;
 
                 try
                 {
                     // If the list or the view cannot be opened, one message is added and no filter
                     // entries are checked.
-                    allFields = SPContext.Current.Site.OpenWeb(this.WebUrl).Lists[this.List].Fields;
-                    viewFields = SPContext.Current.Site.OpenWeb(this.WebUrl).Lists[this.List].Views[this.ListView].ViewFields;
+                    web = SPContext.Current.Site.OpenWeb(this.WebUrl);
+                    allFields = web.Lists[this.List].Fields;
+                    viewFields = web.Lists[this.List].Views[this.ListView].ViewFields;
                 }
                 catch (Exception)
                 {
+                    if (web != null)
+                        web.Dispose();
                     PropertiesInitializedExceptionBuilder.Append(
                         string.Format("<br><strong>Could not retrieve view fields from {0} View</strong>"
                                         , this.ListView));
@@ -219,10 +223,12 @@ namespace VALLEMEX.WebParts
                             PropertiesInitializedExceptionBuilder.Append(
                                 string.Format("<br><strong>Could not retrieve view fields from {0} View</strong>"
                                                 , this.ListView, fieldsArr[i]));
+                            web.Dispose();
                             return;
                         }
                     }
                 }
+                web.Dispose();
             }
         }
 
@@ -320,6 +326,8 @@ namespace VALLEMEX.WebParts
 
         protected override void OnInit(EventArgs e)
         {
+            base.OnInit(e);
+
             // A save is requested only when a WebPartManager is present. Otherwise the flag stays
             // set.
             if (this._dirty)
