@@ -1752,7 +1752,11 @@ namespace VALLEMEX.WebParts
                 try
                 {
                     double mapZoomLvl = 0;
-                    double.TryParse(MapZoomLevel1, NumberStyles.Any, CultureInfo.CurrentCulture, out mapZoomLvl);
+                    if (!TryParseNumber(MapZoomLevel1, out mapZoomLvl))
+                    {
+                        PropertiesInitializedExceptionBuilder.Append("<br><strong>Map Starting Zoom Level requires a numeric value.</strong>");
+                        return;
+                    }
                     switch (MapDataSourceLocation)
                     {
                         case MapDataSource.Image:
@@ -1801,11 +1805,11 @@ namespace VALLEMEX.WebParts
             if (startingCenterPointSplit.Length == 2)
             {
                 double mapCenterPointX;
-                bool isMapCenterPointXNumeric = double.TryParse(startingCenterPointSplit[0], NumberStyles.Any, CultureInfo.CurrentCulture.NumberFormat, out mapCenterPointX);
+                bool isMapCenterPointXNumeric = TryParseNumber(startingCenterPointSplit[0], out mapCenterPointX);
                 if (!isMapCenterPointXNumeric)
                     PropertiesInitializedExceptionBuilder.Append("<br><strong>Map starting center point x value must be a number</strong>");
                 double mapCenterPointY;
-                bool isMapCenterPointYNumeric = double.TryParse(startingCenterPointSplit[1], NumberStyles.Any, CultureInfo.CurrentCulture.NumberFormat, out mapCenterPointY);
+                bool isMapCenterPointYNumeric = TryParseNumber(startingCenterPointSplit[1], out mapCenterPointY);
                 if (!isMapCenterPointYNumeric)
                     PropertiesInitializedExceptionBuilder.Append("<br><strong>Map starting center point y value must be a number</strong>");
                 // The value is rewritten only when both numbers parse, and it is written in the
@@ -1818,6 +1822,15 @@ namespace VALLEMEX.WebParts
             {
                 PropertiesInitializedExceptionBuilder.Append("<br><strong>Map starting center point value must be a semi-colon delimited number pair. (e.g. 0;0) </strong>");
             }
+        }
+
+        /// <summary>
+        /// Parses a number already stored in the invariant culture, or one entered in the current culture.
+        /// </summary>
+        private static bool TryParseNumber(string value, out double result)
+        {
+            return double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result)
+                || double.TryParse(value, NumberStyles.Any, CultureInfo.CurrentCulture, out result);
         }
 
         /// <summary>
@@ -2458,6 +2471,7 @@ namespace VALLEMEX.WebParts
         /// <param name="e">Hot spot event e.</param>
         protected override void OnInit(EventArgs e)
         {
+            base.OnInit(e);
             // Persists the values migrated by Load. Without a WebPartManager nothing is saved and
             // the flag stays set.
             if (_dirty && null != PageWebParts)
