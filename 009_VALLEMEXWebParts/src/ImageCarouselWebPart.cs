@@ -359,7 +359,8 @@ namespace VALLEMEX.WebParts
             // panel describe the same item.
             List<ListImageItem> imageList = new List<ListImageItem>();
 
-            using (SPWeb web = new SPSite(AbsoluteWebUrl).OpenWeb())
+            using (SPSite site = new SPSite(AbsoluteWebUrl))
+            using (SPWeb web = site.OpenWeb())
             {
                 SPList list = web.Lists[this.List];
                 // ListViewId must be a GUID string, or the Guid constructor throws. Items come
@@ -375,6 +376,7 @@ namespace VALLEMEX.WebParts
                     case SPBaseType.DocumentLibrary:
                         foreach (SPListItem itemFile in items)
                         {
+                            if (itemFile.File == null) continue;
                             ListImageItem imageItem = new ListImageItem(
                                 itemFile.File.ServerRelativeUrl, 
                                 itemFile.File.Name,
@@ -390,6 +392,7 @@ namespace VALLEMEX.WebParts
                             // The column is resolved by name and read by its internal name. If the
                             // column is missing, the exception ends the render.
                             string field = Convert.ToString(item[item.Fields.GetField(ImageColumnName).InternalName]);
+                            if (item.Fields.GetField(ImageColumnName) is SPFieldUrl) field = new SPFieldUrlValue(field).Url;
 
                             string ititle = String.Empty;
                             // The title column is optional. An empty name, or a name the item
@@ -593,6 +596,7 @@ namespace VALLEMEX.WebParts
 
         protected override void OnInit(EventArgs e)
         {
+            base.OnInit(e);
             // SetPersonalizationDirty needs a WebPartManager. Without one the flag stays set and
             // is tried again on the next init.
             if (_dirty && null != PageWebParts)

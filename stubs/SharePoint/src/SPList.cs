@@ -1,6 +1,6 @@
 // Stand-in for Microsoft.SharePoint.SPList, SPBaseType, SPBasePermissions, SPFieldCollection,
-// SPField, SPViewCollection, SPView, SPViewFieldCollection and SPQuery, over a List element of
-// the site data.
+// SPField, SPFieldUrl, SPFieldUrlValue, SPViewCollection, SPView, SPViewFieldCollection and
+// SPQuery, over a List element of the site data.
 using System;
 using System.Linq;
 using System.Xml.Linq;
@@ -99,7 +99,7 @@ namespace Microsoft.SharePoint
         {
             XElement field = _list.Element.Elements("Field").FirstOrDefault(f => (string)f.Attribute("DisplayName") == name)
                 ?? (internalNameToo ? _list.Element.Elements("Field").FirstOrDefault(f => (string)f.Attribute("Name") == name) : null);
-            return field == null ? null : new SPField(field);
+            return field == null ? null : (string)field.Attribute("Type") == "URL" ? new SPFieldUrl(field) : new SPField(field);
         }
 
         /// <summary>
@@ -146,6 +146,23 @@ namespace Microsoft.SharePoint
         {
             get { return (string)_field.Attribute("Name"); }
         }
+    }
+
+    public class SPFieldUrl : SPField
+    {
+        internal SPFieldUrl(XElement field) : base(field) { }
+    }
+
+    // A hyperlink or picture value is stored as "address, description".
+    public class SPFieldUrlValue
+    {
+        public SPFieldUrlValue(string fieldValue)
+        {
+            int comma = (fieldValue ?? string.Empty).IndexOf(", ");
+            Url = comma < 0 ? fieldValue : fieldValue.Substring(0, comma);
+        }
+
+        public string Url { get; private set; }
     }
 
     public class SPViewCollection
