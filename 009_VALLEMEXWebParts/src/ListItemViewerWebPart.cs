@@ -38,6 +38,7 @@ namespace VALLEMEX.WebParts
       #region Overides
       protected override void OnInit(EventArgs e)
       {
+         base.OnInit(e);
          // SetPersonalizationDirty needs a WebPartManager. Without one the flag stays set and
          // nothing is marked.
          if (this.m_dirty && null != this.PageWebParts)
