@@ -40,7 +40,7 @@ namespace VALLEMEX.WebParts.Reflection
             {
                 string foundName = _searchAssemblys.Find(
                     delegate(string assemblyName)
-                    { return runningAssembly[i].FullName.Substring(0, assemblyName.Length).Equals(assemblyName); });
+                    { return runningAssembly[i].FullName.Equals(assemblyName) || runningAssembly[i].FullName.StartsWith(assemblyName + ",", StringComparison.Ordinal); });
 
                 if (!string.IsNullOrEmpty(foundName))
                 {
@@ -58,7 +58,8 @@ namespace VALLEMEX.WebParts.Reflection
         {
             get
             {
-                return Assembly.GetEntryAssembly().GetName();
+                Assembly entry = Assembly.GetEntryAssembly();
+                return entry == null ? null : entry.GetName();
             }
         }
 
@@ -66,7 +67,8 @@ namespace VALLEMEX.WebParts.Reflection
         {
             get
             {
-                return FileVersionInfo.GetVersionInfo(Assembly.GetEntryAssembly().Location);
+                Assembly entry = Assembly.GetEntryAssembly();
+                return entry == null ? null : FileVersionInfo.GetVersionInfo(entry.Location);
             }
         }
 
