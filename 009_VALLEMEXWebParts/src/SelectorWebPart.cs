@@ -84,8 +84,8 @@ namespace VALLEMEX.WebParts
             script.Append("if ($(this).attr(\"DisplayName\")=='" + JsEncode(Convert.ToString(this.IdField)) + "' ){");
             script.Append("idColumn = \"ows_\"+$(this).attr(\"Name\");}");
 
-            script.Append("}); }");
-            script.Append("$(document).ready(function() { var soapEnv =\"<soapenv:Envelope xmlns:soapenv='http://schemas.xmlsoap.org/soap/envelope/'> \\");
+            script.Append("}); loadListItems(); }");
+            script.Append("function loadListItems() { var soapEnv =\"<soapenv:Envelope xmlns:soapenv='http://schemas.xmlsoap.org/soap/envelope/'> \\");
             script.Append("<soapenv:Body> \\");
             script.Append("<GetListItems xmlns='http://schemas.microsoft.com/sharepoint/soap/'> \\");
             script.Append("<listName>" + JsEncode(Convert.ToString(this.List)));
@@ -98,12 +98,12 @@ namespace VALLEMEX.WebParts
             script.Append("</GetListItems> \\");
             script.Append("</soapenv:Body> \\");
             script.Append("</soapenv:Envelope>\";");
-            script.Append("$.ajax({ url: \"" + serviceUrl + "\", type: \"POST\", dataType: \"xml\", data: soapEnv, complete: processResult, contentType: \"text/xml; charset=\\\"utf-8\\\"\"});});");
+            script.Append("$.ajax({ url: \"" + serviceUrl + "\", type: \"POST\", dataType: \"xml\", data: soapEnv, complete: processResult, contentType: \"text/xml; charset=\\\"utf-8\\\"\"});}");
             script.Append("var listVal= \"\";");
             script.Append("function processResult(xData, status) {");
             script.Append("listData = xData;");
-            // processResult reads columnName, which is set in processResult0, so a non-Title
-            // column depends on the GetList response being handled first.
+            // processResult reads columnName, which processResult0 sets before it calls
+            // loadListItems.
             if (this.SelectorColumnName == "Title")
                 script.Append("colN = \"ows_Title\";");
             else
@@ -247,7 +247,7 @@ namespace VALLEMEX.WebParts
             script.Append("selectedIDs+=\",\";}});}");
             script.Append("if(selectedIDs==''){");
             script.Append("$(listData.responseXML).find(\"[nodeName=z:row]\").each(function() {");
-            script.Append("if($(this).attr(colN).indexOf(\";#\")>0){");
+            script.Append("if($(this).attr(colN)!=null && $(this).attr(colN).indexOf(\";#\")>0){");
             script.Append("if($(this).attr(colN).substring($(this).attr(colN).indexOf(\";#\")+2)==selectedVal){");
             script.Append("selectedIDs+=$(this).attr(idColumn);");
             script.Append("selectedIDs+=\",\";");
