@@ -172,6 +172,7 @@ namespace VALLEMEX.WebParts
         /// </summary>
         protected override void OnInit(EventArgs e)
         {
+            base.OnInit(e);
             DefaultFontScale();
         }
 
