@@ -223,6 +223,7 @@ namespace VALLEMEX.WebParts
 
         protected override void OnInit(EventArgs e)
         {
+            base.OnInit(e);
             // A save is requested only when a WebPartManager is present. Otherwise the flag stays
             // set.
             if (this._dirty)
