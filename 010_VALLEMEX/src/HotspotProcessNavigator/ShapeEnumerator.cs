@@ -46,7 +46,7 @@ namespace HotspotProcessNavigator
             }
             set
             {
-                getshapeDetail.Add(value);
+                getshapeDetail[index] = value;
             }
         }
  
