@@ -197,6 +197,9 @@ namespace VALLEMEX.WebParts.FlowChart.Tests
             // Outside 5%-400% the scale stays.
             PluginHost.Type(box, "500%");
             Assert.Equal("500% 0.05", zoom());
+            // Text that is not a number once threw a FormatException.
+            PluginHost.Type(box, "abc");
+            Assert.Equal("abc 0.05", zoom());
 
             // Held for the timer's two seconds, + steps up to the largest level within 400%.
             PluginHost.Type(box, "100%");

@@ -527,13 +527,13 @@ namespace VALLEMEX.WebParts.ProcessViewerWebPart
             var activityImportance = "";
             if (property != null)
             {
-                activityImportance = i.Attribute(property.Attribute("Name").Value).Value;
+                activityImportance = i.Attribute(property.Attribute("Name").Value) != null ? i.Attribute(property.Attribute("Name").Value).Value : "";
             }
 
             var backgroundImage = "";
             if (!string.IsNullOrEmpty(backgroundImageField))
             {
-                backgroundImage = i.Attribute(backgroundImageField).Value;
+                backgroundImage = i.Attribute(backgroundImageField) != null ? i.Attribute(backgroundImageField).Value : "";
             }
 
             if (string.IsNullOrEmpty(postion))
@@ -547,7 +547,7 @@ namespace VALLEMEX.WebParts.ProcessViewerWebPart
                 position = new Point(0, 0);
                 if (WebPartProperties.HotSpotAreaColumnExists)
                 {
-                    hotspotArea = i.Attribute("HotspotArea").Value;
+                    hotspotArea = i.Attribute("HotspotArea") != null ? i.Attribute("HotspotArea").Value : "";
                 }
             }
             var connectingLines = FlowChartControl.GetConnectingLines(precedingLines);
@@ -783,7 +783,7 @@ namespace VALLEMEX.WebParts.ProcessViewerWebPart
                     {
                         _detailsWindow = new DetailedItemViewer();
                         _detailsWindow.Tag = e;
-                        var title = new TextBlock() { Text = resultChild != null ? resultChild.Attribute(TitleColumn).Value : string.Empty };
+                        var title = new TextBlock() { Text = resultChild != null && !string.IsNullOrEmpty(TitleColumn) && resultChild.Attribute(TitleColumn) != null ? resultChild.Attribute(TitleColumn).Value : string.Empty };
                         {
                             // The limit is 58% of the viewer width: 600 gives 348. Each pass
                             // removes the "..." and one more character, then adds "..." back.
@@ -974,7 +974,8 @@ namespace VALLEMEX.WebParts.ProcessViewerWebPart
             // Only a trailing character is dropped, so the '%' must be last. "150%" gives 1.5.
             if (txtZoom.Text.Contains('%')) zoomedValue = txtZoom.Text.Substring(0, txtZoom.Text.Length - 1);
             else zoomedValue = txtZoom.Text;
-            if (Convert.ToDouble(zoomedValue) / 100 >= _minimum && Convert.ToDouble(zoomedValue) / 100 <= _maximum)
+            double parsedZoom;
+            if (double.TryParse(zoomedValue, out parsedZoom) && Convert.ToDouble(zoomedValue) / 100 >= _minimum && Convert.ToDouble(zoomedValue) / 100 <= _maximum)
             {
                 _zoomLevel = Convert.ToDouble(zoomedValue) / 100;
                 Zoom(new Point(canvas.ActualWidth / 2, canvas.ActualHeight / 2), (Convert.ToDouble(zoomedValue) / 100));
