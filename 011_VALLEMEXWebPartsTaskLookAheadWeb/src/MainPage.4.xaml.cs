@@ -416,9 +416,9 @@ void CreateReverseYearGrid(XElement items)
                     else
                     {
                         // Keeps only items whose category attribute equals this column's category.
-                        // Reading .Value throws NullReferenceException for an item that lacks the
-                        // attribute.
-                        foreach (XElement item in wibList.Where(x => ((string)x.Attribute(LayoutRoot.categoryColumn).Value == disCat[j - 1] || ((string)x.Attribute(LayoutRoot.categoryColumn).Value == "" && (string)disCat[j - 1] == "(blank)"))))
+                        // An item that lacks the attribute reads as null and matches a null
+                        // category.
+                        foreach (XElement item in wibList.Where(x => ((string)x.Attribute(LayoutRoot.categoryColumn) == disCat[j - 1] || ((string)x.Attribute(LayoutRoot.categoryColumn) == "" && (string)disCat[j - 1] == "(blank)"))))
                         {
                             // Due dates go through DateTime.Parse under the current culture. An
                             // unparseable or missing due date throws out of this method, leaving
