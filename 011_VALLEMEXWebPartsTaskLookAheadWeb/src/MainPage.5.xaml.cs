@@ -1108,10 +1108,11 @@ namespace VALLEMEX.WebParts.TaskLookAheadWebPart
                         {
                             // Display all tasks for this category and in the current column
                             StackPanel taskPanel = new StackPanel();
-                            // Each item is read with .Value on the category and due date
-                            // attributes, and the due date goes through DateTime.Parse under the
-                            // current culture. An item lacking either attribute, or with a date
-                            // that does not parse, throws out of the whole build. lstItems is a
+                            // Each item's category is read as a string (null when the attribute is
+                            // missing), and the due date is read with .Value and goes through
+                            // DateTime.Parse under the current culture. An item lacking the due
+                            // date, or with a date that does not parse, throws out of the whole
+                            // build. lstItems is a
                             // deferred query, so Descendants("Item") is walked again for every
                             // cell: rows × columns passes over all items. The category test is
                             // ordinal equality, matching how disCat was built, so an item belongs
@@ -1119,7 +1120,7 @@ namespace VALLEMEX.WebParts.TaskLookAheadWebPart
                             dataInnerBorder.Child = taskPanel;
 
                             // enumerate all the task nodes
-                            foreach (var item in (from li in lstItems where li.Attribute(LayoutRoot.categoryColumn).Value == disCat[disCats.index] select li))
+                            foreach (var item in (from li in lstItems where (string)li.Attribute(LayoutRoot.categoryColumn) == disCat[disCats.index] select li))
                             {
                                 
                                 // assign the column attributes to variables
