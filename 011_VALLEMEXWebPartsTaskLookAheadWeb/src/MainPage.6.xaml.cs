@@ -69,14 +69,13 @@ namespace VALLEMEX.WebParts.TaskLookAheadWebPart
                                 select item.Attribute(LayoutRoot.categoryColumn);
 
                 // The foreach applies XAttribute's explicit string conversion. An item without the
-                // attribute yields null rather than "", so it is not counted as blank here and is
-                // collected as its own entry.
+                // attribute yields null, which is counted as blank just like "".
                 foreach (string category in distinctCategory)
                 {
 
                     // Blank values are only flagged here and appended after the sort, so the
                     // "(blank)" row always comes last instead of sorting to the top.
-                    if (category == "")
+                    if (string.IsNullOrEmpty(category))
                     {
                         blankOccurReg = true;
                     }
@@ -653,12 +652,12 @@ namespace VALLEMEX.WebParts.TaskLookAheadWebPart
 
 
                             // This query is deferred and runs again for every cell, scanning all
-                            // items each time. Every item must carry the category attribute,
-                            // because a missing one throws on .Value. An empty category matches
-                            // items whose value is "", which is why blanks were kept in disCat.
+                            // items each time. A missing category attribute reads as "". An empty
+                            // category matches items whose value is "" or absent, which is why
+                            // blanks were kept in disCat.
                             var existingItems =
                             from item in data
-                            where item.Attribute(LayoutRoot.categoryColumn).Value == disCat[col - 1]
+                            where ((string)item.Attribute(LayoutRoot.categoryColumn) ?? "") == disCat[col - 1]
                             select item;
 
 
