@@ -942,11 +942,11 @@ namespace VALLEMEX.WebParts.TaskLookAheadWebPart
                             StackPanel panelCell = new StackPanel();
                             b.Child = panelCell;
 
-                            // Every item must carry the category attribute here: .Value on a
-                            // missing one throws, and no try surrounds this loop. The empty-string
+                            // An item without the category attribute reads as null and matches
+                            // the null category collected earlier. The empty-string
                             // category collected earlier matches items whose attribute is "".
                             // dataItems is lazy, so the XML tree is walked again for every cell.
-                            foreach (XElement item in dataItems.Where(x => x.Attribute(LayoutRoot.categoryColumn).Value == distCat[i - 1]))
+                            foreach (XElement item in dataItems.Where(x => (string)x.Attribute(LayoutRoot.categoryColumn) == distCat[i - 1]))
                             {
                                 // Each item needs a due date that DateTime.Parse accepts under the
                                 // current culture. Otherwise the whole grid build stops here with
