@@ -407,6 +407,10 @@ namespace VALLEMEX.UserControls.ListRecordViewerControl
             this.WebUrl = col.WebUrl;
             this.MultiURLCol = col.MultiURLCol;
             this.Client = new SharepointClient(col.WebUrl);
+            this.EmbeddedListHeight = col.EmbeddedListHeight;
+            this.EmbeddedListColumnWidth = col.EmbeddedListColumnWidth;
+            this._valueToMatch = col.ValueToMatch;
+            this._fieldTypes.AddRange(col.FieldTypes);
 
             if (this.RawData == null)
             {
@@ -460,16 +464,17 @@ namespace VALLEMEX.UserControls.ListRecordViewerControl
         }
 
         /// <summary>
-        /// Every Item must carry the MultiListField attribute, or Value throws. Unlike the load
-        /// callback, there is no LinkTitle case here.
+        /// Like the load callback, LinkTitle is read from "Title" and items without the attribute
+        /// are skipped.
         /// </summary>
         private void FilterData()
         {
             if (RawData != null)
             {
                 _filteredData.Clear();
+                string _attr = MultiListField == "LinkTitle" ? "Title" : MultiListField;
                 _filteredData.AddRange((from x in RawData.Descendants("Item")
-                                        where x.Attribute(MultiListField).Value == ValueToMatch
+                                        where x.Attribute(_attr) != null && x.Attribute(_attr).Value == ValueToMatch
                                         select x));
             }
         }
