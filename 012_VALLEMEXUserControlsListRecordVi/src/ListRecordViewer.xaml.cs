@@ -159,9 +159,9 @@ namespace VALLEMEX.UserControls.ListRecordViewerControl
             testText.Text += "...";
           }
 
-          // The tooltip always reads the Name attribute, even when the title text itself came from
-          // DisplayName.
-          listItem.ToolTipText = item.Attribute(val.Attribute("Name").Value).Value;
+          // The tooltip reads the Name attribute, or the DisplayName attribute when the record has
+          // no attribute under the field's Name.
+          listItem.ToolTipText = (item.Attribute(val.Attribute("Name").Value) ?? item.Attribute(val.Attribute("DisplayName").Value)).Value;
           listItem.ToolTipVisibility = "Visible";
         }
         else
