@@ -194,6 +194,16 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                                 aY2.Enabled = true;
                         }
                     }
+                    foreach (Visifire.Charts.DataSeries s in chart.Series)
+                    {
+                        if (s.Tag.ToString() == keyValue[0] && s.AxisYType.ToString() == keyValue[1])
+                        {
+                            if (chart.Visibility == Visibility.Collapsed)
+                                chart.Visibility = Visibility.Visible;
+                            s.Enabled = true;
+                            break;
+                        }
+                    }
                 }
                 else
                 {
