@@ -78,10 +78,10 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
             {
                 if (String.Compare(items[0], "DAY", StringComparison.OrdinalIgnoreCase) == 0)
                 {
-                    // If the count cannot be parsed, the one-month default stays. A fractional
-                    // count such as 1.5 steps by 1.5 days, while Convert.ToInt32 rounds Interval
-                    // to 2.
-                    if (double.TryParse(items[1], out days))
+                    // If the count cannot be parsed or is not above 0, the one-month default
+                    // stays. A fractional count such as 1.5 steps by 1.5 days, while
+                    // Convert.ToInt32 rounds Interval to 2.
+                    if (double.TryParse(items[1], out days) && days > 0)
                     {
                         _days = days;
                         _months = 0;
@@ -91,7 +91,7 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                 }
                 else if (String.Compare(items[0], "MONTH", StringComparison.OrdinalIgnoreCase) == 0)
                 {
-                    if (int.TryParse(items[1], out months))
+                    if (int.TryParse(items[1], out months) && months > 0)
                     {
                         _days = 0.0;
                         _months = months;

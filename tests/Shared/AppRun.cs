@@ -57,10 +57,13 @@ namespace VALLEMEX.WebParts.Tests.Shared
             using (Process process = Process.Start(info))
             {
                 var err = process.StandardError.ReadToEndAsync();
-                string output = process.StandardOutput.ReadToEnd();
-                Assert.True(process.WaitForExit(120000), exe + " did not end");
+                var output = process.StandardOutput.ReadToEndAsync();
+                bool ended = process.WaitForExit(120000);
+                if (!ended)
+                    process.Kill();
+                Assert.True(ended, exe + " did not end");
                 Assert.True(process.ExitCode == 0, err.Result);
-                return output;
+                return output.Result;
             }
         }
 

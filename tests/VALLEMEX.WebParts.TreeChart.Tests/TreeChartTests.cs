@@ -74,6 +74,10 @@ namespace VALLEMEX.WebParts.TreeChart.Tests
 
             Assert.Equal(new[] { "05 Jan=1200 19 Jan=800 02 Feb=500 16 Feb=950 02 Mar=0" },
                 Series(Tree(Start(new[] { "XField=SaleDate", "XAxisDatePeriod=DAY;14;2026-01-05;2026-03-01", "XAxisDateFormat=dd MMM", "ShowEmptyValues=true" }))));
+
+            // A zero step once looped forever; it now keeps the one-month period.
+            Assert.Equal(new[] { "Jan 2026=2000 Feb 2026=1450 Mar 2026=0 Apr 2026=1100 May 2026=950 Jun 2026=0" },
+                Series(Tree(Start(new[] { "XField=SaleDate", "XAxisDatePeriod=DAY;0;2026-01-01;2026-06-30", "XAxisDateFormat=MMM yyyy", "ShowEmptyValues=true" }))));
         }
 
         [Fact]
