@@ -368,9 +368,9 @@ namespace VALLEMEX.WebParts.ImageCarouselWebPart
                     {
                     }
 
-                    // Counts every item with a non-empty URL, including one whose picture setup
-                    // threw. The timer later positions images by their place in _images.
-                    index++;
+                    // Follows the number of images built, so an item whose picture setup threw
+                    // takes no slot. The timer later positions images by their place in _images.
+                    index = _images.Count;
 
                 }
             }
@@ -411,11 +411,13 @@ namespace VALLEMEX.WebParts.ImageCarouselWebPart
 
         /// <summary>
         /// value is relative to the current target. The result is clamped to 0..Count−1: with 5
-        /// images, target 3 and value +4, the target becomes 4. _images must not be empty, or
-        /// _target becomes −1 and the indexing throws.
+        /// images, target 3 and value +4, the target becomes 4. When _images is empty, nothing
+        /// moves.
         /// </summary>
         public void moveIndex(int value)
         {
+            if (_images.Count == 0)
+                return;
             _trackImageIndex += value;
             _target += value;
             _target = Math.Max(0, _target);
@@ -604,9 +606,9 @@ namespace VALLEMEX.WebParts.ImageCarouselWebPart
 
         private void ProcessResponse()
         {
-            XDocument dataXML = XDocument.Parse(_responseString);
             try
             {
+                XDocument dataXML = XDocument.Parse(_responseString);
                 if (WebPartProperties.ListType != "DocumentLibrary")
                     
                 {
