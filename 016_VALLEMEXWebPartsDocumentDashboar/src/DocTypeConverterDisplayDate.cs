@@ -114,12 +114,13 @@ namespace VALLEMEX.WebParts.DocumentDashboardWebPart
                             strFiles = strFiles.TrimEnd(';');
                             // The count is of collected ids, duplicates and ids absent from
                             // DocumentItems included, not pList.Count. If no id is found, pList is
-                            // empty and pList[0] throws ArgumentOutOfRangeException.
+                            // empty and s stays "".
                             int iFilesCount = strFiles.Split(';').Length;
 
                             // Same day-month-year pattern as the popup grid. The month name
                             // follows the current culture.
-                            s = pList[0].ModifiedDate.ToString("dd-MMM-yy") + " (" + iFilesCount.ToString() + ")";
+                            if (pList.Count > 0)
+                                s = pList[0].ModifiedDate.ToString("dd-MMM-yy") + " (" + iFilesCount.ToString() + ")";
                             #endregion
                         }
 
