@@ -107,11 +107,12 @@ namespace VALLEMEX.WebParts.DocumentDashboardWebPart
                             #region return the modified user and total number from the selected dropped down list
 
                             strFiles = strFiles.TrimEnd(';');
-                            // Counts ids, not found documents. An empty pList makes pList[0]
-                            // throw.
+                            // Counts ids, not found documents. An empty pList leaves s
+                            // empty.
                             int iFilesCount = strFiles.Split(';').Length;
 
-                            s = pList[0].ModifiedUser + " (" + iFilesCount.ToString() + ")";
+                            if (pList.Count > 0)
+                                s = pList[0].ModifiedUser + " (" + iFilesCount.ToString() + ")";
                             #endregion
                         }
 
