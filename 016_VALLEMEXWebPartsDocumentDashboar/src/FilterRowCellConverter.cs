@@ -8,10 +8,9 @@ namespace VALLEMEX.WebParts.DocumentDashboardWebPart
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // The value must be a FilterGroupItem. Value is used as a format string, so a lone "{"
-            // throws FormatException and "{{" becomes "{".
+            // The value must be a FilterGroupItem. Value is returned as literal text.
             FilterGroupItem m = (FilterGroupItem)value;
-            return string.Format(m.Value);
+            return m.Value;
         }
 
         public object ConvertBack(
