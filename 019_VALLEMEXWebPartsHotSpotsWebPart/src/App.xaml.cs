@@ -224,7 +224,7 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
                         }
                     }
 
-                    for (int j = 0; j < s.Count; j++)
+                    for (int j = 0; j < s.Count && j < v.Count; j++)
                     {
                         _statusDefinitions.Add(s[j], v[j]);
                     }

@@ -92,6 +92,10 @@ namespace VALLEMEX.WebParts.HotSpots.Tests
             // Monterrey (Open) and Apodaca (Closed) share X/Y: one cluster, each pin in its own status colour.
             Assert.StartsWith("Ellipse #Cluster_1 Fill=#FF008000 ", After(map, "Ellipse #Cluster_1 "));
             Assert.StartsWith("Ellipse #Cluster_4 Fill=#FFFF0000 ", After(map, "Ellipse #Cluster_4 "));
+
+            // Fewer colours than statuses once threw at startup; Open keeps its colour.
+            map = Map(Run(ImageMap("StatusColumn=SpotStatus", "StatusDefinitions=Open;Closed", "StatusIconImagesOrColors=Green")));
+            Assert.Contains("Ellipse Fill=#FF008000 ", After(map, "StackPanel #2 ", 2));
         }
 
         [Fact]
