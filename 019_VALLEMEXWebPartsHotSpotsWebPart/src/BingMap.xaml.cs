@@ -356,14 +356,18 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
 
         /// <summary>
         /// Downloads are chained one at a time, so _overlayCounter always points at the overlay
-        /// whose KML just arrived, and its Source matches. If a download fails, reading e.Result
-        /// throws and the chain stops.
+        /// whose KML just arrived, and its Source matches. If a download fails, that overlay is
+        /// kept empty and the chain goes on.
         /// </summary>
         private void ReadKML_OpenReadCompleted(object sender, OpenReadCompletedEventArgs e)
         {
             //read result as xelement
-            XDocument orgKML = XDocument.Load(e.Result);
-            XElement processedKML = ProcessKML(orgKML, _overlays[_overlayCounter].Source);
+            XElement processedKML = new XElement("kml");
+            if (e.Error == null && !e.Cancelled)
+            {
+                XDocument orgKML = XDocument.Load(e.Result);
+                processedKML = ProcessKML(orgKML, _overlays[_overlayCounter].Source);
+            }
 
             //save xelement to a list
             _overlayShapes.Add(processedKML);
@@ -823,9 +827,13 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
             if (cluster != null) cluster.Children.Clear();
             else cluster = new MapLayer() { Name = "Cluster_" + id };
             cluster.Tag = resultSet.First().ToString(SaveOptions.DisableFormatting);
-            Map.Children.Add(cluster);
+            if (!Map.Children.Contains(cluster))
+                Map.Children.Add(cluster);
 
             cluster.Cursor = Cursors.Hand;
+            cluster.MouseEnter -= HotSpot_MouseEnterShowFlyOut;
+            cluster.MouseMove -= HotSpot_MouseMoveShowFlyOut;
+            cluster.MouseLeave -= HotSpot_MouseLeaveHideFlyOut;
             cluster.MouseEnter += HotSpot_MouseEnterShowFlyOut;
             cluster.MouseMove += HotSpot_MouseMoveShowFlyOut;
             cluster.MouseLeave += HotSpot_MouseLeaveHideFlyOut;
@@ -842,6 +850,7 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
             double diameter = GetDiameterofPin(img);
             Location mainLocation = new Location(y, x);
             cluster.AddChild(img, mainLocation, PositionOrigin.Center);
+            cluster.MouseLeftButtonDown -= new MouseButtonEventHandler(clusterImg_MouseLeftButtonDown);
             cluster.MouseLeftButtonDown += new MouseButtonEventHandler(clusterImg_MouseLeftButtonDown);
             // Tag ends as the XElement itself. The click handler reads it with "as XElement", and
             // the flyout parses its string form.
@@ -1797,6 +1806,13 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
             
         }
 
+        private FrameworkElement GetRootElement(FrameworkElement fe)
+        {
+            while (fe != null && fe.Parent is FrameworkElement)
+                fe = fe.Parent as FrameworkElement;
+            return fe;
+        }
+
         private void Map_MouseLeftButtonDownSetFirstPoint(object sender, MouseButtonEventArgs e)
         {
             e.Handled = true;
@@ -1868,6 +1884,8 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
 
             //add the end location, then remove all mouse method
             hotSpot.Locations.Add(Map.ViewportPointToLocation(e.ViewportPoint));
+            FrameworkElement root = GetRootElement(_selectedHotSpot);
+            if (root != null) root.KeyDown -= new KeyEventHandler(Map_KeyPressStopDrawRegion);
             Map.MouseLeftButtonDown -= new MouseButtonEventHandler(Map_MouseLeftButtonDownSetAddPoint);
             Map.MouseDoubleClick -= new EventHandler<MapMouseEventArgs>(Map_MouseDoubleClickEndDrawRegion);
             Map.MouseMove -= new MouseEventHandler(Map_MouseMoveResizableRegion);
@@ -1921,6 +1939,8 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
 
             // Reset to current like before drawing, freezing resizing
             (_selectedHotSpot as MapLayer).Children.RemoveAt(0);
+            ((FrameworkElement)sender).KeyDown -= new KeyEventHandler(Map_KeyPressStopDrawRegion);
+            Map.MouseLeftButtonDown -= new MouseButtonEventHandler(Map_MouseLeftButtonDownSetFirstPoint);
             Map.MouseLeftButtonDown -= new MouseButtonEventHandler(Map_MouseLeftButtonDownSetAddPoint);
             Map.MouseDoubleClick -= new EventHandler<MapMouseEventArgs>(Map_MouseDoubleClickEndDrawRegion);
             Map.MouseMove -= new MouseEventHandler(Map_MouseMoveResizableRegion);
@@ -2054,6 +2074,8 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
 
             //add the end location, then remove all mouse method
             hotSpot.Locations.Add(Map.ViewportPointToLocation(e.ViewportPoint));
+            FrameworkElement root = GetRootElement(_selectedHotSpot);
+            if (root != null) root.KeyDown -= new KeyEventHandler(Map_KeyPressStopDrawLine);
             Map.MouseLeftButtonDown -= new MouseButtonEventHandler(Map_MouseLeftButtonDownSetAddLinePoint);
             Map.MouseDoubleClick -= new EventHandler<MapMouseEventArgs>(Map_MouseDoubleClickEndDrawLine);
             Map.MouseMove -= new MouseEventHandler(Map_MouseMoveResizableLine);
@@ -2097,6 +2119,8 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
 
             // Reset to current like before drawing, freezing resizing
             (_selectedHotSpot as MapLayer).Children.RemoveAt(0);
+            ((FrameworkElement)sender).KeyDown -= new KeyEventHandler(Map_KeyPressStopDrawLine);
+            Map.MouseLeftButtonDown -= new MouseButtonEventHandler(Map_MouseLeftButtonDownSetFirstLinePoint);
             Map.MouseLeftButtonDown -= new MouseButtonEventHandler(Map_MouseLeftButtonDownSetAddLinePoint);
             Map.MouseDoubleClick -= new EventHandler<MapMouseEventArgs>(Map_MouseDoubleClickEndDrawLine);
             Map.MouseMove -= new MouseEventHandler(Map_MouseMoveResizableLine);
