@@ -84,7 +84,8 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
                     if (splitIndicatorDefVal.Length == 3)
                     {
                         //need to rebuild
-                        string withoutScheme = splitIndicatorDefVal[1] + splitIndicatorDefVal[2].Substring(splitIndicatorDefVal[2].IndexOf("/"));
+                        int pathStart = splitIndicatorDefVal[2].IndexOf("/");
+                        string withoutScheme = splitIndicatorDefVal[1] + (pathStart >= 0 ? splitIndicatorDefVal[2].Substring(pathStart) : string.Empty);
                         return IsValidUrl("https:" + withoutScheme);
                     }
                     //no custom port
