@@ -59,7 +59,7 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
                 // at 5, 55, 105, 155 and 205.
                 double posX = 5 + i * ((ActualWidth - 10) / numberOfTicks);
                 _ticksCanvas.Children.Add(CreateTick(new Point(posX, 0), new Point(posX, 5)));
-                string labelText = string.Format("{0}%", Math.Round((Maximum - Minimum) / numberOfTicks * i, 0) * 100);
+                string labelText = string.Format("{0}%", Math.Round((Minimum + (Maximum - Minimum) / numberOfTicks * i) * 100, 0));
                 _ticksCanvas.Children.Add(CreateLabel(labelText, new Point(posX, 6)));
             }
         }
@@ -76,7 +76,7 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
                 if (i == 0)
                     _ticksCanvas.Children.Add(CreateLabel(string.Format("{0}%", Math.Round(Minimum * 100, 0)), new Point(6, posY)));
                 else
-                    _ticksCanvas.Children.Add(CreateLabel(string.Format("{0}%", i * 100), new Point(6, posY)));
+                    _ticksCanvas.Children.Add(CreateLabel(string.Format("{0}%", Math.Round((Minimum + (Maximum - Minimum) / numberOfTicks * i) * 100, 0)), new Point(6, posY)));
             }
         }
 
