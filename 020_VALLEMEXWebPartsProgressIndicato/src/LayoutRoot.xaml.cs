@@ -239,8 +239,8 @@ namespace VALLEMEX.WebParts.ProgressIndicator
             else if (!String.IsNullOrEmpty(WebPartProperties.TargetValue))
             {
 
-                double.TryParse(WebPartProperties.TargetValue, NumberStyles.Number | NumberStyles.AllowCurrencySymbol, CultureInfo.CurrentUICulture, out _totalTargetCost);
-                _totalTargetCost = Convert.ToDouble(WebPartProperties.TargetValue);
+                if (!double.TryParse(WebPartProperties.TargetValue, NumberStyles.Float | NumberStyles.AllowThousands | NumberStyles.AllowCurrencySymbol, ci, out _totalTargetCost))
+                    double.TryParse(WebPartProperties.TargetValue, NumberStyles.Number | NumberStyles.AllowCurrencySymbol, CultureInfo.CurrentUICulture, out _totalTargetCost);
             }
 
 
@@ -290,8 +290,8 @@ namespace VALLEMEX.WebParts.ProgressIndicator
 
                     break;
                 // Count mode sets both sides. The target is the number of all items passed in when
-                // a target column is set, otherwise the fixed TargetValue, which must be a whole
-                // number for Convert.ToInt64, otherwise the number of added items. The value is
+                // a target column is set, otherwise the fixed TargetValue as parsed above, rounded
+                // to a whole number, otherwise the number of added items. The value is
                 // the number of added items, so 7 added out of 10 passed in shows 7 of 10.
                 case "Count":
                     long count;
@@ -311,7 +311,7 @@ namespace VALLEMEX.WebParts.ProgressIndicator
                     }
                     else if (!string.IsNullOrEmpty(WebPartProperties.TargetValue))
                     {
-                        count = Convert.ToInt64(WebPartProperties.TargetValue);
+                        count = Convert.ToInt64(_totalTargetCost);
                     }
                     else
                     {

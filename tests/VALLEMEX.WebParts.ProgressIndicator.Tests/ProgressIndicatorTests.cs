@@ -53,6 +53,9 @@ namespace VALLEMEX.WebParts.ProgressIndicator.Tests
                 Indicator(Run(new[] { "AggregationMode=Median", "TargetValue=10000" })));
             Assert.Equal(new[] { "8", "4", "50%" },
                 Indicator(Run(new[] { "AggregationMode=Count", "TargetValue=8" })));
+            // A fixed target with a currency sign once threw in Convert.ToDouble.
+            Assert.Equal(new[] { "$10,000.00", "$4,800.75", "48%" },
+                Indicator(Run(new[] { "AggregationMode=Sum", "TargetValue=$10000" })));
         }
 
         [Fact]
