@@ -108,7 +108,7 @@ namespace VALLEMEX.WebParts.ProgressIndicator
                     txtActualCost.Text = (dActualCostByHeightPerPixel * MeterRect.Height).ToString(WebPartProperties.ValueCustomNumericFormat, CultureInfo.InvariantCulture);
                 }
                 else
-                    txtActualCost.Text = String.Format("{0:C}", Convert.ToInt32(dActualCostByHeightPerPixel * MeterRect.Height));
+                    txtActualCost.Text = String.Format("{0:C}", Convert.ToInt64(dActualCostByHeightPerPixel * MeterRect.Height));
             }
             else
             {                
@@ -123,21 +123,21 @@ namespace VALLEMEX.WebParts.ProgressIndicator
             if (Convert.ToInt32(txtPercentage.Text.Replace("%", "")) > 80)
             {
                 // The top margin works out to rectHeight - 2 * height + 25, so the value box rises
-                // as the bar grows. The string "-" prefix negates the doubled height.
-                ActualCostBorder.Margin = new Thickness(0, Convert.ToInt32("-" + Convert.ToString(e.NewSize.Height * 2)) + 25 + rectHeight, 0, 0);
+                // as the bar grows.
+                ActualCostBorder.Margin = new Thickness(0, Convert.ToInt32(-(e.NewSize.Height * 2)) + 25 + rectHeight, 0, 0);
             }
             else
             {
                 // first load of data (if current data is identical with old data)
                 if (!firstIntialized)
                 {
-                    ActualCostBorder.Margin = new Thickness(0, Convert.ToInt32("-" + Convert.ToString(e.NewSize.Height * 2)) - 25 + rectHeight, 0, 0);
+                    ActualCostBorder.Margin = new Thickness(0, Convert.ToInt32(-(e.NewSize.Height * 2)) - 25 + rectHeight, 0, 0);
                 }
                 else
                 {
                     if (txtPercentage.Text == "0%")
                     {                        
-                        ActualCostBorder.Margin = new Thickness(0, Convert.ToInt32("-" + Convert.ToString(e.NewSize.Height * 2)) - 25 + rectHeight, 0, 0);
+                        ActualCostBorder.Margin = new Thickness(0, Convert.ToInt32(-(e.NewSize.Height * 2)) - 25 + rectHeight, 0, 0);
                     }
                     ActualCostBorder.Visibility = Visibility.Visible;
                     firstIntialized = false;
@@ -168,7 +168,7 @@ namespace VALLEMEX.WebParts.ProgressIndicator
                     txtActualCost.Text = sValueTag;
                 else
                     txtActualCost.Text = "0";
-                TooltipActualCost.Text = Convert.ToString(Convert.ToInt32(CostsSum), CultureInfo.InvariantCulture);
+                TooltipActualCost.Text = Convert.ToString(Convert.ToInt64(CostsSum), CultureInfo.InvariantCulture);
                 ActualCostBorder.Width = txtActualCost.ActualWidth + 10;
             }
             else
@@ -208,7 +208,7 @@ namespace VALLEMEX.WebParts.ProgressIndicator
                         txtActualCost.Text = sValueTag;
                     else
                         txtActualCost.Text = "0";
-                    TooltipActualCost.Text = Convert.ToString(Convert.ToInt32(CostsSum), CultureInfo.InvariantCulture);
+                    TooltipActualCost.Text = Convert.ToString(Convert.ToInt64(CostsSum), CultureInfo.InvariantCulture);
                 }
                 else
                 {
@@ -310,7 +310,7 @@ namespace VALLEMEX.WebParts.ProgressIndicator
                     txtTotalCost.Text = sValueTag;
                 else
                     txtTotalCost.Text = "0";
-                // The target tooltip is rounded to Int64, the value tooltip to Int32.
+                // Both tooltips are rounded to Int64.
                 TooltipTotalCost.Text = Convert.ToString(Convert.ToInt64(TargetValue));
             }
             else
