@@ -28,15 +28,19 @@ namespace VALLEMEX.WebParts.ProgressIndicator
         private string _actualCost;
         private string _totalCost;
         private string _fillColor;
+        private double _actualValue;
+        private double _totalValue;
         /// Method to set Progress indicator title
         public string Title
         {
             set
             {
 
-                indicatorTitle.Text = value;
                 _title = value;
+                _Height = Convert.ToDouble(WebPartProperties.ProgressIndicatorHeight);
+                _fillColor = WebPartProperties.FillColor;
                 UpdateBrushColors(_fillColor);
+                indicatorTitle.Text = value;
             }
             get { return _title; }
         }
@@ -61,21 +65,23 @@ namespace VALLEMEX.WebParts.ProgressIndicator
             CultureInfo culture = Thread.CurrentThread.CurrentCulture;
             
    
-            valueFormat = String.IsNullOrEmpty(valueFormat) ?  culture.NumberFormat.NumberGroupSeparator : valueFormat;
+            valueFormat = String.IsNullOrEmpty(valueFormat) ?  string.Empty : valueFormat;
             if (string.IsNullOrEmpty(valueFormat))
             {
                 valueFormat = "n0";
             }
 
             string targetFormat = WebPartProperties.TargetCustomNumericFormat;
-            targetFormat = String.IsNullOrEmpty(targetFormat) ? culture.NumberFormat.NumberGroupSeparator : targetFormat;
+            targetFormat = String.IsNullOrEmpty(targetFormat) ? string.Empty : targetFormat;
             if (string.IsNullOrEmpty(targetFormat))
             {
                 targetFormat = "n0";
             }
 
-            value = String.Format("{", culture) + ":" + valueFormat + "}";
-            Total = String.Format("{", culture) + ":" + targetFormat + "}";
+            value = valueFormat;
+            Total = targetFormat;
+            _actualValue = dvalue;
+            _totalValue = dTotal;
 
             _actualCost = Convert.ToDouble(dvalue).ToString(value);
             _totalCost = Convert.ToDouble(dTotal).ToString(Total);
@@ -300,10 +306,9 @@ namespace VALLEMEX.WebParts.ProgressIndicator
             double temCostAmount;
             double temTotalAmount;
 
-            // The formatted strings are parsed back with the current culture. A format that rounds
-            // also rounds the bar's input: 1234.5 shown as "1,235" is read back as 1235.
-            temCostAmount = Convert.ToDouble(_actualCost);
-            temTotalAmount = Convert.ToDouble(_totalCost);
+            // The bar uses the unformatted values, so the display format does not affect it.
+            temCostAmount = _actualValue;
+            temTotalAmount = _totalValue;
 
             // Capping the value at the target keeps the bar from going past full width.
             if (temCostAmount > temTotalAmount)
@@ -314,7 +319,12 @@ namespace VALLEMEX.WebParts.ProgressIndicator
             // Bar width = (Width - 5) * (Height / _Height) / (target / value). With Width 205,
             // Height and _Height 20, target 100 and value 40 this is 200 * 1 / 2.5 = 80. A value
             // of 0 with a positive target gives target/0 = Infinity, so the width is 0.
-            _animateIndicator = new AnimateIndicator((performanceIndictor.Width - 5) * (performanceIndictor.Height / _Height) / (temTotalAmount / temCostAmount));
+            double barWidth = (performanceIndictor.Width - 5) * (performanceIndictor.Height / _Height) / (temTotalAmount / temCostAmount);
+            if (double.IsNaN(barWidth) || double.IsInfinity(barWidth))
+            {
+                barWidth = 0;
+            }
+            _animateIndicator = new AnimateIndicator(barWidth);
             animationDiv.BeginStoryboard(_animateIndicator.WidthAnimationStoryBoard);
         }
     }
