@@ -11,7 +11,7 @@ using System.Collections.Generic;
 namespace VALLEMEX.WebParts.UIControls
 {
     /// <summary>
-    /// Results depend on call order. field and colCount persist between calls, and the column for
+    /// Results depend on call order. colCount persists between calls, and the column for
     /// non-integer parameters comes from the static GridItemViewer.lastCount. One instance must see
     /// a row's cells in column order.
     /// </summary>
@@ -48,13 +48,13 @@ namespace VALLEMEX.WebParts.UIControls
                 
                 try
                 {
-                    // If alField is null or the index is out of range, field keeps the value set
-                    // by the previous call.
+                    // If alField is null or the index is out of range, field is cleared and the
+                    // cell renders empty.
                     field = alField[colCount].Value;
                 }
                 catch
                 {
-
+                    field = null;
                 } 
             }
             else if (parameter.ToString() == "RowHeader")
