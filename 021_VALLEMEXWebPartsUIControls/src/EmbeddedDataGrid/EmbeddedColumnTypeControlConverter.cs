@@ -25,6 +25,7 @@ namespace VALLEMEX.WebParts.UIControls.EmbeddedDataGrid
                 case "URL":
                 case "HyperLink":
 
+                    if (value == null) value = string.Empty;
                     int index = value.ToString().LastIndexOf(',');
                     text.Margin = new Thickness(5, 0, 5, 0);
                     text.Text = ((index != -1) ? value.ToString().Substring(value.ToString().LastIndexOf(',') + 1).Trim() : string.Empty);
@@ -37,6 +38,7 @@ namespace VALLEMEX.WebParts.UIControls.EmbeddedDataGrid
                     return button;
                 case "MultiHyperLink":
 
+                    if (value == null) value = string.Empty;
                     ListBox _multiHyperlinkListBox = new ListBox();
                     StackPanel panel = new StackPanel();
                     // "Name;URL" entries separated by '|'. Here the buttons go into a ListBox, one
