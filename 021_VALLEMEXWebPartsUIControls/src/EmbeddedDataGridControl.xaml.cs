@@ -247,6 +247,8 @@ namespace VALLEMEX.WebParts.UIControls
                     DataMemberBinding = b,
                 });
             }
+            // Field columns from an earlier set-up are removed so they are not added twice.
+            while (DataGrid.Columns.Count > 1) DataGrid.Columns.RemoveAt(1);
 
             bool titleadded = false;
             foreach (var f in fields)
@@ -374,8 +376,8 @@ namespace VALLEMEX.WebParts.UIControls
                     var dict = new Dictionary<string, object>();
                     // The ",Link To Item" suffix is cut off again by ConvertToType, which keeps
                     // only "{web}/Lists/{list}/DispForm.aspx?ID={id}".
-                    dict.Add("LinkToList", ConvertToType("LinkButton", String.Format("{0}/Lists/{1}/DispForm.aspx?ID={2},Link To Item", _webUrl, _list, item.Attribute("ID").Value)));
-                    foreach (XElement f in _fields)
+                    dict.Add("LinkToList", ConvertToType("LinkButton", String.Format("{0}/Lists/{1}/DispForm.aspx?ID={2},Link To Item", _webUrl, CleanStringForURL(_list), item.Attribute("ID").Value)));
+                    foreach (XElement f in fields)
                     {
                         i++;
                         string fieldName = f.Attribute("Name").Value;
@@ -538,9 +540,9 @@ namespace VALLEMEX.WebParts.UIControls
                 case "LinkButton":
 
                     // val must hold a comma; everything from the last comma on is cut off before
-                    // encoding. With no comma LastIndexOf returns -1 and Remove throws
+                    // the Uri is built. With no comma LastIndexOf returns -1 and Remove throws
                     // ArgumentOutOfRangeException.
-                    return new Uri(CleanStringForURL(val.Remove(val.LastIndexOf(','))));
+                    return new Uri(val.Remove(val.LastIndexOf(',')));
             }
 
             return btn;
@@ -556,7 +558,7 @@ namespace VALLEMEX.WebParts.UIControls
             // was.
             if(_elements.Count() > 0)
             {
-            _filteredFields.AddRange(from f in _elements.Descendants("FieldRef") select f);
+            _filteredFields.AddRange(_fields);
 
             foreach (var id in filterIds)
             {
@@ -600,10 +602,10 @@ namespace VALLEMEX.WebParts.UIControls
             if (_filteredCollection.Count == 0) DataGrid.ItemsSource = null;
             else
             {
-                // The grid binds the raw XElements here, not the keyed row dictionaries that
-                // SetUpDataGrid builds.
-                if (!equal) DataGrid.ItemsSource = missingCollection;
-                else DataGrid.ItemsSource = _filteredCollection;
+                // The grid binds the keyed row dictionaries that SetUpDataGrid builds from the
+                // filtered items.
+                if (!equal) { _filteredElements.Clear(); _filteredElements.AddRange(missingCollection); SetUpDataGrid(_filteredFields, _filteredElements); }
+                else SetUpDataGridForFilter();
                 DataGrid.Visibility = Visibility.Visible;
                 if (DataGrid.Columns.Count > 1)
                 {
