@@ -57,8 +57,8 @@ namespace VALLEMEX.WebParts.UIControls
 
         public EmbeddedHtmlRichTextBox TextBox
         {
-            get { return _textBox; }
-            set { _textBox = value; }
+            get { return (EmbeddedHtmlRichTextBox)GetValue(TextBoxProperty); }
+            set { _textBox = value; SetValue(TextBoxProperty, value); }
         }
 
         /// <summary>
@@ -293,7 +293,7 @@ namespace VALLEMEX.WebParts.UIControls
                             }
                             // Empty elements produce no end tag, so pushing img or br would leave
                             // a style that is never popped.
-                            if (elementName != "img" && elementName != "br" && elementName != "content" && elementName != "xhtml")
+                            if (elementName != "img" && elementName != "br" && elementName != "content" && elementName != "xhtml" && !xr.IsEmptyElement)
                             {
                                 styles.Push(style);
                             }
@@ -313,15 +313,13 @@ namespace VALLEMEX.WebParts.UIControls
 
                                     break;
                                 case "div":
-                                    if (xr.ReadInnerXml() != String.Empty || xr.Value != String.Empty)
-                                    { CreateParagraph(style); }
+                                    CreateParagraph(style);
                                     break;
                                 case "li":
                                     CreateParagraph(style);
                                     break;
                                 case "p":
-                                    if (xr.ReadInnerXml() != String.Empty || xr.Value != String.Empty)
-                                    { CreateParagraph(style); }
+                                    CreateParagraph(style);
                                     break;
                                 case "ol":
                                     CreateParagraph(style);
