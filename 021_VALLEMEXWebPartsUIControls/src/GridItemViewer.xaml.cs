@@ -236,7 +236,7 @@ namespace VALLEMEX.WebParts.UIControls
                         dtc.ElementStyle.Setters.Add(new System.Windows.Setter(TextBlock.TextAlignmentProperty, System.Windows.TextAlignment.Left));
                         // The width grows with the header text. For example, a 6-character display
                         // name gives a text width of 46.
-                        dtc.ElementStyle.Setters.Add(new System.Windows.Setter(TextBlock.WidthProperty, _element.Attribute("DisplayName").Value.Length + 40));
+                        dtc.ElementStyle.Setters.Add(new System.Windows.Setter(TextBlock.WidthProperty, (double)(_element.Attribute("DisplayName").Value.Length + 40)));
                         dtc.ElementStyle.Setters.Add(new System.Windows.Setter(TextBlock.TextWrappingProperty, System.Windows.TextWrapping.Wrap));
                         dtc.Width = DataGridLength.SizeToHeader;
                     }
@@ -245,7 +245,7 @@ namespace VALLEMEX.WebParts.UIControls
                 }
 
                 count++;
-                if (count == columnCounter)
+                if (count > columnCounter)
                 {
                     break;
                 }
@@ -380,7 +380,7 @@ namespace VALLEMEX.WebParts.UIControls
                     {
                         listItem.Fields.Add(new KeyValuePair<string, ListItemDetailField>(coltype.Attribute("Name").Value, new ListItemDetailField()
                         {
-                            Value = row.Attribute(column).Value,
+                            Value = (string)row.Attribute(column) ?? string.Empty,
                             Type = newType,
                             Title = columnCounter.ToString()
                         }));
@@ -389,7 +389,7 @@ namespace VALLEMEX.WebParts.UIControls
                     {
                         listItem.Fields.Add(new KeyValuePair<string, ListItemDetailField>(coltype.Attribute("Name").Value, new ListItemDetailField()
                         {
-                            Value = row.Attribute(column).Value,
+                            Value = (string)row.Attribute(column) ?? string.Empty,
                             Type = newType,
                             Title = columnCounter.ToString()
                         }));
@@ -398,7 +398,7 @@ namespace VALLEMEX.WebParts.UIControls
                     {
                         listItem.Fields.Add(new KeyValuePair<string, ListItemDetailField>(coltype.Attribute("Name").Value, new ListItemDetailField()
                         {
-                            Value = row.Attribute(column).Value,
+                            Value = (string)row.Attribute(column) ?? string.Empty,
                             Type = newType,
                             Title = columnCounter.ToString()
                         }));
@@ -466,7 +466,7 @@ namespace VALLEMEX.WebParts.UIControls
 
                         if (notFound)
                         {
-                            var diffqry = from listItem in filteredCollection where listItem.Id == item.Id select listItem;
+                            var diffqry = from listItem in filteredCollection where listItem == item select listItem;
 
                             foreach (var res in diffqry)
                             {
