@@ -186,7 +186,7 @@ namespace VALLEMEX.UserControls.TabRecordViewerControl
                         linkButton.Content = textBlock;
 
                         if (commaIndex != -1)
-                        linkButton.NavigateUri = new Uri(field.Value.Remove(field.Value.LastIndexOf(',')));
+                        linkButton.NavigateUri = new Uri(field.Value.Remove(field.Value.LastIndexOf(',')), UriKind.RelativeOrAbsolute);
 
 
                         if (field.Value == string.Empty)
