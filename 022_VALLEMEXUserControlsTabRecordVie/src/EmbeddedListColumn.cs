@@ -100,6 +100,7 @@ namespace VALLEMEX.UserControls.TabRecordViewerControl
             MultiURLCol = col.MultiURLCol;
             Client = new SharepointClient(col.WebUrl);
             EmbeddedListColumnWidth = col.EmbeddedListColumnWidth;
+            _fieldTypes.AddRange(col.FieldTypes);
 
             if (RawData == null)
             {
