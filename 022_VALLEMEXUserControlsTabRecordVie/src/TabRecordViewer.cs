@@ -260,7 +260,7 @@ namespace VALLEMEX.UserControls.TabRecordViewerControl
 
                         // The field is keyed by the schema's DisplayName. Value is read from the
                         // record by the internal column name.
-                        listItemtemp.Fields.Add(new KeyValuePair<string, ListItemDetailField>(fieldRef.Attribute("DisplayName").Value, new ListItemDetailField { EmbeddedColumn = null, Value = item.Attribute(column).Value, Type = type, Header = header }));
+                        listItemtemp.Fields.Add(new KeyValuePair<string, ListItemDetailField>(fieldRef.Attribute("DisplayName").Value, new ListItemDetailField { EmbeddedColumn = null, Value = item.Attribute(column) != null ? item.Attribute(column).Value : string.Empty, Type = type, Header = header }));
                     }
                     else
                     {
