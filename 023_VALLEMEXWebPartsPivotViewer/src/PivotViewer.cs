@@ -28,9 +28,9 @@ namespace VALLEMEX.WebParts.PivotViewer
         void Pivot_LinkClicked(object sender, LinkEventArgs e)
         {
             Uri target = e.Link;
-            // LocalPath leaves out the query and fragment, so a link like "a.xml?v=2" still loads
-            // in place.
-            if (target.LocalPath.EndsWith(".xml", StringComparison.InvariantCultureIgnoreCase))
+            // LocalPath leaves out the query and fragment, so a link like "a.cxml?v=2" or
+            // "a.xml?v=2" still loads in place.
+            if (target.LocalPath.EndsWith(".cxml", StringComparison.InvariantCultureIgnoreCase) || target.LocalPath.EndsWith(".xml", StringComparison.InvariantCultureIgnoreCase))
             {
                 Pivot.LoadCollection(target.AbsoluteUri, String.Empty);
             }
