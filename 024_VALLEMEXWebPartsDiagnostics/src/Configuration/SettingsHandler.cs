@@ -83,6 +83,7 @@ namespace VALLEMEX.WebParts.Diagnostics.Configuration
             _properties = new ConfigurationPropertyCollection();
             _properties.Add(_applicationName);
             _properties.Add(_alternateConfigurationPath);
+            _properties.Add(new ConfigurationProperty("xmlns", typeof(string), null, ConfigurationPropertyOptions.None));
         }
 
         public SettingsHandler()
