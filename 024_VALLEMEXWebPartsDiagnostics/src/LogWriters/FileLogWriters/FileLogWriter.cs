@@ -19,9 +19,12 @@ namespace VALLEMEX.WebParts.Diagnostics.LogWriters.FileLogWriters
 		{
 			// Reuses the open writer when it can still write; otherwise the file is opened for
 			// append first.
-			if (this.CheckFile() || this.OpenFile())
+			lock (this._syncRoot)
 			{
-				this._writer.WriteLine(message);
+				if (this.CheckFile() || this.OpenFile())
+				{
+					this._writer.WriteLine(message);
+				}
 			}
 		}
 
@@ -111,6 +114,7 @@ namespace VALLEMEX.WebParts.Diagnostics.LogWriters.FileLogWriters
 			if (closed = this.CheckFile())
 			{
 				this._writer.Close();
+				this._writer = null;
 			}
 
 			return closed;
