@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml;
 
 namespace VALLEMEX.CoreSampling.Data.OpenXML.SpreadSheet.Elements
@@ -21,7 +22,7 @@ namespace VALLEMEX.CoreSampling.Data.OpenXML.SpreadSheet.Elements
 
         protected override void SaveContent(XmlWriter writer)
         {
-            writer.WriteAttributeString("defaultRowHeight", DefaultRowHeight.ToString());
+            writer.WriteAttributeString("defaultRowHeight", DefaultRowHeight.ToString(CultureInfo.InvariantCulture));
         }
     }
 }
