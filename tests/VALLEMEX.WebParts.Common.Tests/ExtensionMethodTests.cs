@@ -22,7 +22,7 @@ public class ExtensionMethodTests
         Assert.Null("#f00".ToColor());
         Assert.Null("a/b".ToColor());
         Assert.Null(((string)null).ToColor());
-        Assert.Throws<OverflowException>(() => "256,0,0".ToColor());
+        Assert.Null("256,0,0".ToColor());
     }
 
     [Fact]

@@ -81,20 +81,23 @@ namespace VALLEMEX.WebParts.ExtensionMethods
             if (rgb != null)
             {
                 // Four parts are read as alpha, red, green and blue in decimal. A part that is not
-                // a number or exceeds 255, such as "256,0,0", makes byte.Parse throw instead of
-                // returning null.
+                // a number or exceeds 255, such as "256,0,0", returns null.
+                byte p0, p1, p2, p3;
                 if (rgb.Length == 4)
-                    return System.Windows.Media.Color.FromArgb(
-                        byte.Parse(rgb[0]), 
-                        byte.Parse(rgb[1]), 
-                        byte.Parse(rgb[2]),
-                        byte.Parse(rgb[3]));
+                {
+                    if (!byte.TryParse(rgb[0], out p0) || !byte.TryParse(rgb[1], out p1) ||
+                        !byte.TryParse(rgb[2], out p2) || !byte.TryParse(rgb[3], out p3))
+                        return null;
+                    return System.Windows.Media.Color.FromArgb(p0, p1, p2, p3);
+                }
                 // Three parts give an opaque colour from red, green and blue.
                 if (rgb.Length == 3)
-                    return System.Windows.Media.Color.FromArgb(255,
-                        byte.Parse(rgb[0]), 
-                        byte.Parse(rgb[1]), 
-                        byte.Parse(rgb[2]));
+                {
+                    if (!byte.TryParse(rgb[0], out p0) || !byte.TryParse(rgb[1], out p1) ||
+                        !byte.TryParse(rgb[2], out p2))
+                        return null;
+                    return System.Windows.Media.Color.FromArgb(255, p0, p1, p2);
+                }
             }
 
 
