@@ -490,7 +490,7 @@ namespace VALLEMEX.WebParts.TaskLookAheadWebPart
                                             // category, and with a status other than
                                             // statusColumnCompleted. A completed item with a past
                                             // due date therefore shows only in the Completed row.
-                                            if (defDate < DateTime.Today && listItem.Attribute(LayoutRoot.categoryColumn).Value == displayRows[j - 1] && listItem.Attribute(LayoutRoot.statusColumn).Value != LayoutRoot.statusColumnCompleted)
+                                            if (defDate < DateTime.Today && (string)listItem.Attribute(LayoutRoot.categoryColumn) == displayRows[j - 1] && listItem.Attribute(LayoutRoot.statusColumn).Value != LayoutRoot.statusColumnCompleted)
                                             {
                                                 // Matches are taken in document order. Only the
                                                 // first maxTasksDisplayedPerPeriod become task
@@ -540,7 +540,7 @@ namespace VALLEMEX.WebParts.TaskLookAheadWebPart
                                         {
                                             // Without a status column, every past-due item in the
                                             // category counts as overdue, whatever its state.
-                                            if (defDate < DateTime.Today && listItem.Attribute(LayoutRoot.categoryColumn).Value == displayRows[j - 1])
+                                            if (defDate < DateTime.Today && (string)listItem.Attribute(LayoutRoot.categoryColumn) == displayRows[j - 1])
                                             {
                                                 if (tasksDisplayed < maxTasksDisplayedPerPeriod)
                                                 {
@@ -586,7 +586,7 @@ namespace VALLEMEX.WebParts.TaskLookAheadWebPart
                                             // status equals statusColumnCompleted in this category
                                             // appears here, whether its due date is past or
                                             // future.
-                                            if (listItem.Attribute(LayoutRoot.categoryColumn).Value == displayRows[j - 1] && listItem.Attribute(LayoutRoot.statusColumn).Value == LayoutRoot.statusColumnCompleted)
+                                            if ((string)listItem.Attribute(LayoutRoot.categoryColumn) == displayRows[j - 1] && listItem.Attribute(LayoutRoot.statusColumn).Value == LayoutRoot.statusColumnCompleted)
                                             {
                                                 // Completed cells count only with tasksDisplayed2.
                                                 if (tasksDisplayed2 < maxTasksDisplayedPerPeriod)
@@ -643,7 +643,7 @@ namespace VALLEMEX.WebParts.TaskLookAheadWebPart
                                             if (defDate >= DateTime.Today
                                                 && (colHeaders[i - 1] != OverdueCol && colHeaders[i - 1] != CompletedCol)
                                                 && DateTime.Parse(colHeaders[i - 1]) == DateTimeExtensions.StartOfWeek(defDate, DayOfWeek.Monday)
-                                                && listItem.Attribute(LayoutRoot.categoryColumn).Value == displayRows[j - 1]
+                                                && (string)listItem.Attribute(LayoutRoot.categoryColumn) == displayRows[j - 1]
                                                 && listItem.Attribute(LayoutRoot.statusColumn).Value != LayoutRoot.statusColumnCompleted)
                                             {
                                                 // Both counters advance together in week cells, so
@@ -694,7 +694,7 @@ namespace VALLEMEX.WebParts.TaskLookAheadWebPart
                                             if (defDate >= DateTime.Today
                                                 && (colHeaders[i - 1] != OverdueCol && colHeaders[i - 1] != CompletedCol)
                                                 && DateTime.Parse(colHeaders[i - 1]) == DateTimeExtensions.StartOfWeek(defDate, DayOfWeek.Monday)
-                                                && listItem.Attribute(LayoutRoot.categoryColumn).Value == displayRows[j - 1])
+                                                && (string)listItem.Attribute(LayoutRoot.categoryColumn) == displayRows[j - 1])
                                             {
                                                 if (tasksDisplayed < maxTasksDisplayedPerPeriod && tasksDisplayed2 < maxTasksDisplayedPerPeriod)
                                                 {

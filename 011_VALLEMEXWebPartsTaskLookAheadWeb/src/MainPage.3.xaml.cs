@@ -389,9 +389,10 @@ namespace VALLEMEX.WebParts.TaskLookAheadWebPart
                         {
                             // Only items whose category attribute value equals this column's
                             // category are listed here. Items with an empty value fall into the ""
-                            // column. Every item must carry the category attribute and a due date
-                            // that DateTime.Parse accepts, or the method throws.
-                            foreach (var item in data.Where(c => c.Attribute(LayoutRoot.categoryColumn).Value == disCat[i-1]))
+                            // column, and items without the attribute into the null one. Every
+                            // item must carry a due date that DateTime.Parse accepts, or the method
+                            // throws.
+                            foreach (var item in data.Where(c => (string)c.Attribute(LayoutRoot.categoryColumn) == disCat[i-1]))
                             {
                                 //due date for the column
                                 DateTime iDueDate = DateTime.Parse(item.Attribute(LayoutRoot.dueDateColumn).Value);
