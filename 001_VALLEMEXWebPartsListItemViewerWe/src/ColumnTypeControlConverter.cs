@@ -35,17 +35,17 @@ namespace VALLEMEX.WebParts.ListItemViewerWebPart
                     return text;
                 case ListItemDetailFieldType.HyperLink:
                     {
-                        // The value is "target, label" split at the last comma, so "A,B, Home"
-                        // links to "A,B" with the text "Home". Without a comma the link has no
+                        // The value is "target, label" split at the first comma, so "A, B, Home"
+                        // links to "A" with the text "B, Home". Without a comma the link has no
                         // text and no target.
-                        var hypLeftof = listItemDetailField.Value.LastIndexOf(',');
+                        var hypLeftof = listItemDetailField.Value.IndexOf(',');
                         text.TextWrapping = TextWrapping.Wrap;
-                        text.Text = hypLeftof != -1 ? listItemDetailField.Value.Substring(listItemDetailField.Value.LastIndexOf(',') + 1).Trim() : string.Empty;
+                        text.Text = hypLeftof != -1 ? listItemDetailField.Value.Substring(hypLeftof + 1).Trim() : string.Empty;
                         HyperlinkButton link = new HyperlinkButton();
                         link.TargetName = "_blank";
                         link.Content = text;
                         if (hypLeftof != -1)
-                            link.NavigateUri = new Uri(listItemDetailField.Value.Remove(listItemDetailField.Value.LastIndexOf(',')));
+                            link.NavigateUri = new Uri(listItemDetailField.Value.Remove(hypLeftof), UriKind.RelativeOrAbsolute);
                         return link;
                     }
                 case ListItemDetailFieldType.MultiHyperLink:

@@ -88,14 +88,14 @@ namespace VALLEMEX.WebParts.TreeListWebPart
                     RowDefinition rowDef = new RowDefinition() { Height=GridLength.Auto};
                     if (!string.IsNullOrEmpty(field.Value) && parameter.ToString() != "RowHeader" && parameter.ToString() != "MultiChoice" && parameter.ToString() != "LookUpMulti" && parameter.ToString() != "ID" && parameter.ToString() != "Attachments")
                     {
-                        int index = field.Value.LastIndexOf(',');
-                        textBlock.Text = index != -1 ? field.Value.Substring(field.Value.LastIndexOf(',') + 1).Trim() : string.Empty;
+                        int index = field.Value.IndexOf(',');
+                        textBlock.Text = index != -1 ? field.Value.Substring(index + 1).Trim() : string.Empty;
                         HyperlinkButton hyperlink = new HyperlinkButton();
                         hyperlink.BorderThickness = new Thickness(0);
                         hyperlink.TargetName = "_blank";
                         hyperlink.Content = textBlock.Text;
                         if (index != -1)
-                            hyperlink.NavigateUri = new Uri(field.Value.Remove(field.Value.LastIndexOf(',')));
+                            hyperlink.NavigateUri = new Uri(field.Value.Remove(index), UriKind.RelativeOrAbsolute);
                         hyperlink.VerticalAlignment = VerticalAlignment.Center;
                         hyperlink.VerticalContentAlignment = VerticalAlignment.Center;
                         return hyperlink;

@@ -71,7 +71,7 @@ namespace VALLEMEX.WebParts.TreeListWebPart
                     hl2.TargetName = "_blank";
                     hl2.Content = tbLink.Text;
                     if (index != -1)
-                        hl2.NavigateUri = new Uri(value.ToString().Remove(index));
+                        hl2.NavigateUri = new Uri(value.ToString().Remove(index), UriKind.RelativeOrAbsolute);
 
 
                     return hl2;

@@ -873,8 +873,8 @@ namespace VALLEMEX.WebParts.TreeListWebPart
 
             StackPanel sp = new StackPanel();
             sp.Orientation = Orientation.Horizontal;
-            // Parts are separated by '|'. A part with a comma is "url,text", and only the text
-            // before any second comma is shown. A part without one is "text;url"; parts with no
+            // Parts are separated by '|'. A part with a comma is "url,text", and the text keeps
+            // any further commas. A part without one is "text;url"; parts with no
             // ';' are skipped.
             foreach (string s1 in s.Split('|'))
             {
@@ -882,7 +882,7 @@ namespace VALLEMEX.WebParts.TreeListWebPart
                 {
                     if (s1.Contains(','))
                     {
-                        string[] s2 = s1.Split(',');
+                        string[] s2 = s1.Split(new[] { ',' }, 2);
                         if (s2.Length > 0)
                         {
                             // Image URLs are shown as a 60x60 button painted with the image, not

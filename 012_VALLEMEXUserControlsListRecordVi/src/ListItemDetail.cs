@@ -153,7 +153,7 @@ namespace VALLEMEX.UserControls.ListRecordViewerControl
     {
         /// <summary>
         /// Must not be null for the Text, HyperLink, MultiHyperLink, MultiChoice,
-        /// TaxonomyFieldTypeMulti and Html kinds, because the converter calls Trim, LastIndexOf or
+        /// TaxonomyFieldTypeMulti and Html kinds, because the converter calls Trim, IndexOf or
         /// Split on it.
         /// </summary>
         public string Value { get; set; }
@@ -236,13 +236,13 @@ namespace VALLEMEX.UserControls.ListRecordViewerControl
                     return textBlock;
 
                 case ListItemDetailFieldType.HyperLink:
-                    int _hyperlink_index = _itemDetailField.Value.LastIndexOf(',');
+                    int _hyperlink_index = _itemDetailField.Value.IndexOf(',');
                     textBlock.TextWrapping = TextWrapping.Wrap;
-                    textBlock.Text = (_hyperlink_index != -1) ? (_itemDetailField.Value.Substring(_itemDetailField.Value.LastIndexOf(',') + 1)).Trim() : string.Empty;
+                    textBlock.Text = (_hyperlink_index != -1) ? (_itemDetailField.Value.Substring(_hyperlink_index + 1)).Trim() : string.Empty;
                     HyperlinkButton _hyperlink = new HyperlinkButton();
                     _hyperlink.TargetName = "_blank";
                     _hyperlink.Content = textBlock;
-                    if (_hyperlink_index != -1) _hyperlink.NavigateUri = new Uri(_itemDetailField.Value.Remove(_itemDetailField.Value.LastIndexOf(',')));
+                    if (_hyperlink_index != -1) _hyperlink.NavigateUri = new Uri(_itemDetailField.Value.Remove(_hyperlink_index), UriKind.RelativeOrAbsolute);
                     return _hyperlink;
 
                 case ListItemDetailFieldType.MultiHyperLink:

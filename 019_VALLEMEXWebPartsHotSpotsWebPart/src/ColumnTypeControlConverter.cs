@@ -29,16 +29,16 @@ public class ColumnTypeControlConverter : IValueConverter
                 case ListItemDetailFieldType.Text:
                     defaultTextBlock.TextWrapping = System.Windows.TextWrapping.Wrap;
                     // Value must be non-null here and in every case below, because Trim,
-                    // LastIndexOf and Split throw on null.
+                    // IndexOf and Split throw on null.
                     defaultTextBlock.Text = field.Value.Trim();
                     return defaultTextBlock;
 
                 case ListItemDetailFieldType.HyperLink:
 
-                    int commaPosition = field.Value.LastIndexOf(',');
+                    int commaPosition = field.Value.IndexOf(',');
 
                     defaultTextBlock.TextWrapping = System.Windows.TextWrapping.Wrap;
-                    defaultTextBlock.Text = commaPosition != -1 ? field.Value.Substring(field.Value.LastIndexOf(',') + 1).Trim() : String.Empty;
+                    defaultTextBlock.Text = commaPosition != -1 ? field.Value.Substring(commaPosition + 1).Trim() : String.Empty;
                     
                     HyperlinkButton defaultHyperLinkButton = new HyperlinkButton();
                     // Opens the link in a new browser window.
@@ -46,7 +46,7 @@ public class ColumnTypeControlConverter : IValueConverter
                     defaultHyperLinkButton.Content = defaultTextBlock;
            
                     // if uri exists navigate
-                    if (commaPosition != -1) defaultHyperLinkButton.NavigateUri = new Uri(field.Value.Remove(field.Value.LastIndexOf(',')));
+                    if (commaPosition != -1) defaultHyperLinkButton.NavigateUri = new Uri(field.Value.Remove(commaPosition), UriKind.RelativeOrAbsolute);
                     return defaultHyperLinkButton;
 
                 case ListItemDetailFieldType.MultiHyperLink:

@@ -86,15 +86,15 @@ namespace VALLEMEX.WebParts.UIControls
                 case ListItemDetailFieldType.HyperLink:
                     if (!string.IsNullOrEmpty(field.Value) && parameter.ToString() != "RowHeader" && parameter.ToString() != "MultiChoice" && parameter.ToString() != "LookUpMulti")
                     {
-                        int index = field.Value.LastIndexOf(',');
+                        int index = field.Value.IndexOf(',');
                         text.Margin = new Thickness(5, 0, 5, 0);
-                        text.Text = (index != -1 ? field.Value.Substring(field.Value.LastIndexOf(',') + 1).Trim() : string.Empty);
+                        text.Text = (index != -1 ? field.Value.Substring(index + 1).Trim() : string.Empty);
                         HyperlinkButton button = new HyperlinkButton();
                         button.BorderThickness = new Thickness(0);
                         button.TargetName = "_blank";
                         button.Content = text.Text;
-                        // Uri(string) accepts only absolute addresses; a relative one throws.
-                        if (index != -1) button.NavigateUri = new Uri(field.Value.Remove(field.Value.LastIndexOf(',')));
+                        // RelativeOrAbsolute accepts both absolute and relative addresses.
+                        if (index != -1) button.NavigateUri = new Uri(field.Value.Remove(index), UriKind.RelativeOrAbsolute);
 
                         return button;
                     }

@@ -174,19 +174,19 @@ namespace VALLEMEX.UserControls.TabRecordViewerControl
                     
                     else if (field.Type == ListItemDetailFieldType.HyperLink)
                     {
-                        // The value is "address, label": text after the last comma is the label
+                        // The value is "address, label": text after the first comma is the label
                         // and the part before it is the link. "U, Home" shows "Home" and navigates
                         // to "U".
-                        int commaIndex = field.Value.LastIndexOf(',');
+                        int commaIndex = field.Value.IndexOf(',');
                         textBlock.TextWrapping = TextWrapping.Wrap;
-                        textBlock.Text = commaIndex != -1 ? field.Value.Substring(field.Value.LastIndexOf(',') + 1).Trim() : string.Empty;
+                        textBlock.Text = commaIndex != -1 ? field.Value.Substring(commaIndex + 1).Trim() : string.Empty;
                     
                         HyperlinkButton linkButton = new HyperlinkButton();
                         linkButton.TargetName = "_blank";
                         linkButton.Content = textBlock;
 
                         if (commaIndex != -1)
-                        linkButton.NavigateUri = new Uri(field.Value.Remove(field.Value.LastIndexOf(',')), UriKind.RelativeOrAbsolute);
+                        linkButton.NavigateUri = new Uri(field.Value.Remove(commaIndex), UriKind.RelativeOrAbsolute);
 
 
                         if (field.Value == string.Empty)

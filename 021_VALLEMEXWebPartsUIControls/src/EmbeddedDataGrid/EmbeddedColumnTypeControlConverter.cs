@@ -26,14 +26,14 @@ namespace VALLEMEX.WebParts.UIControls.EmbeddedDataGrid
                 case "HyperLink":
 
                     if (value == null) value = string.Empty;
-                    int index = value.ToString().LastIndexOf(',');
+                    int index = value.ToString().IndexOf(',');
                     text.Margin = new Thickness(5, 0, 5, 0);
-                    text.Text = ((index != -1) ? value.ToString().Substring(value.ToString().LastIndexOf(',') + 1).Trim() : string.Empty);
+                    text.Text = ((index != -1) ? value.ToString().Substring(index + 1).Trim() : string.Empty);
                     HyperlinkButton button = new HyperlinkButton();
                     button.BorderThickness = new Thickness(0);
                     button.TargetName = "_blank";
                     button.Content = text.Text;
-                    if (index != -1) button.NavigateUri = new Uri(value.ToString().Remove(value.ToString().LastIndexOf(',')));
+                    if (index != -1) button.NavigateUri = new Uri(value.ToString().Remove(index), UriKind.RelativeOrAbsolute);
 
                     return button;
                 case "MultiHyperLink":
