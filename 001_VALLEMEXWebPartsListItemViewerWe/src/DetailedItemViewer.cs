@@ -152,13 +152,13 @@ namespace VALLEMEX.WebParts.ListItemViewerWebPart
                     if (LayoutRoot.MultiUrlColumns.Contains(column))
                         valueType = ListItemDetailFieldType.MultiHyperLink;
 
-                    // Fields are keyed by display name, and the item must carry an attribute for
-                    // every column.
+                    // Fields are keyed by display name, and a column the item lacks gets an
+                    // empty value.
                     listItem.Fields.Add(new KeyValuePair<string, ListItemDetailField>(
                                     field.Attribute("DisplayName").Value, 
                                     new ListItemDetailField()
                                         { 
-                                            Value = item.Attribute(column).Value,
+                                            Value = (string)item.Attribute(column) ?? string.Empty,
                                             Type = valueType
                                         }));
                 }

@@ -293,7 +293,7 @@ namespace VALLEMEX.UserControls.ListRecordViewerControl
                                                                            new ListItemDetailField()
                                                                            { 
                                                                              EmbeddedColumn = null, 
-                                                                             Value = item.Attribute(column).Value, 
+                                                                             Value = (string)item.Attribute(column) ?? string.Empty, 
                                                                              Type = type
                                                                            }));
           // An embedded list whose FieldPlace names this column is added right after the column's

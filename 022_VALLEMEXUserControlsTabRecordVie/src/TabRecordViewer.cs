@@ -203,7 +203,7 @@ namespace VALLEMEX.UserControls.TabRecordViewerControl
                 if (txttemp.ActualWidth > _viewerWidth / 2 + _viewerWidth / 100 * 10 - _viewerWidth / 100 * 2)
                 {
                     txttemp.Text = txttemp.Text.Substring(0, (int)(_viewerWidth / 2 + _viewerWidth / 100 * 10 - _viewerWidth / 100 * 2) / 8);
-                    listItemtemp.ToolTipText = item.Attribute(firstItem.Attribute("Name").Value).Value;
+                    listItemtemp.ToolTipText = (item.Attribute(firstItem.Attribute("Name").Value) ?? item.Attribute(firstItem.Attribute("DisplayName").Value)).Value;
                     listItemtemp.ToolTipVisibility = "Visible";
                 }
                 else
