@@ -198,7 +198,7 @@ namespace VALLEMEX.WebParts.TreeListWebPart
                         }
                         else
                         {
-                            col.ElementStyle.Setters.Add(new Setter(FrameworkElement.WidthProperty, value.Attribute("DisplayName").Value.Length + 36));
+                            col.ElementStyle.Setters.Add(new Setter(FrameworkElement.WidthProperty, (double)(value.Attribute("DisplayName").Value.Length + 36)));
                             col.Width = DataGridLength.SizeToHeader;
                         }
                     }
@@ -225,7 +225,7 @@ namespace VALLEMEX.WebParts.TreeListWebPart
                         }
                         else
                         {
-                            col.ElementStyle.Setters.Add(new Setter(FrameworkElement.WidthProperty, value.Attribute("DisplayName").Value.Length + 36));
+                            col.ElementStyle.Setters.Add(new Setter(FrameworkElement.WidthProperty, (double)(value.Attribute("DisplayName").Value.Length + 36)));
                             col.Width = DataGridLength.SizeToHeader;
                         }
                     }
@@ -245,7 +245,7 @@ namespace VALLEMEX.WebParts.TreeListWebPart
                         {
                             // Multi-link columns share the spare width among columnCounter - 1
                             // columns.
-                            col.Width = new DataGridLength(value.Attribute("DisplayName").Value.Length + 36 + unusedspace / (columnCounter - 1));
+                            col.Width = new DataGridLength(value.Attribute("DisplayName").Value.Length + 36 + unusedspace / Math.Max(columnCounter - 1, 1));
                             tempWidth += col.Width.Value;
                         }
                         else
@@ -349,7 +349,7 @@ namespace VALLEMEX.WebParts.TreeListWebPart
                         }
                         else
                         {
-                            col.ElementStyle.Setters.Add(new Setter(FrameworkElement.WidthProperty, value.Attribute("DisplayName").Value.Length + 36));
+                            col.ElementStyle.Setters.Add(new Setter(FrameworkElement.WidthProperty, (double)(value.Attribute("DisplayName").Value.Length + 36)));
                             col.Width = DataGridLength.SizeToHeader;
                         }
                     }
@@ -470,15 +470,15 @@ namespace VALLEMEX.WebParts.TreeListWebPart
                     innerCounter++;
                     if (type.Attribute("Type").Value == "Note")
                     {
-                        li.Fields.Add(new KeyValuePair<string, ListItemDetailField>(type.Attribute("Name").Value, new ListItemDetailField { Value = item.Attribute(column).Value, Type = typeName, Title = columnCounter.ToString() }));
+                        li.Fields.Add(new KeyValuePair<string, ListItemDetailField>(type.Attribute("Name").Value, new ListItemDetailField { Value = (string)item.Attribute(column) ?? string.Empty, Type = typeName, Title = columnCounter.ToString() }));
                     }
                     else if (type.Attribute("Type").Value == "URL")
                     {
-                        li.Fields.Add(new KeyValuePair<string, ListItemDetailField>(type.Attribute("Name").Value, new ListItemDetailField { Value = item.Attribute(column).Value, Type = typeName, Title = columnCounter.ToString() }));
+                        li.Fields.Add(new KeyValuePair<string, ListItemDetailField>(type.Attribute("Name").Value, new ListItemDetailField { Value = (string)item.Attribute(column) ?? string.Empty, Type = typeName, Title = columnCounter.ToString() }));
                     }
                     else
                     {
-                        li.Fields.Add(new KeyValuePair<string, ListItemDetailField>(type.Attribute("Name").Value, new ListItemDetailField { Value = item.Attribute(column).Value, Type = typeName, Title = columnCounter.ToString() }));
+                        li.Fields.Add(new KeyValuePair<string, ListItemDetailField>(type.Attribute("Name").Value, new ListItemDetailField { Value = (string)item.Attribute(column) ?? string.Empty, Type = typeName, Title = columnCounter.ToString() }));
                     }
 
                     usedspace += type.Attribute("DisplayName").Value.Length;

@@ -352,7 +352,8 @@ namespace VALLEMEX.WebParts.TreeListWebPart
                             if (elementName != "img" &&
                                 elementName != "br" &&
                                 elementName != "content" &&                                
-                                elementName != "xhtml")
+                                elementName != "xhtml" &&
+                                !xmlTextReader.IsEmptyElement)
                             {
                                 // Each pushed style is popped at an EndElement, so the top of the
                                 // stack always belongs to the innermost open element.
