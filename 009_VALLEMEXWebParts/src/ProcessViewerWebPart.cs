@@ -698,7 +698,7 @@ namespace VALLEMEX.WebParts
             }
         }
         /// <summary>
-        /// TryParse leaves 0 on failure, so non-numeric text reports the 0.05 minimum rather than
+        /// The stored invariant form is tried before the current culture; non-numeric text reports
         /// the numeric message. The range is 0.05 to 4 inclusive.
         /// </summary>
         private void IsMapStartingZoomLevelValid(StringBuilder PropertiesInitializedExceptionBuilder)
@@ -708,7 +708,11 @@ namespace VALLEMEX.WebParts
                 try
                 {
                     double doubleValue = 0;
-                    double.TryParse(MapZoomLevel, NumberStyles.Any, CultureInfo.CurrentCulture, out doubleValue);
+                    if (!double.TryParse(MapZoomLevel, NumberStyles.Float, CultureInfo.InvariantCulture, out doubleValue)
+                        && !double.TryParse(MapZoomLevel, NumberStyles.Any, CultureInfo.CurrentCulture, out doubleValue))
+                    {
+                        throw new FormatException();
+                    }
 
                     if (doubleValue < .05)
                     {
@@ -718,9 +722,8 @@ namespace VALLEMEX.WebParts
                     {
                         PropertiesInitializedExceptionBuilder.Append("<br><strong>Process Navigator Starting Zoom Level must be less than or equal to 4</strong>");
                     }
-                    // Rewrites the stored value in invariant culture even when it is out of range
-                    // or unparsed. For example "1,5" under a comma-decimal culture becomes "1.5",
-                    // and "abc" becomes "0".
+                    // Rewrites the stored value in invariant culture even when it is out of range.
+                    // For example "1,5" under a comma-decimal culture becomes "1.5".
                     MapZoomLevel = String.Format(CultureInfo.InvariantCulture, "{0}", doubleValue);
                 }
                 catch
