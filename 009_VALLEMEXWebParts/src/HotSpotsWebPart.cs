@@ -2171,9 +2171,9 @@ namespace VALLEMEX.WebParts
                                 string[] regionChars = regionCharStri.Split(':');
                                 if (regionChars.Length == 3)
                                 {
-                                    if (IsValidUrl("https:" + regionChars[1] + regionChars[2].Substring(regionChars[2].IndexOf("/"))))
+                                    if (IsValidUrl("https:" + regionChars[1] + regionChars[2].Substring((regionChars[2] + "/").IndexOf("/"))))
                                     {
-                                        regionColorChars.Append("https:" + regionChars[1] + regionChars[2].Substring(regionChars[2].IndexOf("/")));
+                                        regionColorChars.Append("https:" + regionChars[1] + regionChars[2].Substring((regionChars[2] + "/").IndexOf("/")));
                                         regionColorChars.Append(";");
                                     }
                                     else
