@@ -32,6 +32,8 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
         /// </summary>
         private StackPanel _selectedHotSpot;
 
+        private FrameworkElement _keyRoot;
+
         private List<StackPanel> _hotSpots;
 
         /// <summary>
@@ -534,8 +536,12 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
                 this.TransformCanvas.Children.Add(hotSpotImage);
             }
             hotSpotImage.Tag = resultSet.First();
+            hotSpotImage.MouseLeftButtonDown -= new MouseButtonEventHandler(this.clusterImg_MouseLeftButtonDown);
             hotSpotImage.MouseLeftButtonDown += new MouseButtonEventHandler(this.clusterImg_MouseLeftButtonDown);
             hotSpotImage.Cursor = Cursors.Hand;
+            hotSpotImage.MouseEnter -= new MouseEventHandler(this.HotSpot_MouseEnterShowFlyOut);
+            hotSpotImage.MouseMove -= new MouseEventHandler(this.HotSpot_MouseMoveShowFlyOut);
+            hotSpotImage.MouseLeave -= new MouseEventHandler(this.HotSpot_MouseLeaveHideFlyOut);
             hotSpotImage.MouseEnter += new MouseEventHandler(this.HotSpot_MouseEnterShowFlyOut);
             hotSpotImage.MouseMove += new MouseEventHandler(this.HotSpot_MouseMoveShowFlyOut);
             hotSpotImage.MouseLeave += new MouseEventHandler(this.HotSpot_MouseLeaveHideFlyOut);
@@ -571,7 +577,9 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
                     this.TransformCanvas.Children.Add(hotSpotImage);
                 }
                 hotSpotImage.Tag = row;
+                hotSpotImage.MouseLeftButtonDown -= new MouseButtonEventHandler(this.clusterImg_MouseLeftButtonDown);
                 hotSpotImage.MouseLeftButtonDown += new MouseButtonEventHandler(this.clusterImg_MouseLeftButtonDown);
+                this.HandleHotSpotMouseFlyout(row, hotSpotImage, false);
                 this.HandleHotSpotMouseFlyout(row, hotSpotImage, true);
                 //set position of image.
                 Canvas.SetLeft(hotSpotImage, p.X);
@@ -1456,6 +1464,7 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
             FrameworkElement rootForKeyBoardEvent = hotSpot as FrameworkElement;
             while (rootForKeyBoardEvent != null) { if (rootForKeyBoardEvent.Parent == null) break; rootForKeyBoardEvent = rootForKeyBoardEvent.Parent as FrameworkElement; }
             rootForKeyBoardEvent.KeyDown += new KeyEventHandler(TransformCanvas_KeyPressStopRegionResize);
+            this._keyRoot = rootForKeyBoardEvent;
         }
 
         private void TransformCanvas_MouseLeftButtonDownDrawbleRegionSetOrigin(object sender, MouseButtonEventArgs e)
@@ -1491,6 +1500,7 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
             Border hotSpotDrawableRegion = this._selectedHotSpot.Children[0] as Border;
             this.TransformCanvas.MouseMove -= new MouseEventHandler(this.TransformCanvas_MouseMoveResizeDrawableRegion);
             this.TransformCanvas.MouseLeftButtonDown -= new MouseButtonEventHandler(this.TransformCanvas_MouseResizeRegionSetWidthHeight);
+            this._keyRoot.KeyDown -= new KeyEventHandler(TransformCanvas_KeyPressStopRegionResize);
             this.AddEventHandlers();
             ((FrameworkElement)this._selectedHotSpot).MouseLeftButtonDown += new MouseButtonEventHandler(HotSpotDrawableRegion_MouseLeftButtonDown);
             XElement rowData = XElement.Parse(Convert.ToString(((FrameworkElement)this._selectedHotSpot).Tag));
@@ -1529,6 +1539,7 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
             {
                 hotSpotDrawableRegion.Points.Add(new Point(e.GetPosition(this.TransformCanvas).X, e.GetPosition(this.TransformCanvas).Y));
                 this.TransformCanvas.MouseLeftButtonDown -= TransformCanvas_MouseLeftButtonDownAddPoint;
+                this._keyRoot.KeyDown -= new KeyEventHandler(TransformCanvas_KeyPressStopRegionResize);
                 this.AddEventHandlers();
                 ((FrameworkElement)this._selectedHotSpot).MouseLeftButtonDown += new MouseButtonEventHandler(HotSpotDrawableRegion_MouseLeftButtonDown);
                 this.TransformCanvas.MouseMove -= TransformCanvas_MouseMoveResizeDrawableRegion;
@@ -1579,6 +1590,8 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
             // Escape drops the half-drawn shape and rebuilds from the Tag, which still holds the
             // last saved row, so the stored shape comes back.
             this._selectedHotSpot.Children.RemoveAt(0);
+            ((FrameworkElement)sender).KeyDown -= new KeyEventHandler(TransformCanvas_KeyPressStopRegionResize);
+            this.TransformCanvas.MouseLeftButtonDown -= TransformCanvas_MouseLeftButtonDownDrawbleRegionSetOrigin;
             this.TransformCanvas.MouseMove -= TransformCanvas_MouseMoveResizeDrawableRegion;
             this.TransformCanvas.MouseMove -= TransformCanvas_MouseMoveResizeDrawablePolygonRegion;
             this.TransformCanvas.MouseLeftButtonDown -= TransformCanvas_MouseLeftButtonDownAddPoint;
@@ -1662,6 +1675,7 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
             FrameworkElement rootForKeyBoardEvent = hotSpot as FrameworkElement;
             while (rootForKeyBoardEvent != null) { if (rootForKeyBoardEvent.Parent == null) break; rootForKeyBoardEvent = rootForKeyBoardEvent.Parent as FrameworkElement; }
             rootForKeyBoardEvent.KeyDown += new KeyEventHandler(TransformCanvas_KeyPressStopLineResize);
+            this._keyRoot = rootForKeyBoardEvent;
         }
         private void TransformCanvas_MouseLeftButtonDownDrawbleLineSetOrigin(object sender, MouseButtonEventArgs e)
         {
@@ -1692,6 +1706,7 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
             {
                 hotSpotDrawableRegion.Points.Add(new Point(e.GetPosition(this.TransformCanvas).X, e.GetPosition(this.TransformCanvas).Y));
                 this.TransformCanvas.MouseLeftButtonDown -= TransformCanvas_MouseLeftButtonDownAddLinePoint;
+                this._keyRoot.KeyDown -= new KeyEventHandler(TransformCanvas_KeyPressStopLineResize);
                 this.AddEventHandlers();
                 ((FrameworkElement)this._selectedHotSpot).MouseLeftButtonDown += new MouseButtonEventHandler(HotSpotDrawableLine_MouseLeftButtonDown);
                 this.TransformCanvas.MouseMove -= TransformCanvas_MouseMoveResizeDrawableLine;
@@ -1723,6 +1738,8 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
             e.Handled = true;
             if (this._selectedHotSpot == null) return;
             this._selectedHotSpot.Children.RemoveAt(0);
+            ((FrameworkElement)sender).KeyDown -= new KeyEventHandler(TransformCanvas_KeyPressStopLineResize);
+            this.TransformCanvas.MouseLeftButtonDown -= TransformCanvas_MouseLeftButtonDownDrawbleLineSetOrigin;
             this.TransformCanvas.MouseLeftButtonDown -= TransformCanvas_MouseLeftButtonDownAddLinePoint;
             this.TransformCanvas.MouseMove -= TransformCanvas_MouseMoveResizeDrawableLine;
             this.AddEventHandlers();
@@ -1859,7 +1876,8 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
                 zoomValue = this.txtZoom.Text.Substring(0, this.txtZoom.Text.Length - 1);
             else
                 zoomValue = this.txtZoom.Text;
-            if ((Convert.ToDouble(zoomValue) / 100) >= this._minimum && (Convert.ToDouble(zoomValue) / 100) <= this._maximum)
+            double parsedZoom;
+            if (double.TryParse(zoomValue, out parsedZoom) && (Convert.ToDouble(zoomValue) / 100) >= this._minimum && (Convert.ToDouble(zoomValue) / 100) <= this._maximum)
             {
                 this.currentZoomLevel = Convert.ToDouble(zoomValue) / 100;
                 Zoom(new Point(ActualWidth / 2, ActualHeight / 2), Convert.ToDouble(zoomValue) / 100);
