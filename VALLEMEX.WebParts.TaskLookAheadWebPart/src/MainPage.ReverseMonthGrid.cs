@@ -170,13 +170,12 @@ namespace VALLEMEX.WebParts.TaskLookAheadWebPart
                 // Header column i shows disCat[i - 1], because column 0 is the row-label column.
                 for (int i = 1; i < totalColumns; i++)
                 {
-                    Border hborder2 = new Border();
+                    Border hborder = new Border();
                     // The negative margins pull each cell one pixel over its neighbours above,
                     // left and below, so adjoining outlines overlap instead of sitting side by
                     // side.
-                    hborder2.Margin = new Thickness(-1, -1, 0, -1);
-                    hborder2.Style = this.Resources["HeaderCellBorderStyle"] as Style;
-                    Border hborder = hborder2 as Border;
+                    hborder.Margin = new Thickness(-1, -1, 0, -1);
+                    hborder.Style = this.Resources["HeaderCellBorderStyle"] as Style;
                     hborder.SetValue(Grid.RowProperty, 0);
                     hborder.SetValue(Grid.ColumnProperty, i);
                     StackPanel sp = new StackPanel() { VerticalAlignment=VerticalAlignment.Center};
@@ -256,10 +255,9 @@ namespace VALLEMEX.WebParts.TaskLookAheadWebPart
                         int pendingCats = 0, completedCats = 0;
                         Boolean MoreReachedPending = false;
 
-                        Border border2 = new Border();
-                        border2.Margin = new Thickness(-1, -1, 0, -1);
-                        border2.Style = this.Resources[innerStyle] as Style;
-                        Border border = border2 as Border;
+                        Border border = new Border();
+                        border.Margin = new Thickness(-1, -1, 0, -1);
+                        border.Style = this.Resources[innerStyle] as Style;
                         border.SetValue(Grid.RowProperty, j + 1);
                         border.SetValue(Grid.ColumnProperty, i);
                         StackPanel sp = new StackPanel();
@@ -656,10 +654,9 @@ namespace VALLEMEX.WebParts.TaskLookAheadWebPart
                         int pendingCats = 0, completedCats = 0;
                         Boolean MoreReachedPending = false;
 
-                        Border border2 = new Border();
-                        border2.Margin = new Thickness(-1, -1, 0, -1);
-                        border2.Style = this.Resources[innerStyle] as Style;
-                        Border border = border2 as Border;
+                        Border border = new Border();
+                        border.Margin = new Thickness(-1, -1, 0, -1);
+                        border.Style = this.Resources[innerStyle] as Style;
                         border.SetValue(Grid.RowProperty, j + 1);
                         border.SetValue(Grid.ColumnProperty, i);
                         StackPanel sp = new StackPanel();

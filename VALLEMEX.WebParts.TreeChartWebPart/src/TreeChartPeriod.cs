@@ -135,19 +135,19 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
             {
                 do 
                 {
-                    periodStart = periodStart.AddDays((double)TreeChartPeriod._days)
+                    periodStart = periodStart.AddDays(TreeChartPeriod._days)
                         .AddMonths(TreeChartPeriod._months);
                 }
                 while (periodStart <= dateTime);
 
-                periodStart = periodStart.AddDays((double)(TreeChartPeriod._days * -1.0))
+                periodStart = periodStart.AddDays(TreeChartPeriod._days * -1.0)
                     .AddMonths(TreeChartPeriod._months * -1);
             }
             else
             {
                 do
                 {
-                    periodStart = periodStart.AddDays((double)(TreeChartPeriod._days * -1.0))
+                    periodStart = periodStart.AddDays(TreeChartPeriod._days * -1.0)
                             .AddMonths(TreeChartPeriod._months * -1);
                 }
                 while (periodStart >= dateTime);
@@ -182,7 +182,7 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
         internal DateTime GetPreviousPeriod()
         {
             DateTime dt = new DateTime(TreeChartPeriod.StartDate.Ticks);
-            return dt.AddDays((double)(_days * -1)).AddMonths(_months * -1);
+            return dt.AddDays(_days * -1).AddMonths(_months * -1);
         }
 
         internal static bool IsPriorToStartDate(string xValue)
