@@ -489,9 +489,9 @@ namespace VALLEMEX.WebParts.FilterWebPart
             {
                 foreach (FilterItem filterItem in filterSet.Values)
                 {
-                    // Multi-value cells are split on commas and matched by part, so "Red" matches an item whose
-                    // cell reads "Red, Blue". The empty value needs exact equality because every
-                    // string contains "".
+                    // Multi-value cells are split on commas and matched by part, so "Red" matches
+                    // an item whose cell reads "Red, Blue" but not one reading "Dark Red". The
+                    // empty value matches only an empty cell.
                     var filteredItems = from t in items
                                         where  (String.IsNullOrEmpty(filterItem.Name) ? t.Attribute(filterView).Value == filterItem.Name : t.Attribute(filterView).Value.Split(',').Select(v => v.TrimStart(' ')).Contains(filterItem.Name))
                                         select t;

@@ -21,9 +21,9 @@ namespace VALLEMEX.WebParts.TreeListWebPart
         ListItemDetailField field;
         /// <summary>
         /// Returns a string for text kinds, a control for link, note and edit-icon kinds, and null
-        /// when the parameter names a different column kind than the field's type. The instance field
-        /// colCount and the static GridItemViewer.lastCount carry over between calls,
-        /// so results depend on call order.
+        /// when the parameter names a different column kind than the field's type. The instance
+        /// field colCount and the static GridItemViewer.lastCount carry over between calls, so
+        /// results depend on call order.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {

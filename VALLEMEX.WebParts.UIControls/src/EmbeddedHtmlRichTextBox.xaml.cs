@@ -291,8 +291,8 @@ namespace VALLEMEX.WebParts.UIControls
 
 
                             }
-                            // Empty elements produce no end tag, so pushing img or br would leave
-                            // a style that is never popped.
+                            // Empty elements such as img, br or <hr/> produce no end tag, so no
+                            // style is pushed for them.
                             if (elementName != "img" && elementName != "br" && elementName != "content" && elementName != "xhtml" && !xr.IsEmptyElement)
                             {
                                 styles.Push(style);

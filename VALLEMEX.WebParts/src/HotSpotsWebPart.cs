@@ -1825,7 +1825,8 @@ namespace VALLEMEX.WebParts
         }
 
         /// <summary>
-        /// Parses a number already stored in the invariant culture, or one entered in the current culture.
+        /// Parses a number already stored in the invariant culture, or one entered in the current
+        /// culture.
         /// </summary>
         private static bool TryParseNumber(string value, out double result)
         {
