@@ -87,11 +87,11 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                             if (_xField.Contains('.'))
                             {
                                 string[] dotArray = _xField.Split('.');
-                                xAxisValue = string.Format(ci.NumberFormat, "{0:#,#.################}", double.Parse(item.Attribute(FormatSharePointListName(dotArray[0]) + "." + dotArray[1]).Value, NumberStyles.Any));
+                                xAxisValue = string.Format(ci.NumberFormat, "{0:#,0.################}", double.Parse(item.Attribute(FormatSharePointListName(dotArray[0]) + "." + dotArray[1]).Value, NumberStyles.Any));
                             }
                             else
                             {
-                                xAxisValue = string.Format(ci.NumberFormat, "{0:#,#.################}", double.Parse(item.Attribute(_xField).Value, NumberStyles.Any));
+                                xAxisValue = string.Format(ci.NumberFormat, "{0:#,0.################}", double.Parse(item.Attribute(_xField).Value, NumberStyles.Any));
                             }
 
                             break;

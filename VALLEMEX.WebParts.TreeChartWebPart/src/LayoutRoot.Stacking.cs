@@ -61,102 +61,111 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
             // 1 Jan 1900, means no lower or upper bound.
             IEnumerable<XElement> records = chartItems.Descendants("Item").Where(JoinIncludeItem).Where(p =>
             {
-                switch (xFieldType)
+                // A record whose X value is missing or does not parse is left out, as in the
+                // loop below, instead of ending the enumeration.
+                try
                 {
-                    case "DateTime":
-                        DateTime xDate;
-                        // A dotted field name is list-qualified. The part before the dot goes
-                        // through FormatSharePointListName to build the attribute name. The
-                        // undotted branches repeat the same bound tests on the plain name.
-                        if (TreeChartPeriod.StartDate != new DateTime(1900, 1, 1) && myPeriod.EndDate == new DateTime(1900, 1, 1) && _xField.Contains('.'))
-                        {
-                            var xFieldParts = _xField.Split('.');
-                            xDate = DateTime.Parse(p.Attribute(FormatSharePointListName(xFieldParts[0]) + "." + xFieldParts[1]).Value);
+                    switch (xFieldType)
+                    {
+                        case "DateTime":
+                            DateTime xDate;
+                            // A dotted field name is list-qualified. The part before the dot goes
+                            // through FormatSharePointListName to build the attribute name. The
+                            // undotted branches repeat the same bound tests on the plain name.
+                            if (TreeChartPeriod.StartDate != new DateTime(1900, 1, 1) && myPeriod.EndDate == new DateTime(1900, 1, 1) && _xField.Contains('.'))
+                            {
+                                var xFieldParts = _xField.Split('.');
+                                xDate = DateTime.Parse(p.Attribute(FormatSharePointListName(xFieldParts[0]) + "." + xFieldParts[1]).Value);
 
-                            return (TreeChartPeriod.StartDate < xDate);
-                        }
-                        else if (TreeChartPeriod.StartDate == new DateTime(1900, 1, 1) && myPeriod.EndDate != new DateTime(1900, 1, 1) && _xField.Contains('.'))
-                        {
-                            var xFieldParts = _xField.Split('.');
-                            xDate = DateTime.Parse(p.Attribute(FormatSharePointListName(xFieldParts[0]) + "." + xFieldParts[1]).Value);
+                                return (TreeChartPeriod.StartDate < xDate);
+                            }
+                            else if (TreeChartPeriod.StartDate == new DateTime(1900, 1, 1) && myPeriod.EndDate != new DateTime(1900, 1, 1) && _xField.Contains('.'))
+                            {
+                                var xFieldParts = _xField.Split('.');
+                                xDate = DateTime.Parse(p.Attribute(FormatSharePointListName(xFieldParts[0]) + "." + xFieldParts[1]).Value);
 
-                            return (myPeriod.EndDate > xDate);
-                        }
-                        else if (TreeChartPeriod.StartDate != new DateTime(1900, 1, 1) && myPeriod.EndDate != new DateTime(1900, 1, 1) && _xField.Contains('.'))
-                        {
-                            var xFieldParts = _xField.Split('.');
-                            xDate = DateTime.Parse(p.Attribute(FormatSharePointListName(xFieldParts[0]) + "." + xFieldParts[1]).Value);
+                                return (myPeriod.EndDate > xDate);
+                            }
+                            else if (TreeChartPeriod.StartDate != new DateTime(1900, 1, 1) && myPeriod.EndDate != new DateTime(1900, 1, 1) && _xField.Contains('.'))
+                            {
+                                var xFieldParts = _xField.Split('.');
+                                xDate = DateTime.Parse(p.Attribute(FormatSharePointListName(xFieldParts[0]) + "." + xFieldParts[1]).Value);
 
-                            return (TreeChartPeriod.StartDate < xDate && myPeriod.EndDate > xDate);
-                        }
-                        else if (TreeChartPeriod.StartDate != new DateTime(1900, 1, 1) && myPeriod.EndDate == new DateTime(1900, 1, 1))
-                        {
-                            xDate = DateTime.Parse(p.Attribute(_xField).Value);
-                            return (TreeChartPeriod.StartDate < xDate);
-                        }
-                        else if (TreeChartPeriod.StartDate == new DateTime(1900, 1, 1) && myPeriod.EndDate != new DateTime(1900, 1, 1))
-                        {
-                            xDate = DateTime.Parse(p.Attribute(_xField).Value);
-                            return (myPeriod.EndDate > xDate);
-                        }
-                        else if (TreeChartPeriod.StartDate != new DateTime(1900, 1, 1) && myPeriod.EndDate != new DateTime(1900, 1, 1))
-                        {
-                            xDate = DateTime.Parse(p.Attribute(_xField).Value);
+                                return (TreeChartPeriod.StartDate < xDate && myPeriod.EndDate > xDate);
+                            }
+                            else if (TreeChartPeriod.StartDate != new DateTime(1900, 1, 1) && myPeriod.EndDate == new DateTime(1900, 1, 1))
+                            {
+                                xDate = DateTime.Parse(p.Attribute(_xField).Value);
+                                return (TreeChartPeriod.StartDate < xDate);
+                            }
+                            else if (TreeChartPeriod.StartDate == new DateTime(1900, 1, 1) && myPeriod.EndDate != new DateTime(1900, 1, 1))
+                            {
+                                xDate = DateTime.Parse(p.Attribute(_xField).Value);
+                                return (myPeriod.EndDate > xDate);
+                            }
+                            else if (TreeChartPeriod.StartDate != new DateTime(1900, 1, 1) && myPeriod.EndDate != new DateTime(1900, 1, 1))
+                            {
+                                xDate = DateTime.Parse(p.Attribute(_xField).Value);
 
-                            return (TreeChartPeriod.StartDate < xDate && myPeriod.EndDate > xDate);
-                        }
-                        else
-                        {
+                                return (TreeChartPeriod.StartDate < xDate && myPeriod.EndDate > xDate);
+                            }
+                            else
+                            {
+                                return true;
+                            }
+                        case "Number":
+                            double tXValue = 0;
+                            // Number X values are bounded exclusively by YStartValue and YEndValue. A
+                            // 0 means no bound, so a bound of exactly zero cannot be set.
+                            if (TreeChartPeriod.YStartValue != 0 && TreeChartPeriod.YEndValue == 0 && _xField.Contains('.'))
+                            {
+                                var xFieldParts = _xField.Split('.');
+                                tXValue = Double.Parse(p.Attribute(FormatSharePointListName(xFieldParts[0]) + "." + xFieldParts[1]).Value, NumberStyles.Number);
+
+                                return (TreeChartPeriod.YStartValue < tXValue);
+                            }
+                            else if (TreeChartPeriod.YStartValue == 0 && TreeChartPeriod.YEndValue != 0 && _xField.Contains('.'))
+                            {
+                                var xFieldParts = _xField.Split('.');
+                                tXValue = Double.Parse(p.Attribute(FormatSharePointListName(xFieldParts[0]) + "." + xFieldParts[1]).Value, NumberStyles.Number);
+
+                                return (TreeChartPeriod.YEndValue > tXValue);
+                            }
+                            else if (TreeChartPeriod.YStartValue != 0 && TreeChartPeriod.YEndValue != 0 && _xField.Contains('.'))
+                            {
+                                var xFieldParts = _xField.Split('.');
+                                tXValue = Double.Parse(p.Attribute(FormatSharePointListName(xFieldParts[0]) + "." + xFieldParts[1]).Value, NumberStyles.Number);
+
+                                return (TreeChartPeriod.YStartValue < tXValue && TreeChartPeriod.YEndValue > tXValue);
+                            }
+                            else if (TreeChartPeriod.YStartValue != 0 && TreeChartPeriod.YEndValue == 0)
+                            {
+                                tXValue = Double.Parse(p.Attribute(_xField).Value, NumberStyles.Number);
+                                return (TreeChartPeriod.YStartValue < tXValue);
+                            }
+                            else if (TreeChartPeriod.YStartValue == 0 && TreeChartPeriod.YEndValue != 0)
+                            {
+                                tXValue = Double.Parse(p.Attribute(_xField).Value, NumberStyles.Number);
+
+                                return (TreeChartPeriod.YEndValue > tXValue);
+                            }
+                            else if (TreeChartPeriod.YStartValue != 0 && TreeChartPeriod.YEndValue != 0)
+                            {
+                                tXValue = Double.Parse(p.Attribute(_xField).Value, NumberStyles.Number);
+
+                                return (TreeChartPeriod.YStartValue < tXValue && TreeChartPeriod.YEndValue > tXValue);
+                            }
+                            else
+                            {
+                                return true;
+                            }
+                        default:
                             return true;
-                        }
-                    case "Number":
-                        double tXValue = 0;
-                        // Number X values are bounded exclusively by YStartValue and YEndValue. A
-                        // 0 means no bound, so a bound of exactly zero cannot be set.
-                        if (TreeChartPeriod.YStartValue != 0 && TreeChartPeriod.YEndValue == 0 && _xField.Contains('.'))
-                        {
-                            var xFieldParts = _xField.Split('.');
-                            tXValue = Double.Parse(p.Attribute(FormatSharePointListName(xFieldParts[0]) + "." + xFieldParts[1]).Value, NumberStyles.Number);
-
-                            return (TreeChartPeriod.YStartValue < tXValue);
-                        }
-                        else if (TreeChartPeriod.YStartValue == 0 && TreeChartPeriod.YEndValue != 0 && _xField.Contains('.'))
-                        {
-                            var xFieldParts = _xField.Split('.');
-                            tXValue = Double.Parse(p.Attribute(FormatSharePointListName(xFieldParts[0]) + "." + xFieldParts[1]).Value, NumberStyles.Number);
-
-                            return (TreeChartPeriod.YEndValue > tXValue);
-                        }
-                        else if (TreeChartPeriod.YStartValue != 0 && TreeChartPeriod.YEndValue != 0 && _xField.Contains('.'))
-                        {
-                            var xFieldParts = _xField.Split('.');
-                            tXValue = Double.Parse(p.Attribute(FormatSharePointListName(xFieldParts[0]) + "." + xFieldParts[1]).Value, NumberStyles.Number);
-
-                            return (TreeChartPeriod.YStartValue < tXValue && TreeChartPeriod.YEndValue > tXValue);
-                        }
-                        else if (TreeChartPeriod.YStartValue != 0 && TreeChartPeriod.YEndValue == 0)
-                        {
-                            tXValue = Double.Parse(p.Attribute(_xField).Value, NumberStyles.Number);
-                            return (TreeChartPeriod.YStartValue < tXValue);
-                        }
-                        else if (TreeChartPeriod.YStartValue == 0 && TreeChartPeriod.YEndValue != 0)
-                        {
-                            tXValue = Double.Parse(p.Attribute(_xField).Value, NumberStyles.Number);
-
-                            return (TreeChartPeriod.YEndValue > tXValue);
-                        }
-                        else if (TreeChartPeriod.YStartValue != 0 && TreeChartPeriod.YEndValue != 0)
-                        {
-                            tXValue = Double.Parse(p.Attribute(_xField).Value, NumberStyles.Number);
-
-                            return (TreeChartPeriod.YStartValue < tXValue && TreeChartPeriod.YEndValue > tXValue);
-                        }
-                        else
-                        {
-                            return true;
-                        }
-                    default:
-                        return true;
+                    }
+                }
+                catch
+                {
+                    return false;
                 }
             });
 
@@ -217,14 +226,13 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                             {
                                 var xFieldParts = _xField.Split('.');
                                 // With this pattern 1234.5 becomes "1,234.5" under an en-US
-                                // culture, with up to 16 decimals and no trailing zeros. A value
-                                // of 0 formats to an empty string, so that record is dropped by
-                                // the IsNullOrEmpty check below.
-                                xValue = String.Format(ci.NumberFormat, "{0:#,#.################}", Double.Parse(record.Attribute(FormatSharePointListName(xFieldParts[0]) + "." + xFieldParts[1]).Value, NumberStyles.Any));
+                                // culture, with up to 16 decimals and no trailing zeros, and 0
+                                // becomes "0".
+                                xValue = String.Format(ci.NumberFormat, "{0:#,0.################}", Double.Parse(record.Attribute(FormatSharePointListName(xFieldParts[0]) + "." + xFieldParts[1]).Value, NumberStyles.Any));
                             }
                             else
                             {
-                                xValue = String.Format(ci.NumberFormat, "{0:#,#.################}", Double.Parse(record.Attribute(_xField).Value, NumberStyles.Any));
+                                xValue = String.Format(ci.NumberFormat, "{0:#,0.################}", Double.Parse(record.Attribute(_xField).Value, NumberStyles.Any));
                             }
 
                             break;
@@ -299,10 +307,10 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
             // gaps with carried totals.
             if (showEmptyValues == true && accumulate == false)
             {
-                if (xFieldType == "DateTime")
+                // With no record aggregated there are no keys to fill between.
+                if (xFieldType == "DateTime" && stackedData.Count > 0)
                 {
                     
-                    // Needs at least one key: if no record was aggregated, xKeys[0] throws.
                     var xKeyscollection = stackedData.Keys.OrderBy(a=>a);
                     var xKeys = xKeyscollection.ToArray();
                     DateTime startDate = new DateTime();
@@ -421,7 +429,7 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
             }
             if (accumulate)
             {
-                if (xFieldType == "DateTime")
+                if (xFieldType == "DateTime" && stackedData.Count > 0)
                 {
                     
                     var xKeycollection = stackedData.Keys.OrderBy(a=>a);
@@ -475,35 +483,37 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                             }
                         }
                     }
-                    // After the totals, the edges are filled by stepping myPeriod.Months, whatever
-                    // the IntervalType. Periods before the first key get zeros, since nothing has
-                    // accumulated yet.
-                    DateTime startDate = myPeriod.GetPreviousPeriod().AddMonths(myPeriod.Months);
-                    int prev1 = ((12 * (Convert.ToDateTime(xKeys[0]).Year - myPeriod.GetPreviousPeriod().Year)) + Convert.ToDateTime(xKeys[0]).Month) - myPeriod.GetPreviousPeriod().Month;
+                    // After the totals, the edges are filled by stepping one period: days for a
+                    // day interval, months otherwise. Periods before the first key get zeros,
+                    // since nothing has accumulated yet.
+                    bool days = myPeriod.IntervalType == IntervalTypes.Days;
+                    int step = days ? Convert.ToInt32(myPeriod.Days) : myPeriod.Months;
+                    DateTime startDate = myPeriod.GetPreviousPeriod().AddDays(myPeriod.Days).AddMonths(myPeriod.Months);
+                    int prev1 = days ? (Convert.ToDateTime(xKeys[0]) - myPeriod.GetPreviousPeriod()).Days : ((12 * (Convert.ToDateTime(xKeys[0]).Year - myPeriod.GetPreviousPeriod().Year)) + Convert.ToDateTime(xKeys[0]).Month) - myPeriod.GetPreviousPeriod().Month;
                     if (myPeriod.GetPreviousPeriod() != new DateTime(1899, 12, 01) && prev1 > 1)
                     {
-                        for (int j = 1; j < prev1; j = j + Convert.ToInt32(myPeriod.Months))
+                        for (int j = 1; j < prev1; j = j + step)
                         {
 
                             if (!stackedData.ContainsKey(startDate.ToString(DATE_FORMAT_STRING)))
                                 stackedData.Add(startDate.ToString(DATE_FORMAT_STRING), emDict);
-                            startDate = startDate.AddMonths(myPeriod.Months);
+                            startDate = startDate.AddDays(myPeriod.Days).AddMonths(myPeriod.Months);
                         }
                     }
 
 
                     // Periods after the last key reuse the last row, which carries the final total
                     // on toward myPeriod.EndDate.
-                    startDate = Convert.ToDateTime(xKeys[xKeys.Length - 1]).AddMonths(myPeriod.Months);
-                    int diff1 = (12 * (myPeriod.EndDate.Year - Convert.ToDateTime(xKeys[xKeys.Length - 1]).Year)) + myPeriod.EndDate.Month - Convert.ToDateTime(xKeys[xKeys.Length - 1]).Month;
+                    startDate = Convert.ToDateTime(xKeys[xKeys.Length - 1]).AddDays(myPeriod.Days).AddMonths(myPeriod.Months);
+                    int diff1 = days ? (myPeriod.EndDate - Convert.ToDateTime(xKeys[xKeys.Length - 1])).Days : (12 * (myPeriod.EndDate.Year - Convert.ToDateTime(xKeys[xKeys.Length - 1]).Year)) + myPeriod.EndDate.Month - Convert.ToDateTime(xKeys[xKeys.Length - 1]).Month;
                     if (myPeriod.EndDate != new DateTime(1990, 01, 01) && diff1 > 1)
                     {
-                        for (int j = 1; j < diff1; j = j + Convert.ToInt32(myPeriod.Months))
+                        for (int j = 1; j < diff1; j = j + step)
                         {
 
                             if (!stackedData.ContainsKey(startDate.ToString(DATE_FORMAT_STRING)))
                                 stackedData.Add(startDate.ToString(DATE_FORMAT_STRING), stackedData[xKeys[xKeys.Length - 1]]);
-                            startDate = startDate.AddMonths(myPeriod.Months);
+                            startDate = startDate.AddDays(myPeriod.Days).AddMonths(myPeriod.Months);
                         }
                     }
                 }
@@ -557,8 +567,12 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                 SetAxisInterval(aY1, allValues1);
 
                 // Only the primary pass adds the X axis and sets its title.
-                chart.AxesX.Add(aX);
-                chart.AxesY.Add(aY1);
+                // A secondary field drawn on the primary axis passes here too, so each axis is
+                // added once.
+                if (!chart.AxesX.Contains(aX))
+                    chart.AxesX.Add(aX);
+                if (!chart.AxesY.Contains(aY1))
+                    chart.AxesY.Add(aY1);
                 aY1.AxisType = AxisTypes.Primary;
                 if (!String.IsNullOrEmpty(xAxisLabel) && seriesType != SeriesType.Pie && chart.AxesX.Count > 0)
                     aX.Title = xAxisLabel;

@@ -30,15 +30,16 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
         private void UpdateChart()
         {
             #region Clearing Chart
-            // Series are cleared first so that repeated calls do not add to earlier results. Only
-            // the first Y axis is removed per call, and any exception from that removal is ignored
-            // so clearing always continues.
+            // Series and axes are cleared first so that repeated calls do not add to earlier
+            // results. Any exception from removing the axes is ignored so clearing always
+            // continues.
             if (chart.Series.Count > 0)
                 chart.Series.Clear();
             try
             {
                 if (chart.AxesY.Count >= 1)
-                    chart.AxesY.RemoveAt(0);
+                    chart.AxesY.Clear();
+                chart.AxesX.Clear();
             }
             catch
             {
@@ -770,13 +771,14 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                         {
                             i.Bevel = false;
                         }
-                        // aY2 is added for each secondary series. The first grid of aY1 is hidden
-                        // so only one set of grid lines is drawn.
+                        // aY2 is added with the first secondary series. The first grid of aY1 is
+                        // hidden so only one set of grid lines is drawn.
                         if (showSecondaryAxis)
                         {
                             i.AxisYType = AxisTypes.Secondary;
                             aY2.AxisType = AxisTypes.Secondary;
-                            chart.AxesY.Add(aY2);
+                            if (!chart.AxesY.Contains(aY2))
+                                chart.AxesY.Add(aY2);
                             if (aY1.Grids.Count > 0)
                                 aY1.Grids[0].Visibility = Visibility.Collapsed;
                         }
@@ -788,7 +790,8 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                             aY3.AxisType = AxisTypes.Primary;
                             if (!string.IsNullOrEmpty(yAxisFormat))
                                 aY3.ValueFormatString = yAxisFormat.Replace(';', ',');
-                            chart.AxesY.Add(aY3);
+                            if (!chart.AxesY.Contains(aY3))
+                                chart.AxesY.Add(aY3);
                         }
                         #region Rendering Style
                         // Without a secondary axis, a single matching Column or Bar secondary is
@@ -977,7 +980,7 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                         // last point is never drawn on the right edge of the plot.
                         if (lastKey == DateTime.MinValue)
                         {
-                            if (chart.Series[0].DataPoints.Count > 0)
+                            if (chart.Series.Count > 0 && chart.Series[0].DataPoints.Count > 0)
                             {
 
                                 // A last point after EndDate pushes the maximum one interval past
@@ -1042,8 +1045,9 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                             }
                             else
                             {
-                                // If the first series has no points, the maximum is EndDate plus
-                                // one interval, in days or in months according to IntervalType.
+                                // If there is no series or the first has no points, the
+                                // maximum is EndDate plus one interval, in days or in months
+                                // according to IntervalType.
                                 if (myPeriod.IntervalType == IntervalTypes.Days)
                                     aX.AxisMaximum = myPeriod.EndDate.AddDays(myPeriod.Interval);
                                 else
@@ -1167,6 +1171,9 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                         int count = 0;
                         foreach (DataSeries d in chart.Series)
                         {
+                            // The untagged placeholder series has no legend entry.
+                            if (d.Name == "defaultBlankS")
+                                continue;
                             WrapPanel wrap1 = new WrapPanel() { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Center, Margin = new Thickness(6) };
                             d.ShowInLegend = false;
                             // A checkbox is added only when there is more than one series.

@@ -313,8 +313,8 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
 
         protected override void ProcessPublisherEvent(string s)
         {
-            // Points are cleared before the message is parsed, so every message empties the chart,
-            // including the two kinds ignored below.
+            // Point selections are cleared before the message is parsed, so every message,
+            // including the two kinds ignored below, deselects the chart's points.
             if (chart.Series.Count > 0)
                 ClearDataPoints();
 

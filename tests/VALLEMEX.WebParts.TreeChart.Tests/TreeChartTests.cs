@@ -58,6 +58,10 @@ namespace VALLEMEX.WebParts.TreeChart.Tests
             string average = Tree(Start(new[] { "XField=Region", "YAggregation=Average", "XSortOrder=LowToHigh", "YAxisFlyOutFormat=#,##0.0", "MaxLabelLength=3" }));
             Assert.Equal(new[] { "South=616.666666666667 East=625 North=800" }, Series(average));
             Assert.Contains("ToolTipText=\"South (616.7)\" Color= XValue=1 AxisXLabel=\"Sou...\"", average);
+
+            // A numeric X value of 0 is a category of its own.
+            Assert.Equal(new[] { "45=1 210=1 8=1 0=1 120=1" },
+                Series(Tree(Start(new[] { "List=Locations", "ListView=Image Map", "XField=Headcount", "YField=X", "YAggregation=Count" }))));
         }
 
         [Fact]
@@ -78,6 +82,11 @@ namespace VALLEMEX.WebParts.TreeChart.Tests
             // A zero step once looped forever; it now keeps the one-month period.
             Assert.Equal(new[] { "Jan 2026=2000 Feb 2026=1450 Mar 2026=0 Apr 2026=1100 May 2026=950 Jun 2026=0" },
                 Series(Tree(Start(new[] { "XField=SaleDate", "XAxisDatePeriod=DAY;0;2026-01-01;2026-06-30", "XAxisDateFormat=MMM yyyy", "ShowEmptyValues=true" }))));
+
+            // Two fields and no sale in the period: the legend lists the fields, not the placeholder.
+            string empty = Tree(Start(new[] { "XField=SaleDate", "YField=Amount;Units", "XAxisDatePeriod=MONTH;1;2026-07-01;2026-12-31" }));
+            Assert.Contains("TextBlock Text=\"No Data Available\"", empty);
+            Assert.Contains("CheckBox IsChecked=True Tag=\"Units+Primary\"", empty);
         }
 
         [Fact]
@@ -87,6 +96,18 @@ namespace VALLEMEX.WebParts.TreeChart.Tests
             string tree = Tree(Start(new[] { "XField=SaleDate", "YField=Channel", "YAggregation=Count", "Stacked=true", "XAxisDatePeriod=MONTH;1;2026-01-01", "XAxisDateFormat=MMM", "ChartDisplayMode=View2D" }));
             Assert.Equal(new[] { "Online=1 Online=1 Online=2 Online=0", "Store=1 Store=1 Store=0 Store=2" }, Series(tree));
             Assert.Contains("XValue=2026-05-01 AxisXLabel=\"May\"", tree);
+
+            // Running totals by fortnight: zeros before the first sale, the last total carried to the end.
+            string fortnights = Tree(Start(new[] { "XField=SaleDate", "YField=Channel", "YAggregation=Count", "Stacked=true", "YAccumulate=true", "XAxisDatePeriod=DAY;14;2025-09-01;2026-08-31", "ChartDisplayMode=View2D" }));
+            Assert.Contains("ToolTipText=\"Online (0)\" Color= XValue=2025-12-22", fortnights);
+            Assert.Contains("ToolTipText=\"Online (4)\" Color= XValue=2026-08-17", fortnights);
+
+            // A period with no sale shows the text, with empty values shown or with running totals.
+            foreach (string option in new[] { "ShowEmptyValues=true", "YAccumulate=true" })
+                Assert.Contains("TextBlock Text=\"No Data Available\"", Tree(Start(new[] { "XField=SaleDate", "YField=Channel", "YAggregation=Count", "Stacked=true", option, "XAxisDatePeriod=MONTH;1;2026-07-01;2026-12-31" })));
+
+            // A task with no completed date is left out; the completed one is counted.
+            Assert.Equal(new[] { "Completed=1" }, Series(Tree(Start(new[] { "List=Tasks", "ListView=Dashboard", "XField=Completed Date", "YField=Status", "YAggregation=Count", "Stacked=true", "XAxisDatePeriod=MONTH;1;2026-01-01" }))));
         }
 
         [Fact]
@@ -143,6 +164,8 @@ namespace VALLEMEX.WebParts.TreeChart.Tests
             string filtered = Tree(printed);
             Assert.Equal(new[] { "North=1200 South=1200", "North=12 South=12" }, Series(filtered));
             Assert.Contains("DataSeries RenderAs=Line Tag=\"Units\" AxisYType=Secondary Enabled=False", filtered);
+            // The redraw lays the axes out afresh: the primary ones, then the secondary.
+            Assert.True(filtered.IndexOf("AxisType=Secondary", StringComparison.Ordinal) > filtered.LastIndexOf("AxisType=Primary", StringComparison.Ordinal), filtered);
         }
     }
 }

@@ -287,10 +287,9 @@ namespace VALLEMEX.WebParts.Common
             {
                 case "Number":
                     decimal d = new decimal();
-                    // A failed parse leaves d at 0. The "#,#." custom format renders 0 as an empty
-                    // string, so zero and unparseable numbers both display as blank.
+                    // A failed parse leaves d at 0, so an unparseable number displays as 0.
                     decimal.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out d);
-                    return string.Format("{0:#,#.################}", double.Parse(d.ToString(), NumberStyles.Any));
+                    return string.Format("{0:#,0.################}", double.Parse(d.ToString(), NumberStyles.Any));
 
                 case "Currency":
                     d = new decimal();
@@ -367,7 +366,7 @@ namespace VALLEMEX.WebParts.Common
                     // "1,234.5". A count such as "2" gives "1,234.50". The default "0" rounds to a
                     // whole number.
                     if (decimalPos == "Automatic")
-                        decimalFormat = "{0:#,#.################}";
+                        decimalFormat = "{0:#,0.################}";
                     else
                         decimalFormat = "{0:N" + decimalPos + "}";
 
@@ -393,9 +392,8 @@ namespace VALLEMEX.WebParts.Common
 
                     if (decimalPos == "Automatic")
                     {
-                        // The number is formatted and then parsed again. Zero formats to an empty
-                        // string, so a zero percentage displays as blank rather than 0.
-                        string valueStr = string.Format("{0:#,#.################}", double.Parse(d.ToString(), NumberStyles.Any));
+                        // The number is formatted and then parsed again.
+                        string valueStr = string.Format("{0:#,0.################}", double.Parse(d.ToString(), NumberStyles.Any));
                         decimalFormat = "{0:P}";
                         if (string.IsNullOrEmpty(valueStr))
                             return string.Empty;
