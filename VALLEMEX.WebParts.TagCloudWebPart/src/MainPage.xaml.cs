@@ -354,9 +354,9 @@ namespace VALLEMEX.WebParts.TagCloudWebPart
             // This is the sum of all tag counts. An item split into several words or choices adds
             // to it once per piece.
             this.iTotalTags = _cloudTagItemsDisctinct.Sum(item => item.Count);
-            // Max throws on an empty sequence, so at least one tag must survive grouping and
-            // filtering. Every group has a count of at least 1, so iMaxHits is at least 1 here.
-            this.iMaxHits = _cloudTagItemsDisctinct.Max(item => item.Count);
+            // Every group has a count of at least 1, so iMaxHits is at least 1 when any tag
+            // survives grouping and filtering, and 0 when none does.
+            this.iMaxHits = _cloudTagItemsDisctinct.Select(item => item.Count).DefaultIfEmpty().Max();
 
             FillTags();
         }

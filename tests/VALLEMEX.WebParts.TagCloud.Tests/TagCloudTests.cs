@@ -40,6 +40,10 @@ namespace VALLEMEX.WebParts.TagCloud.Tests
                 Tags(Run(new[] { "TagCloudName=Summary", "IndividualWord=true", "ExcludeWords=and|cut" })));
             Assert.Equal(new[] { "costs 21 00FFFF", "fuel 9 0040FF", "time 5 0000FF" },
                 Tags(Run(new[] { "TagCloudName=Summary", "IndividualWord=true", "IncludeWords=fuel|COSTS|time" })));
+            // No word included: an empty cloud, not an error.
+            string none = Run(new[] { "TagCloudName=Summary", "IndividualWord=true", "IncludeWords=nothing" });
+            Assert.DoesNotContain("web part error", none);
+            Assert.Empty(Tags(none));
         }
 
         [Fact]
