@@ -126,10 +126,15 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
 
         /// <summary>
         /// Called again after each region or line edit to restore the pan handlers that the redraw
-        /// sequences detach.
+        /// sequences detach. Each handler is detached first, so none is attached twice.
         /// </summary>
         private void AddEventHandlers()
         {
+            this.TransformCanvas.MouseLeftButtonDown -= TransformCanvas_MouseLeftButtonDownPan;
+            this.TransformCanvas.MouseLeftButtonDown -= LayoutRoot_MouseLeftButtonDown;
+            this.TransformCanvas.MouseLeftButtonUp -= TransformCanvas_MouseLeftButtonUpPan;
+            this.TransformCanvas.MouseWheel -= TransformCanvas_MouseWheel;
+            this.LayoutRoot.MouseMove -= LayoutRoot_MouseMove;
             this.TransformCanvas.MouseLeftButtonDown += TransformCanvas_MouseLeftButtonDownPan;
             this.TransformCanvas.MouseLeftButtonDown += LayoutRoot_MouseLeftButtonDown;
             this.TransformCanvas.MouseLeftButtonUp += TransformCanvas_MouseLeftButtonUpPan;

@@ -604,8 +604,14 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
         /// </summary>
         void GeocodeService_GeocodeCompleted(object sender, GeocodeCompletedEventArgs e)
         {
-            // With no result the counter is not advanced, so the same row is requested again.
-            if (e.Result != null)
+            // A failed lookup is taken as no match, and the next row is looked up. With no result
+            // the counter is not advanced, so the same row is requested again.
+            if (e.Error != null)
+            {
+                _resultSet.Descendants("Item").ElementAt(_resultSetCounter).SetAttributeValue("LocationCount", "0");
+                _resultSetCounter++;
+            }
+            else if (e.Result != null)
             {
                 GeocodeResponse geocodeResponse = e.Result;
 
@@ -694,17 +700,17 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
 
         /// <summary>
         /// Only a single match fills the address, as
-        /// "Locality,AdminDistrict,PostalCode,CountryRegion". With any other count the row is saved
-        /// with its new coordinates and its old address. The row reference is cleared afterwards,
-        /// so a later completion with one match returns early.
+        /// "Locality,AdminDistrict,PostalCode,CountryRegion". With any other count, or a failed
+        /// lookup, the row is saved with its new coordinates and its old address. The row
+        /// reference is cleared afterwards, so a later completion with one match returns early.
         /// </summary>
         void GeocodeService_ReverseGeocodeCompleted(object sender, ReverseGeocodeCompletedEventArgs e)
         {
-            if (e.Result != null)
+            if (e.Error != null || e.Result != null)
             {
-                GeocodeResponse geocodeResponse = e.Result;
+                GeocodeResponse geocodeResponse = e.Error == null ? e.Result : null;
 
-                if (geocodeResponse.Results.Count == 1)
+                if (geocodeResponse != null && geocodeResponse.Results.Count == 1)
                 {
                     if (_missingHotSpotData == null) return;
 

@@ -16,19 +16,29 @@ namespace VALLEMEX.WebParts.HotSpots.Tests
     public sealed class HotSpotsSite : IDisposable
     {
         private readonly ListsServer _lists = new ListsServer();
-        private readonly Process _geocoder;
+        private Process _geocoder = StartGeocoder();
 
-        public HotSpotsSite()
+        private static Process StartGeocoder()
         {
             string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GeocodeService");
-            _geocoder = Process.Start(new ProcessStartInfo("python3", "-u geocode_server.py 8417 files")
+            Process geocoder = Process.Start(new ProcessStartInfo("python3", "-u geocode_server.py 8417 files")
             {
                 WorkingDirectory = folder,
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
                 RedirectStandardError = true
             });
-            _geocoder.StandardOutput.ReadLine();
+            geocoder.StandardOutput.ReadLine();
+            return geocoder;
+        }
+
+        /// <summary>Runs with the geocode stand-in stopped, as when the service cannot be reached.</summary>
+        public string WithoutGeocoder(Func<string> run)
+        {
+            _geocoder.Kill();
+            _geocoder.WaitForExit();
+            try { return run(); }
+            finally { _geocoder = StartGeocoder(); }
         }
 
         public void Dispose()
@@ -42,8 +52,11 @@ namespace VALLEMEX.WebParts.HotSpots.Tests
     {
         private const string Picture = "http://127.0.0.1:8417/plant.png";
 
+        private readonly HotSpotsSite _site;
+
         public HotSpotsTests(HotSpotsSite site)
         {
+            _site = site;
         }
 
         private static string Run(string[] properties, params string[] hostArguments)
@@ -128,6 +141,13 @@ namespace VALLEMEX.WebParts.HotSpots.Tests
         [Fact]
         public void BingMap_AddressesGeocodedAndSaved_PinsAtLatitudeLongitude_KmlOverlay()
         {
+            // A lookup that fails, before any is saved, leaves that row unplaced; the others are
+            // still drawn.
+            string[] unreachable = Map(_site.WithoutGeocoder(() => Run(BingMap("MapLocationType=Address", "AddressColumnName=Address"))));
+            Assert.StartsWith("MapLayer #3 | Ellipse Location=27.5306,-99.4803 ", After(unreachable, "MapLayer #3"));
+            Assert.DoesNotContain(unreachable, l => l.StartsWith("MapLayer #5", StringComparison.Ordinal));
+            Assert.Contains("Image Source=Images/exclamation.png", unreachable);
+
             string[] geocoded = Map(Run(BingMap("MapLocationType=Address", "AddressColumnName=Address", "UpdateLatLongColumnsOnFirstAddressLookup=true", "AutoCenterMapLocation=true")));
             Assert.StartsWith("Map #Map Center=27.5918,-98.1811 ZoomLevel=5.8", After(geocoded, "Map #Map "));
             Assert.Equal("MapLayer #2 | Ellipse Location=25.4232,-100.9924 Fill=#FFFF0000 Stroke=#FF000000 StrokeThickness=1 Size=15x15 | TextBlock Text=\"Saltillo\" Location=25.4232,-100.9924", After(geocoded, "MapLayer #2", 2));
