@@ -320,9 +320,10 @@ namespace VALLEMEX.WebParts.TreeListWebPart
                                         href = xmlTextReader.GetAttribute("href");
                                     }
                                     newStyleItem = new HtmlRichTextAreaStyle(newStyleItem);
-                                    // Text up to the matching end tag becomes hyperlinks. A
-                                    // block-display anchor opens a fresh paragraph first.
-                                    addingHyperlink = true;
+                                    // Text up to the matching end tag becomes hyperlinks; an
+                                    // empty <a/> has neither. A block-display anchor opens a
+                                    // fresh paragraph first.
+                                    addingHyperlink = !xmlTextReader.IsEmptyElement;
                                     if (newStyleItem.Display == HtmlElementDisplay.Block)
                                     {
                                         Paragraph hparagraph = new Paragraph();

@@ -264,7 +264,7 @@ namespace VALLEMEX.WebParts.UIControls
                                     if (xr.GetAttribute("href") != null)
                                         href = xr.GetAttribute("href");
                                     style = new HtmlRichTextAreaStyle(style);
-                                    hyperlinkMode = true;
+                                    hyperlinkMode = !xr.IsEmptyElement;
                                     if (style.Display == HtmlElementDisplay.Block)
                                     {
                                         par = new Paragraph();

@@ -67,11 +67,12 @@ public class HtmlRichTextBoxTests
     public void Load_ends_a_style_at_its_own_end_tag_after_empty_elements()
     {
         var box = new HtmlRichTextBox();
-        box.Load("<b>x<hr/></b> y <i>z<span/></i> w");
+        // An empty anchor links nothing after it.
+        box.Load("<b>x<hr/></b> y <i>z<span/></i> w<a href=\"http://x.example/a\"/> v");
 
         var runs = box.Blocks.Cast<Paragraph>().SelectMany(p => p.Inlines).Cast<Run>().ToList();
-        Assert.Equal(new[] { "x", " y ", "z", " w" }, runs.Select(r => r.Text));
-        Assert.Equal(new[] { FontWeights.Bold, FontWeights.Normal, FontWeights.Normal, FontWeights.Normal }, runs.Select(r => r.FontWeight));
-        Assert.Equal(new[] { FontStyles.Normal, FontStyles.Normal, FontStyles.Italic, FontStyles.Normal }, runs.Select(r => r.FontStyle));
+        Assert.Equal(new[] { "x", " y ", "z", " w", " v" }, runs.Select(r => r.Text));
+        Assert.Equal(new[] { FontWeights.Bold, FontWeights.Normal, FontWeights.Normal, FontWeights.Normal, FontWeights.Normal }, runs.Select(r => r.FontWeight));
+        Assert.Equal(new[] { FontStyles.Normal, FontStyles.Normal, FontStyles.Italic, FontStyles.Normal, FontStyles.Normal }, runs.Select(r => r.FontStyle));
     }
 }

@@ -284,8 +284,8 @@ namespace VALLEMEX.WebParts.Common
 
                                 styleItem = new HtmlRichTextAreaStyle(styleItem);
                                 // Until the matching end tag, every text node becomes its own
-                                // Hyperlink to hrefVal.
-                                addingHyperlink = true;
+                                // Hyperlink to hrefVal. An empty <a/> has no end tag and no text.
+                                addingHyperlink = !xmlReader.IsEmptyElement;
 
                                 if (styleItem.Display == HtmlElementDisplay.Block)
                                 {
