@@ -8,6 +8,7 @@ using VALLEMEX.CoreSampling.Data.OpenXML.SpreadSheet.Elements;
 using VALLEMEX.CoreSampling.Data.OpenXML.SpreadSheet.Namespaces;
 using VALLEMEX.CoreSampling.Data.OpenXML.SpreadSheet.Parts;
 using Xunit;
+using Word = VALLEMEX.WebParts.Common.Data.OpenXML.Word;
 
 public class OpenXMLExampleTests
 {
@@ -67,6 +68,16 @@ public class OpenXMLExampleTests
         Assert.Equal("OpenXML example", (string)core.Element(dc + "creator"));
         Assert.Equal("2026-12-13T09:30:00Z", (string)core.Element(dcterms + "created"));
         Assert.Equal(new[] { "VALLEMEX.WebParts", "VALLEMEX" }, Read("docProps/app.xml").Elements().Select(e => e.Value));
+
+        // A paragraph that starts a later section holds the previous section's settings last in
+        // its properties.
+        var part = new Word.Parts.DefaultDocumentPart();
+        var text = new StringBuilder();
+        using (var writer = XmlWriter.Create(text, new XmlWriterSettings { OmitXmlDeclaration = true }))
+            part.CreateElement<Word.Elements.Paragraph>().Save(writer, part.CreateElement<Word.Elements.Section>());
+        var started = XElement.Parse(text.ToString());
+        Assert.Equal(new[] { "pPr" }, started.Elements().Select(e => e.Name.LocalName));
+        Assert.Equal("sectPr", started.Element(W + "pPr").Elements().Last().Name.LocalName);
     }
 
     [Fact]

@@ -388,15 +388,15 @@ namespace VALLEMEX.WebParts.Deployment
             entry.Type       = SPWebConfigModification.SPWebConfigModificationType.EnsureChildNode;
             entry.Value      = string.Format( "<SafeControl Assembly='{0}' Namespace='{1}' TypeName='*' Safe='True' />", _assemblyStrongName, _namespace );
 
-            // The entry is added to the collection, written out to web.config, then persisted with
-            // Update.
+            // The entry is added to the collection and persisted with Update, then the persisted
+            // modifications are written out to web.config.
             if( !application.WebConfigModifications.Contains( entry ) )
             {
                 Console.WriteLine( "Modifying web.config..." );
 
                 application.WebConfigModifications.Add( entry );
-                application.WebService.ApplyWebConfigModifications();
                 application.Update();
+                application.WebService.ApplyWebConfigModifications();
 
                 Logger.LogMessage( LogLevel.Debug, 
                                    string.Format( "Modified web.config entry in SharePoint application {0} with {1}", 

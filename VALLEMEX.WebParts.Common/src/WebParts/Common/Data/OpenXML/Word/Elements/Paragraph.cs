@@ -19,8 +19,8 @@ namespace VALLEMEX.WebParts.Common.Data.OpenXML.Word.Elements{
         }
         #endregion
         /// <summary>
-        /// With a previous section, that section's settings are written inside this paragraph,
-        /// ahead of its properties and runs. A null section falls back to the base Save.
+        /// With a previous section, that section's settings are written last inside this
+        /// paragraph's properties, ahead of its runs. A null section falls back to the base Save.
         /// </summary>
         public void Save(XmlWriter writer,Section prevSection)
         {
@@ -30,10 +30,17 @@ namespace VALLEMEX.WebParts.Common.Data.OpenXML.Word.Elements{
             }
             else{
                 writer.WritePrefixedStartElement(Namespace, NodeName);
-                prevSection.WriteSection(writer);
                 if (Properties != null)
                 {
+                    Properties.SectionBreak = prevSection;
                     Properties.Save(writer);
+                    Properties.SectionBreak = null;
+                }
+                else
+                {
+                    writer.WritePrefixedStartElement(Namespace, "pPr");
+                    prevSection.WriteSection(writer);
+                    writer.WriteEndElement();
                 }
                 WriteRuns(writer);
                 writer.WriteEndElement();

@@ -12,6 +12,12 @@ namespace VALLEMEX.WebParts.Common.Data.OpenXML.Word.Elements
         public String StyleId { get; set; }
         public ParagraphSpacing Spacing { get; private set; }
 
+        /// <summary>
+        /// The previous section whose settings (w:sectPr) are written last, while a paragraph
+        /// that starts a section is saved.
+        /// </summary>
+        internal Section SectionBreak { get; set; }
+
         protected internal override String NodeName
         {
             get { return "pPr"; }
@@ -31,6 +37,10 @@ namespace VALLEMEX.WebParts.Common.Data.OpenXML.Word.Elements
                 writer.WriteEndElement();
             }
             Spacing.Save(writer);
+            if (SectionBreak != null)
+            {
+                SectionBreak.WriteSection(writer);
+            }
         }
     }
 }
