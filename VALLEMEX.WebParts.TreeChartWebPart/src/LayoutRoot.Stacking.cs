@@ -115,8 +115,9 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                             }
                         case "Number":
                             double tXValue = 0;
-                            // Number X values are bounded exclusively by YStartValue and YEndValue. A
-                            // 0 means no bound, so a bound of exactly zero cannot be set.
+                            // Number X values are bounded exclusively by YStartValue and
+                            // YEndValue. A 0 means no bound, so a bound of exactly zero cannot be
+                            // set.
                             if (TreeChartPeriod.YStartValue != 0 && TreeChartPeriod.YEndValue == 0 && _xField.Contains('.'))
                             {
                                 var xFieldParts = _xField.Split('.');

@@ -32,7 +32,9 @@ namespace VALLEMEX.WebParts.HotSpots.Tests
             return geocoder;
         }
 
-        /// <summary>Runs with the geocode stand-in stopped, as when the service cannot be reached.</summary>
+        /// <summary>
+        /// Runs with the geocode stand-in stopped, as when the service cannot be reached.
+        /// </summary>
         public string WithoutGeocoder(Func<string> run)
         {
             _geocoder.Kill();

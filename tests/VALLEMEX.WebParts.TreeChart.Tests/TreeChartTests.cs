@@ -83,7 +83,8 @@ namespace VALLEMEX.WebParts.TreeChart.Tests
             Assert.Equal(new[] { "Jan 2026=2000 Feb 2026=1450 Mar 2026=0 Apr 2026=1100 May 2026=950 Jun 2026=0" },
                 Series(Tree(Start(new[] { "XField=SaleDate", "XAxisDatePeriod=DAY;0;2026-01-01;2026-06-30", "XAxisDateFormat=MMM yyyy", "ShowEmptyValues=true" }))));
 
-            // Two fields and no sale in the period: the legend lists the fields, not the placeholder.
+            // Two fields and no sale in the period: the legend lists the fields, not the
+            // placeholder.
             string empty = Tree(Start(new[] { "XField=SaleDate", "YField=Amount;Units", "XAxisDatePeriod=MONTH;1;2026-07-01;2026-12-31" }));
             Assert.Contains("TextBlock Text=\"No Data Available\"", empty);
             Assert.Contains("CheckBox IsChecked=True Tag=\"Units+Primary\"", empty);
@@ -97,7 +98,8 @@ namespace VALLEMEX.WebParts.TreeChart.Tests
             Assert.Equal(new[] { "Online=1 Online=1 Online=2 Online=0", "Store=1 Store=1 Store=0 Store=2" }, Series(tree));
             Assert.Contains("XValue=2026-05-01 AxisXLabel=\"May\"", tree);
 
-            // Running totals by fortnight: zeros before the first sale, the last total carried to the end.
+            // Running totals by fortnight: zeros before the first sale, the last total carried to
+            // the end.
             string fortnights = Tree(Start(new[] { "XField=SaleDate", "YField=Channel", "YAggregation=Count", "Stacked=true", "YAccumulate=true", "XAxisDatePeriod=DAY;14;2025-09-01;2026-08-31", "ChartDisplayMode=View2D" }));
             Assert.Contains("ToolTipText=\"Online (0)\" Color= XValue=2025-12-22", fortnights);
             Assert.Contains("ToolTipText=\"Online (4)\" Color= XValue=2026-08-17", fortnights);
