@@ -395,10 +395,7 @@ namespace VALLEMEX.WebParts.Common
                         // The number is formatted and then parsed again.
                         string valueStr = string.Format("{0:#,0.################}", double.Parse(d.ToString(), NumberStyles.Any));
                         decimalFormat = "{0:P}";
-                        if (string.IsNullOrEmpty(valueStr))
-                            return string.Empty;
-                        else
-                            return string.Format(decimalFormat, double.Parse(valueStr, NumberStyles.Any));
+                        return string.Format(decimalFormat, double.Parse(valueStr, NumberStyles.Any));
                     }
                     else
                         decimalFormat = "{0:P" + decimalPos + "}";
