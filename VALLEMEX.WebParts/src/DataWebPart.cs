@@ -169,7 +169,8 @@ namespace VALLEMEX.WebParts
                 }
                 catch
                 {
-                    // WebUrl could be invalid URL format so swallow exception
+                    // A WebUrl that is no URL throws on opening, and is reported as incorrect too.
+                    exceptionBuilder.Append("<br><strong>The Relative URL of Website "+WebUrl+" is incorrect.</strong>");
                 }
             }
         }
@@ -189,20 +190,20 @@ namespace VALLEMEX.WebParts
                     return;
                 }
 
-                using (SPWeb s = SPContext.Current.Site.OpenWeb(WebUrl))
+                try
                 {
-                    try
+                    using (SPWeb s = SPContext.Current.Site.OpenWeb(WebUrl))
                     {
                         // The title indexer throws when no list matches, so the lookup itself is
-                        // the test. Returning skips the view check, which would fail for the same
-                        // reason.
+                        // the test, as is opening a WebUrl that is no URL. Returning skips the
+                        // view check, which would fail for the same reason.
                         SPList spList = s.Lists[List];
                     }
-                    catch (Exception)
-                    {
-                        exceptionBuilder.Append(string.Format("<br><strong>List {0} was Not Found.</strong>", List));
-                        return;
-                    }
+                }
+                catch (Exception)
+                {
+                    exceptionBuilder.Append(string.Format("<br><strong>List {0} was Not Found.</strong>", List));
+                    return;
                 }
 
                 if (string.IsNullOrEmpty(ListView))
@@ -241,18 +242,18 @@ namespace VALLEMEX.WebParts
                     return;
                 }
 
-                using (SPWeb s = SPContext.Current.Site.OpenWeb(WebUrl))
+                try
                 {
-                    try
+                    using (SPWeb s = SPContext.Current.Site.OpenWeb(WebUrl))
                     {
                         // An empty or unknown List also throws here, so a bad list title produces
                         // this field message as well as the list message.
                         SPField idField = s.Lists[List].Fields.GetField(IdField);
                     }
-                    catch (Exception)
-                    {
-                        exceptionBuilder.Append(string.Format("<br><strong>Unable to find the field {0} on the list {1}</strong>", IdField, List));
-                    }
+                }
+                catch (Exception)
+                {
+                    exceptionBuilder.Append(string.Format("<br><strong>Unable to find the field {0} on the list {1}</strong>", IdField, List));
                 }
             }
         }

@@ -70,6 +70,7 @@ namespace VALLEMEX.WebParts.Tests
         [Theory]
         [InlineData("", "<div>Some items have not been configured correctly. Please check the following message(s):<br><strong>Relative URL of Website is empty</strong><br><strong>List Name is empty.</strong><br><strong>Id Column is empty.</strong></div>")]
         [InlineData("WebUrl=/nope|List=Tasks|IdField=ID", "<br><strong>The Relative URL of Website /nope is incorrect.</strong>")]
+        [InlineData("WebUrl=http://[x|List=Tasks|IdField=ID", "<br><strong>The Relative URL of Website http://[x is incorrect.</strong><br><strong>List Tasks was Not Found.</strong>")]
         [InlineData("WebUrl=/|List=Nope|IdField=ID", "<br><strong>List Nope was Not Found.</strong><br><strong>Unable to find the field ID on the list Nope</strong>")]
         [InlineData("WebUrl=/|List=Tasks|ListView=Nope|IdField=ID", "<br><strong>List View Nope was Not Found.</strong></div>")]
         [InlineData("WebUrl=/|List=Tasks|IdField=Nope", "<br><strong>Unable to find the field Nope on the list Tasks</strong></div>")]

@@ -59,10 +59,13 @@ namespace Microsoft.SharePoint
 
         /// <summary>
         /// Opens the web at a server-relative ("/a") or site-relative ("a") URL. A URL with no web
-        /// gives an SPWeb whose Exists is false.
+        /// gives an SPWeb whose Exists is false; a string that is no URL at all throws.
         /// </summary>
         public SPWeb OpenWeb(string strUrl)
         {
+            Uri uri;
+            if (!Uri.TryCreate(strUrl, UriKind.RelativeOrAbsolute, out uri))
+                throw new ArgumentException("The URL " + strUrl + " is not valid.", "strUrl");
             string siteUrl = (string)_site.Attribute("Url");
             string path = strUrl.StartsWith("/") ? SiteData.PathOf(strUrl) : SiteData.PathOf(siteUrl.TrimEnd('/') + "/" + strUrl);
             XElement web = _site.Elements("Web").FirstOrDefault(
