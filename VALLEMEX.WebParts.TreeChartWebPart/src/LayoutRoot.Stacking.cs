@@ -57,8 +57,8 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
         void stackYSeriesGroupBy(int zIndexLoc, bool accumulate, string yField, SeriesType seriesType, string AxisFlyOutFormat, Aggregation YAggregation, AxisTypes axisType)
         {
             // The period filter runs lazily when records is enumerated below. Bounds are
-            // exclusive, so a date equal to StartDate or EndDate is dropped. TreeChartPeriod's default,
-            // 1 Jan 1900, means no lower or upper bound.
+            // inclusive, as in the loop below, so a date equal to StartDate or EndDate is kept.
+            // TreeChartPeriod's default, 1 Jan 1900, means no lower or upper bound.
             IEnumerable<XElement> records = chartItems.Descendants("Item").Where(JoinIncludeItem).Where(p =>
             {
                 // A record whose X value is missing or does not parse is left out, as in the
@@ -77,37 +77,37 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                                 var xFieldParts = _xField.Split('.');
                                 xDate = DateTime.Parse(p.Attribute(FormatSharePointListName(xFieldParts[0]) + "." + xFieldParts[1]).Value);
 
-                                return (TreeChartPeriod.StartDate < xDate);
+                                return (TreeChartPeriod.StartDate <= xDate);
                             }
                             else if (TreeChartPeriod.StartDate == new DateTime(1900, 1, 1) && myPeriod.EndDate != new DateTime(1900, 1, 1) && _xField.Contains('.'))
                             {
                                 var xFieldParts = _xField.Split('.');
                                 xDate = DateTime.Parse(p.Attribute(FormatSharePointListName(xFieldParts[0]) + "." + xFieldParts[1]).Value);
 
-                                return (myPeriod.EndDate > xDate);
+                                return (myPeriod.EndDate >= xDate);
                             }
                             else if (TreeChartPeriod.StartDate != new DateTime(1900, 1, 1) && myPeriod.EndDate != new DateTime(1900, 1, 1) && _xField.Contains('.'))
                             {
                                 var xFieldParts = _xField.Split('.');
                                 xDate = DateTime.Parse(p.Attribute(FormatSharePointListName(xFieldParts[0]) + "." + xFieldParts[1]).Value);
 
-                                return (TreeChartPeriod.StartDate < xDate && myPeriod.EndDate > xDate);
+                                return (TreeChartPeriod.StartDate <= xDate && myPeriod.EndDate >= xDate);
                             }
                             else if (TreeChartPeriod.StartDate != new DateTime(1900, 1, 1) && myPeriod.EndDate == new DateTime(1900, 1, 1))
                             {
                                 xDate = DateTime.Parse(p.Attribute(_xField).Value);
-                                return (TreeChartPeriod.StartDate < xDate);
+                                return (TreeChartPeriod.StartDate <= xDate);
                             }
                             else if (TreeChartPeriod.StartDate == new DateTime(1900, 1, 1) && myPeriod.EndDate != new DateTime(1900, 1, 1))
                             {
                                 xDate = DateTime.Parse(p.Attribute(_xField).Value);
-                                return (myPeriod.EndDate > xDate);
+                                return (myPeriod.EndDate >= xDate);
                             }
                             else if (TreeChartPeriod.StartDate != new DateTime(1900, 1, 1) && myPeriod.EndDate != new DateTime(1900, 1, 1))
                             {
                                 xDate = DateTime.Parse(p.Attribute(_xField).Value);
 
-                                return (TreeChartPeriod.StartDate < xDate && myPeriod.EndDate > xDate);
+                                return (TreeChartPeriod.StartDate <= xDate && myPeriod.EndDate >= xDate);
                             }
                             else
                             {

@@ -1016,9 +1016,9 @@ namespace VALLEMEX.WebParts.TreeChartWebPart
                                             if (Convert.ToDateTime(chart.Series[0].DataPoints[chart.Series[0].DataPoints.Count - 1].XValue).Day < myPeriod.EndDate.Day)
                                             {
                                                 if (myPeriod.IntervalType == IntervalTypes.Days)
-                                                    aX.AxisMaximum = Convert.ToDateTime((myPeriod.EndDate.AddDays(myPeriod.Interval)).Year + "-" + (myPeriod.EndDate.AddDays(myPeriod.Interval)).Month + "-" + (Convert.ToDateTime(chart.Series[0].DataPoints[chart.Series[0].DataPoints.Count - 1].XValue)).Day);
+                                                    aX.AxisMaximum = Convert.ToDateTime((myPeriod.EndDate.AddDays(myPeriod.Interval)).Year + "-" + (myPeriod.EndDate.AddDays(myPeriod.Interval)).Month + "-" + Math.Min((Convert.ToDateTime(chart.Series[0].DataPoints[chart.Series[0].DataPoints.Count - 1].XValue)).Day, DateTime.DaysInMonth((myPeriod.EndDate.AddDays(myPeriod.Interval)).Year, (myPeriod.EndDate.AddDays(myPeriod.Interval)).Month)));
                                                 else
-                                                    aX.AxisMaximum = Convert.ToDateTime((myPeriod.EndDate.AddMonths(myPeriod.Interval)).Year + "-" + (myPeriod.EndDate.AddMonths(myPeriod.Interval)).Month + "-" + (Convert.ToDateTime(chart.Series[0].DataPoints[chart.Series[0].DataPoints.Count - 1].XValue)).Day);
+                                                    aX.AxisMaximum = Convert.ToDateTime((myPeriod.EndDate.AddMonths(myPeriod.Interval)).Year + "-" + (myPeriod.EndDate.AddMonths(myPeriod.Interval)).Month + "-" + Math.Min((Convert.ToDateTime(chart.Series[0].DataPoints[chart.Series[0].DataPoints.Count - 1].XValue)).Day, DateTime.DaysInMonth((myPeriod.EndDate.AddMonths(myPeriod.Interval)).Year, (myPeriod.EndDate.AddMonths(myPeriod.Interval)).Month)));
                                             }
                                             else
                                             {

@@ -83,6 +83,9 @@ namespace VALLEMEX.WebParts.TreeChart.Tests
             Assert.Equal(new[] { "Jan 2026=2000 Feb 2026=1450 Mar 2026=0 Apr 2026=1100 May 2026=950 Jun 2026=0" },
                 Series(Tree(Start(new[] { "XField=SaleDate", "XAxisDatePeriod=DAY;0;2026-01-01;2026-06-30", "XAxisDateFormat=MMM yyyy", "ShowEmptyValues=true" }))));
 
+            // The axis ends a day past the end date, on the last sale's day (30) as far as February has it.
+            Assert.Contains("AxisMinimum=2025-12-31 AxisMaximum=2027-02-28", Tree(Start(new[] { "XField=SaleDate", "XAxisDatePeriod=DAY;1;2026-01-01;2027-01-31" })));
+
             // Two fields and no sale in the period: the legend lists the fields, not the
             // placeholder.
             string empty = Tree(Start(new[] { "XField=SaleDate", "YField=Amount;Units", "XAxisDatePeriod=MONTH;1;2026-07-01;2026-12-31" }));
@@ -107,6 +110,10 @@ namespace VALLEMEX.WebParts.TreeChart.Tests
             // A period with no sale shows the text, with empty values shown or with running totals.
             foreach (string option in new[] { "ShowEmptyValues=true", "YAccumulate=true" })
                 Assert.Contains("TextBlock Text=\"No Data Available\"", Tree(Start(new[] { "XField=SaleDate", "YField=Channel", "YAggregation=Count", "Stacked=true", option, "XAxisDatePeriod=MONTH;1;2026-07-01;2026-12-31" })));
+
+            // Sales on the period's first and last day are counted, as unstacked.
+            Assert.Equal(new[] { "Online=1 Online=1 Online=1 Online=1 Online=0", "Store=2 Store=0 Store=0 Store=1 Store=1" },
+                Series(Tree(Start(new[] { "XField=SaleDate", "YField=Channel", "YAggregation=Count", "Stacked=true", "XAxisDatePeriod=MONTH;1;2026-01-10;2026-05-30", "ChartDisplayMode=View2D" }))));
 
             // A task with no completed date is left out; the completed one is counted.
             Assert.Equal(new[] { "Completed=1" }, Series(Tree(Start(new[] { "List=Tasks", "ListView=Dashboard", "XField=Completed Date", "YField=Status", "YAggregation=Count", "Stacked=true", "XAxisDatePeriod=MONTH;1;2026-01-01" }))));
