@@ -751,9 +751,9 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
                     for (int p = 0; p < points.Length - 1; p += 2)
                     {
                         double x;
-                        if (!double.TryParse(points[p], out x)) x = 0.0;
+                        if (!double.TryParse(points[p], NumberStyles.Any, CultureInfo.InvariantCulture, out x)) x = 0.0;
                         double y;
-                        if (!double.TryParse(points[p + 1], out y)) y = 0.0;
+                        if (!double.TryParse(points[p + 1], NumberStyles.Any, CultureInfo.InvariantCulture, out y)) y = 0.0;
                         xTotal += x;
                         yTotal += y;
                         hotSpotPoints.Add(new Point(x, y));
@@ -896,9 +896,9 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
                 for (int p = 0; p < points.Length - 1; p += 2)
                 {
                     double x;
-                    if (!double.TryParse(points[p], out x)) x = 0.0;
+                    if (!double.TryParse(points[p], NumberStyles.Any, CultureInfo.InvariantCulture, out x)) x = 0.0;
                     double y;
-                    if (!double.TryParse(points[p + 1], out y)) y = 0.0;
+                    if (!double.TryParse(points[p + 1], NumberStyles.Any, CultureInfo.InvariantCulture, out y)) y = 0.0;
                     xTotal += x;
                     yTotal += y;
                     hotSpotPoints.Add(new Point(x, y));
@@ -1556,10 +1556,11 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
                     StringBuilder sb = new StringBuilder();
                     for (int i = 0; i < hotSpotDrawableRegion.Points.Count; i++)
                     {
-                        // Stored as "x,y;" pairs with a trailing semicolon. For example, (10,20)
-                        // and (30,40) become "10,20;30,40;". The parser splits on both ',' and ';'
-                        // and drops empty entries, so the trailing ';' is harmless.
-                        sb.Append(string.Format("{0},{1};", hotSpotDrawableRegion.Points[i].X, hotSpotDrawableRegion.Points[i].Y));
+                        // Stored as invariant "x,y;" pairs with a trailing semicolon, so a decimal
+                        // comma cannot split a number. For example, (10.5,20) and (30,40) become
+                        // "10.5,20;30,40;". The parser splits on both ',' and ';' and drops empty
+                        // entries, so the trailing ';' is harmless.
+                        sb.Append(string.Format(CultureInfo.InvariantCulture, "{0},{1};", hotSpotDrawableRegion.Points[i].X, hotSpotDrawableRegion.Points[i].Y));
                     }
                     rowData.Attribute(this.CurrentApplication.HotSpotDrawableRegionColumnName).Value = sb.ToString();
                 }
@@ -1723,7 +1724,7 @@ namespace VALLEMEX.WebParts.HotSpotsWebPart
                     StringBuilder sb = new StringBuilder();
                     for (int i = 0; i < hotSpotDrawableRegion.Points.Count; i++)
                     {
-                        sb.Append(string.Format("{0},{1};", hotSpotDrawableRegion.Points[i].X, hotSpotDrawableRegion.Points[i].Y));
+                        sb.Append(string.Format(CultureInfo.InvariantCulture, "{0},{1};", hotSpotDrawableRegion.Points[i].X, hotSpotDrawableRegion.Points[i].Y));
                     }
                     rowData.Attribute(this.CurrentApplication.HotSpotDrawableRegionColumnName).Value = sb.ToString();
                 }
