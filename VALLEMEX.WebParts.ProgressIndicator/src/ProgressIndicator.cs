@@ -97,7 +97,7 @@ namespace VALLEMEX.WebParts.ProgressIndicator
         /// <summary>
         /// Height bands. At 20 or more the full title is shown. From 5 to under 20 the slider title
         /// is hidden and _Height drops by 5; the title is kept at 6.75 only if more than 4.5
-        /// remains (12 gives 7 and is shown, 9 gives 4 and font size 0). Below 5 both titles are
+        /// remains (12 gives 7 and is shown, 9 gives 4 and is hidden). Below 5 both titles are
         /// hidden and _Height drops by 3, floored at 0.
         /// </summary>
         private void UpdateBrushColors(string color)
@@ -123,7 +123,7 @@ namespace VALLEMEX.WebParts.ProgressIndicator
                 }
                 else
                 {
-                    indicatorTitle.FontSize = 0;
+                    indicatorTitle.Visibility = Visibility.Collapsed;
                 }
             }
             else
